@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// summon class
+public class GrnTree : PlayerSummon
+{
+}
