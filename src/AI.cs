@@ -35,7 +35,14 @@ public class AI : Unit
       left,
       right,
       value,
+      updownRandomL,
+      updownRandomR,
     }
+
+    /// <summary>
+    /// Values of currentState: each boss starts in normal/first and switches to rage/second once.
+    /// </summary>
+    protected static class State { public const int normal = 0, rage = 1, first = 0, second = 1; }
 
     readonly WaitForSeconds wfsDashDamager = new WaitForSeconds(0.5f);
 
@@ -332,7 +339,7 @@ public class AI : Unit
     }
 
 
-    protected void ThirdUpgradeBasic(float hpMult)
+    protected void ThirdUpgradeBasic(float hpMult = 1)
     {
         //-------------指定boss血量
         MaximumHP = Mathf.RoundToInt(TempData.GetBossHPMultiply() * 1000 * hpMult);//難度
@@ -429,9 +436,11 @@ public class AI : Unit
                 lookAtTarget = transform.position;
                 break;            
             case Target.left:
+            case Target.updownRandomL:
                 lookAtTarget = transform.position + Vector3.left;
                 break;
             case Target.right:
+            case Target.updownRandomR:
                 lookAtTarget = transform.position + Vector3.right;
                 break;
             default:
@@ -489,12 +498,12 @@ public class AI : Unit
         currentAction = updateAction;
     }
 
-    protected void LinearTowardsV2(Vector2 vector2,float mult)
+    protected void LinearTowardsV2(Vector2 vector2,float mult = 1)
     {
         transform.position = Vector2.MoveTowards(transform.position, vector2, Time.deltaTime * moveSpeed * mult);
     }
 
-    protected bool StraightTowardsV2(Vector2 vector2, float mult, float dis)
+    protected bool StraightTowardsV2(Vector2 vector2, float mult = 1, float dis = 0)
     {
         LinearTowardsV2(vector2, mult);
         if (DistanceXY(vector2) <= dis)
@@ -504,7 +513,7 @@ public class AI : Unit
         return false;
     }
     
-    protected bool DashTowardsPlayer(int targetX,float mult)
+    protected bool DashTowardsPlayer(int targetX = 0,float mult = 1)
     {
         SetActionPoint(Target.alertTarget, targetX, Target.self, 0,-1);
         return Dtp(mult);
@@ -552,7 +561,7 @@ public class AI : Unit
         }
     }
 
-    protected bool JumpTowardsV2(Vector2 vector2, float mult)
+    protected bool JumpTowardsV2(Vector2 vector2, float mult = 1)
     {
         return JumpTowardsV2D(vector2, mult, moveSpeed);
     }
@@ -614,7 +623,7 @@ public class AI : Unit
         return true;
     }
 
-    protected bool DecTowardsV2(Vector2 vector2,float v0, float vt)
+    protected bool DecTowardsV2(Vector2 vector2,float v0, float vt = 3)
     {
         if (DecelerateDataIsNotSet)
         {
@@ -695,7 +704,7 @@ public class AI : Unit
         }
     }
 
-    protected IEnumerator RunAway(float mult)
+    protected IEnumerator RunAway(float mult = 1)
     {
         while (Vector2.Distance(deathP, transform.position) > 0.5f)
         {
@@ -715,6 +724,25 @@ public class AI : Unit
             yield return null;
         }
         PlayDeath();
+    }
+
+    /// <summary>
+    /// Ends the current action and returns to Idle, where the next decision is taken.
+    /// </summary>
+    protected void ActionToIdle()
+    {
+        currentAction = Action.none;
+        PlayIdle();
+    }
+
+    protected void PlayMoveAttack_3()
+    {
+        animator.Play("MoveAttack_3");
+    }
+
+    protected void PlayJumpAttack_2()
+    {
+        animator.Play("JumpAttack_2");
     }
 
     protected void Iam3rdUnit()

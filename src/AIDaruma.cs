@@ -7,8 +7,8 @@ public class AIDaruma : AI
 
     protected override void Upgrade()
     {
-        ArcUpgradeBasic(1);
-        attackDamager.InitKnockback(0, this, Mathf.RoundToInt(thirdArcAtk * 2));
+        ThirdUpgradeBasic(1);
+        attackDamager.InitKnockback0(this, Mathf.RoundToInt(thirdArcAtk * 2));
     }
 
     public override void AutoDecision()

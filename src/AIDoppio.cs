@@ -375,6 +375,6 @@ public class AIDoppio : AI
         deathP = new Vector2(initPosition.x + 10, initPosition.y);
         LookAtVector2(deathP);
 
-        StartCoroutine(RunAway(noDamage: 2));
+        StartCoroutine(RunAway(2));
     }
 }

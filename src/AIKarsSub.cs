@@ -47,7 +47,7 @@ public class AIKarsSub : AI
         }
         else if (actionSelect == 7)
         {
-            SetTriggerJumpJump1();
+            PlayJumpJump_1();
             // Step 1 drops to 7 below the current height at the target's x; this is handled in
             // UpdateAction's jumpJump branch.
             ActionMoveTowardsTargetOffsetNL(Target.alertTarget, Action.none, Target.alertTarget, 0, Target.self, -7f, 1, Action.jumpJump);
@@ -64,13 +64,13 @@ public class AIKarsSub : AI
                 // unit overrun (step 2) rather than finishing at the wall.
                 if (DistanceAbsX(AlertTarget.transform.position) < 0.5f)
                 {
-                    SetTriggerMoveAttack2();
+                    PlayMoveAttack_2();
                     ActionMoveTowardsTargetOffsetNL(Target.none, Action.none, Target.self, 3.5f, Target.self, 0, 2, Action.moveAttack);
                 }
                 else if (StraightTowardsV2(actionPoint, 3f, 0))
                 {
                     currentAction = Action.none;
-                    SetTriggerMoveAttack2();
+                    PlayMoveAttack_2();
                 }
             }
             else if (actionStep == 1)
@@ -88,7 +88,7 @@ public class AIKarsSub : AI
                 {
                     currentAction = Action.none;
                     LookAtTarget(AlertTarget);
-                    SetTriggerMoveAttack3();
+                    PlayMoveAttack_3();
                 }
             }
             else if (actionStep == 3)
@@ -97,13 +97,13 @@ public class AIKarsSub : AI
                 // ends the sequence.
                 if (DistanceAbsX(AlertTarget.transform.position) < 0.5f)
                 {
-                    SetTriggerMoveAttack2();
+                    PlayMoveAttack_2();
                     ActionMoveTowardsTargetOffsetNL(Target.none, Action.none, Target.self, 3.5f, Target.self, 0, 1, Action.moveAttack);
                 }
                 else if (StraightTowardsV2(actionPoint, 3f, 0))
                 {
                     currentAction = Action.none;
-                    SetTriggerMoveAttack2();
+                    PlayMoveAttack_2();
                 }
             }
         }
@@ -132,12 +132,12 @@ public class AIKarsSub : AI
                 if(!jumpAttackAttack && DistanceXY(AlertTarget.transform.position) < 4)
                 {
                     jumpAttackAttack = true;
-                    SetTriggerJumpAttack1();
+                    PlayJumpAttack_1();
                 }
                 if (StraightTowardsV2(actionPoint, 3f, 0))
                 {
                     currentAction = Action.none;
-                    SetTriggerJumpAttack2();
+                    PlayJumpAttack_2();
                 }
             }
         }
@@ -148,7 +148,7 @@ public class AIKarsSub : AI
                 if (StraightTowardsV2(actionPoint, 2f, 0))
                 {
                     currentAction = Action.none;
-                    SetTriggerGround();
+                    PlayGround();
                 }
             }
         }
@@ -156,7 +156,7 @@ public class AIKarsSub : AI
 
     void AnimMoveAttackStart()
     {
-        SetTriggerMoveAttack1();
+        PlayMoveAttack_1();
         if (isFacingRight)
         {
             ActionMoveTowardsV2(moveAttackV2[1], Action.none, moveAttackV2[1], 0, Action.moveAttack);
@@ -169,7 +169,7 @@ public class AIKarsSub : AI
 
     void AnimMoveAttack3()
     {
-        SetTriggerMoveAttack1();
+        PlayMoveAttack_1();
         if (isFacingRight)
         {
             ActionMoveTowardsV2(moveAttackV2[1], Action.none, moveAttackV2[1], 3, Action.moveAttack);

@@ -56,7 +56,7 @@ public class AIWheelOfFortune : AI
             {
                 LookAtVector2(moveV2[2]);
             }
-            SetTriggerMove1();
+            PlayMove_1();
         }
         else if (actionSelect == 1)
         {
@@ -130,7 +130,7 @@ public class AIWheelOfFortune : AI
 
     public override void BossIntroEnter()
     {
-        SetTriggerIntro();
+        PlayIntro();
         PersistentSingleton<SoundManager>.Instance.PlayBossSE(bossSE[0]);
         Singleton<DialogueBox>.Instance.StartDialogue(110);
     }

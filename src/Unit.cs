@@ -835,7 +835,7 @@ public class Unit : MonoBehaviour
         unitTheWorld?.Invoke(obj: false);
     }
 
-    protected void CameraShake(float duration, float strength)
+    protected void CameraShake(float duration, float strength = 0.2f)
     {
         Singleton<CameraController>.Instance.CameraShake(duration, strength);
     }
