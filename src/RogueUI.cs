@@ -31,8 +31,8 @@ public class RogueUI : MonoBehaviour
     public void BtnOK()
     {
         PersistentSingleton<SoundManager>.Instance.PlaySystemSE(0);
-        // Stage 0 starts at level 21 and every other stage at level 20.
-        TempData.InitLevel(1, (stageID == 0) ? 21 : 20);
+        // Stage 0 starts at level 21 and every other stage at level 20, as level type 2 (rogue).
+        TempData.InitLevel(2, (stageID == 0) ? 21 : 20);
         CharacterUI.onUiSwitch?.Invoke(true);
     }
 
