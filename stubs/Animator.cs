@@ -1,0 +1,84 @@
+// Plain stand-in for the Unity engine (headless): an Animator without clips. A played or triggered name becomes
+// the current state; behaviours attached to a state name (AddBehaviour) get OnStateEnter/OnStateExit; any state
+// other than the default one returns to the default after stateLength seconds of scaled time * speed.
+// The animator is frozen while speed is 0 or its object is inactive, and starts again in its default state.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime, length;
+        public bool IsName(string name) => false;
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public partial class Animator : Behaviour
+    {
+        public string defaultState = "Idle";
+        public float stateLength = 1f;
+        public float speed = 1f;
+        // The last played or triggered name; its behaviours run at the animator's next update (after Update).
+        public string state;
+        public float stateTime;
+        public List<string> triggers = new List<string>();
+        string entered;
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
+
+        public void AddBehaviour(string stateName, StateMachineBehaviour behaviour)
+        {
+            if (!behaviours.TryGetValue(stateName, out var l)) behaviours[stateName] = l = new List<StateMachineBehaviour>();
+            l.Add(behaviour);
+        }
+
+        public void Play(string stateName)
+        {
+            if (stateName == state) return;
+            Engine.Log($"{name}: animator state {stateName}");
+            state = stateName;
+            stateTime = 0;
+        }
+        public void Play(string stateName, int layer) => Play(stateName);
+        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); stateTime = normalizedTime * stateLength; }
+
+        public void SetTrigger(string trigger)
+        {
+            triggers.Add(trigger);
+            Engine.Log($"{name}: animator trigger {trigger}");
+            if (trigger != state) { state = trigger; stateTime = 0; }
+        }
+        public void ResetTrigger(string trigger) { }
+        public void SetBool(string key, bool value) => parameters[key] = value;
+        public void SetFloat(string key, float value) => parameters[key] = value;
+        public void SetInteger(string key, int value) => parameters[key] = value;
+        public bool GetBool(string key) => parameters.TryGetValue(key, out var v) && v is bool b && b;
+        public float GetFloat(string key) => parameters.TryGetValue(key, out var v) && v is float f ? f : 0;
+        public int GetInteger(string key) => parameters.TryGetValue(key, out var v) && v is int i ? i : 0;
+
+        internal void Tick(float dt)
+        {
+            if (destroyed || !isActiveAndEnabled || !gameObject.inScene) return;
+            if (state == null) state = defaultState;
+            if (state == entered && state != defaultState && speed != 0)
+            {
+                stateTime += dt * speed;
+                if (stateTime >= stateLength - 1e-5f) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
+            }
+            if (state == entered) return;
+            string next = state;
+            if (entered != null && behaviours.TryGetValue(entered, out var exits))
+                foreach (var b in exits.ToArray()) Engine.Guard(() => b.OnStateExit(this, default, 0), b.GetType().Name + ".OnStateExit");
+            entered = next;
+            if (behaviours.TryGetValue(next, out var enters))
+                foreach (var b in enters.ToArray()) Engine.Guard(() => b.OnStateEnter(this, default, 0), b.GetType().Name + ".OnStateEnter");
+        }
+
+        internal void Deactivated() { state = entered = null; stateTime = 0; }
+    }
+}
