@@ -31,7 +31,7 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
-        public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
+        public override bool Equals(object o) => o is Object other ? ReferenceEquals(this, other) : o == null && destroyed;
         public override int GetHashCode() => id;
         public override string ToString() => IsNull(this) ? "null" : $"{name} ({GetType().Name})";
 

@@ -2,7 +2,7 @@
 // Shapes are boxes and circles (a rotated box counts by its bounding box). Each fixed step (1/60 s of scaled
 // time): gravity on Dynamic bodies, velocity moves Dynamic and Kinematic bodies, Dynamic bodies are pushed out
 // of solid colliders that have no Dynamic body (bounding-box push-out, the velocity into the surface zeroed).
-// Messages: a trigger collider and any other collider overlapping, at least one of them with a Rigidbody2D,
+// Messages: a trigger collider and any other collider overlapping, at least one of them on a non-Static body,
 // get OnTriggerEnter2D once, OnTriggerStay2D while they overlap, OnTriggerExit2D after; two solid colliders
 // touching, one of them on a Dynamic body, get OnCollisionEnter2D/Stay2D/Exit2D. Messages go to the collider's
 // object and to its body's object if that is another one; disabled scripts get them too, as in the engine.
@@ -194,21 +194,23 @@ namespace UnityEngine
         {
             var bodies = Engine.comps.OfType<Rigidbody2D>().Where(b => !b.destroyed && b.simulated && b.gameObject.activeInHierarchy).ToList();
             var all = Colliders(AllLayers).ToList();
+            var body = all.Select(c => c.attachedRigidbody).ToArray();
             foreach (var b in bodies) if (b.bodyType == RigidbodyType2D.Dynamic) b.velocity += gravity * b.gravityScale * dt;
             foreach (var e in Engine.comps.OfType<AreaEffector2D>().Where(e => !e.destroyed && e.isActiveAndEnabled).ToList())
             {
                 float ang = (e.forceAngle + (e.useGlobalAngle ? 0 : e.transform.eulerAngles.z)) * Mathf.Deg2Rad;
                 Vector2 f = new Vector2(Mathf.Cos(ang), Mathf.Sin(ang)) * e.forceMagnitude;
                 foreach (var area in all.Where(c => c.gameObject == e.gameObject && c.isTrigger))
-                    foreach (var b in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic && all.Any(c => c.attachedRigidbody == b && Overlap(area, c, 0))))
+                    foreach (var b in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic && all.Where((c, k) => body[k] == b).Any(c => Overlap(area, c, 0))))
                         b.velocity += f / Math.Max(b.mass, 1e-4f) * dt;
             }
             foreach (var b in bodies) if (b.bodyType != RigidbodyType2D.Static) b.transform.position += (Vector3)(b.velocity * dt);
 
             var touching = new HashSet<(Collider2D, Collider2D)>();
+            var solid = all.Where((o, k) => !o.isTrigger && body[k]?.bodyType != RigidbodyType2D.Dynamic).ToList();
             foreach (var b in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic))
-                foreach (var c in all.Where(c => !c.isTrigger && c.attachedRigidbody == b))
-                    foreach (var o in all.Where(o => !o.isTrigger && o.attachedRigidbody?.bodyType != RigidbodyType2D.Dynamic))
+                foreach (var c in all.Where((c, k) => !c.isTrigger && body[k] == b))
+                    foreach (var o in solid)
                     {
                         c.World(out var a1, out var a2); o.World(out var b1, out var b2);
                         float ox = Math.Min(a2.x, b2.x) - Math.Max(a1.x, b1.x), oy = Math.Min(a2.y, b2.y) - Math.Max(a1.y, b1.y);
@@ -223,14 +225,18 @@ namespace UnityEngine
                     }
 
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
+            var box = all.Select(c => { c.World(out var lo, out var hi); return (lo, hi); }).ToArray();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
+                    if (box[i].lo.x > box[j].hi.x + 0.01f || box[j].lo.x > box[i].hi.x + 0.01f || box[i].lo.y > box[j].hi.y + 0.01f || box[j].lo.y > box[i].hi.y + 0.01f) continue;
                     Collider2D x = all[i], y = all[j];
-                    if (x.gameObject == y.gameObject) continue;
-                    Rigidbody2D rx = x.attachedRigidbody, ry = y.attachedRigidbody;
-                    if ((object)rx == ry && rx != null || rx == null && ry == null) continue;
-                    if (x.isTrigger || y.isTrigger) { if (Overlap(x, y, 0)) now[Key(x, y)] = true; }
+                    Rigidbody2D rx = body[i], ry = body[j];
+                    if (x.gameObject == y.gameObject || (object)rx == ry && rx != null) continue;
+                    if (x.isTrigger || y.isTrigger)
+                    {
+                        if ((rx != null && rx.bodyType != RigidbodyType2D.Static || ry != null && ry.bodyType != RigidbodyType2D.Static) && Overlap(x, y, 0)) now[Key(x, y)] = true;
+                    }
                     else if ((rx?.bodyType == RigidbodyType2D.Dynamic || ry?.bodyType == RigidbodyType2D.Dynamic) && (touching.Contains(Key(x, y)) || Overlap(x, y, 0.01f))) now[Key(x, y)] = false;
                 }
             var before = pairs;

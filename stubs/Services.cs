@@ -94,7 +94,7 @@ namespace UnityEngine
             get
             {
                 if (data == null)
-                    data = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)) : new Dictionary<string, JsonElement>();
+                    data = File.Exists(path) && File.ReadAllText(path).Trim() != "" ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)) : new Dictionary<string, JsonElement>();
                 return data;
             }
         }
