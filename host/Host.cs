@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// What the engine would do from the project's assets: it knows every scene (a class named <Scene>Scene with a
+// static Build()) and every prefab table (a class named *Prefabs with a static Register()).
+public static class Host
+{
+    static readonly Type[] types = typeof(Host).Assembly.GetTypes();
+
+    // Call once per run (and after each Engine.Reset in tests).
+    public static void Setup ()
+    {
+        Engine.BuildScene = BuildScene;
+        foreach (Type t in types.Where(t => t.Name.EndsWith("Prefabs")))
+        {
+            t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);
+        }
+    }
+
+    public static bool BuildScene (string name)
+    {
+        Type scene = types.FirstOrDefault(t => t.Name == name + "Scene");
+        MethodInfo build = scene?.GetMethod("Build", BindingFlags.Public | BindingFlags.Static);
+        if (build == null)
+        {
+            return false;
+        }
+        // The persistent sound service sits in every scene; a second copy destroys itself.
+        SoundManagerPrefab();
+        build.Invoke(null, null);
+        return true;
+    }
+
+    static void SoundManagerPrefab ()
+    {
+        GameObject go = new GameObject("SoundManager");
+        SoundManager sm = go.AddComponent<SoundManager>();
+        foreach (string f in new[] { "AudioSourceBGM", "AudioSourceSE", "AudioSourcePlayer", "AudioSourceBoss" })
+        {
+            GameObject child = new GameObject(f);
+            child.transform.SetParent(go.transform, false);
+            Engine.Set(sm, f, child.AddComponent<AudioSource>());
+        }
+    }
+
+    // A blank child object with component T, as a scene or prefab holds one.
+    public static T Child<T> (GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+}
