@@ -194,51 +194,67 @@ namespace UnityEngine
         {
             var bodies = Engine.comps.OfType<Rigidbody2D>().Where(b => !b.destroyed && b.simulated && b.gameObject.activeInHierarchy).ToList();
             var all = Colliders(AllLayers).ToList();
-            var body = all.Select(c => c.attachedRigidbody).ToArray();
+            int n = all.Count;
+            var body = new Rigidbody2D[n];
+            var dyn = new bool[n];
+            for (int k = 0; k < n; k++) { body[k] = all[k].attachedRigidbody; dyn[k] = body[k] != null && body[k].bodyType == RigidbodyType2D.Dynamic; }
             foreach (var b in bodies) if (b.bodyType == RigidbodyType2D.Dynamic) b.velocity += gravity * b.gravityScale * dt;
             foreach (var e in Engine.comps.OfType<AreaEffector2D>().Where(e => !e.destroyed && e.isActiveAndEnabled).ToList())
             {
                 float ang = (e.forceAngle + (e.useGlobalAngle ? 0 : e.transform.eulerAngles.z)) * Mathf.Deg2Rad;
                 Vector2 f = new Vector2(Mathf.Cos(ang), Mathf.Sin(ang)) * e.forceMagnitude;
+                var pushed = new HashSet<Rigidbody2D>();
                 foreach (var area in all.Where(c => c.gameObject == e.gameObject && c.isTrigger))
-                    foreach (var b in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic && all.Where((c, k) => body[k] == b).Any(c => Overlap(area, c, 0))))
-                        b.velocity += f / Math.Max(b.mass, 1e-4f) * dt;
+                    for (int k = 0; k < n; k++)
+                        if (dyn[k] && Overlap(area, all[k], 0) && pushed.Add(body[k])) body[k].velocity += f / Math.Max(body[k].mass, 1e-4f) * dt;
             }
             foreach (var b in bodies) if (b.bodyType != RigidbodyType2D.Static) b.transform.position += (Vector3)(b.velocity * dt);
 
+            var lo = new Vector2[n];
+            var hi = new Vector2[n];
+            for (int k = 0; k < n; k++) all[k].World(out lo[k], out hi[k]);
             var touching = new HashSet<(Collider2D, Collider2D)>();
-            var solid = all.Where((o, k) => !o.isTrigger && body[k]?.bodyType != RigidbodyType2D.Dynamic).ToList();
-            foreach (var b in bodies.Where(b => b.bodyType == RigidbodyType2D.Dynamic))
-                foreach (var c in all.Where((c, k) => !c.isTrigger && body[k] == b))
-                    foreach (var o in solid)
-                    {
-                        c.World(out var a1, out var a2); o.World(out var b1, out var b2);
-                        float ox = Math.Min(a2.x, b2.x) - Math.Max(a1.x, b1.x), oy = Math.Min(a2.y, b2.y) - Math.Max(a1.y, b1.y);
-                        if (ox <= 0 || oy <= 0) continue;
-                        Vector2 push = ox < oy ? new Vector2(a1.x + a2.x < b1.x + b2.x ? -ox : ox, 0) : new Vector2(0, a1.y + a2.y < b1.y + b2.y ? -oy : oy);
-                        b.transform.position += (Vector3)push;
-                        Vector2 v = b.velocity;
-                        if (push.x * v.x < 0) v.x = 0;
-                        if (push.y * v.y < 0) v.y = 0;
-                        b.velocity = v;
-                        touching.Add(Key(c, o));
-                    }
-
-            var now = new Dictionary<(Collider2D, Collider2D), bool>();
-            var box = all.Select(c => { c.World(out var lo, out var hi); return (lo, hi); }).ToArray();
-            for (int i = 0; i < all.Count; i++)
-                for (int j = i + 1; j < all.Count; j++)
+            for (int i = 0; i < n; i++)
+            {
+                if (!dyn[i] || all[i].isTrigger) continue;
+                Rigidbody2D b = body[i];
+                for (int j = 0; j < n; j++)
                 {
-                    if (box[i].lo.x > box[j].hi.x + 0.01f || box[j].lo.x > box[i].hi.x + 0.01f || box[i].lo.y > box[j].hi.y + 0.01f || box[j].lo.y > box[i].hi.y + 0.01f) continue;
+                    if (dyn[j] || all[j].isTrigger) continue;
+                    float ox = Math.Min(hi[i].x, hi[j].x) - Math.Max(lo[i].x, lo[j].x), oy = Math.Min(hi[i].y, hi[j].y) - Math.Max(lo[i].y, lo[j].y);
+                    if (ox <= 0 || oy <= 0) continue;
+                    Vector2 push = ox < oy ? new Vector2(lo[i].x + hi[i].x < lo[j].x + hi[j].x ? -ox : ox, 0) : new Vector2(0, lo[i].y + hi[i].y < lo[j].y + hi[j].y ? -oy : oy);
+                    b.transform.position += (Vector3)push;
+                    for (int k = 0; k < n; k++) if ((object)body[k] == b) { lo[k] += push; hi[k] += push; }
+                    Vector2 v = b.velocity;
+                    if (push.x * v.x < 0) v.x = 0;
+                    if (push.y * v.y < 0) v.y = 0;
+                    b.velocity = v;
+                    touching.Add(Key(all[i], all[j]));
+                }
+            }
+
+            // Sweep along x over the bounding boxes; exact shape tests only for close pairs.
+            var now = new Dictionary<(Collider2D, Collider2D), bool>();
+            var order = Enumerable.Range(0, n).OrderBy(k => lo[k].x).ToArray();
+            for (int oi = 0; oi < n; oi++)
+            {
+                int i = order[oi];
+                for (int oj = oi + 1; oj < n; oj++)
+                {
+                    int j = order[oj];
+                    if (lo[j].x > hi[i].x + 0.01f) break;
+                    if (lo[i].y > hi[j].y + 0.01f || lo[j].y > hi[i].y + 0.01f) continue;
                     Collider2D x = all[i], y = all[j];
                     Rigidbody2D rx = body[i], ry = body[j];
-                    if (x.gameObject == y.gameObject || (object)rx == ry && rx != null) continue;
+                    if ((object)x.gameObject == y.gameObject || (object)rx == ry && (object)rx != null) continue;
                     if (x.isTrigger || y.isTrigger)
                     {
                         if ((rx != null && rx.bodyType != RigidbodyType2D.Static || ry != null && ry.bodyType != RigidbodyType2D.Static) && Overlap(x, y, 0)) now[Key(x, y)] = true;
                     }
-                    else if ((rx?.bodyType == RigidbodyType2D.Dynamic || ry?.bodyType == RigidbodyType2D.Dynamic) && (touching.Contains(Key(x, y)) || Overlap(x, y, 0.01f))) now[Key(x, y)] = false;
+                    else if ((dyn[i] || dyn[j]) && (touching.Contains(Key(x, y)) || Overlap(x, y, 0.01f))) now[Key(x, y)] = false;
                 }
+            }
             var before = pairs;
             pairs = now;
             foreach (var kv in now) Notify(kv.Key, kv.Value, before.ContainsKey(kv.Key) ? "Stay2D" : "Enter2D");
