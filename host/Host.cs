@@ -13,6 +13,7 @@ public static class Host
     public static void Setup ()
     {
         Engine.BuildScene = BuildScene;
+        Engine.RunFirst.Add(typeof(InputManager));
         foreach (Type t in types.Where(t => t.Name.EndsWith("Prefabs")))
         {
             t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);

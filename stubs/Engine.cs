@@ -99,7 +99,7 @@ namespace UnityEngine
             bool built;
             deferDepth++;
             try { built = BuildScene != null && BuildScene(name); } finally { deferDepth--; }
-            Log(built ? $"Scene {name} loaded" : $"Scene {name} is not built yet");
+            Log((built ? $"Scene {name} loaded" : $"Scene {name} is not built yet") + $" (game time {Time.time:0.00} s)");
             if (deferDepth == 0) foreach (var g in scene.ToList()) Wake(g);
         }
 

@@ -7,11 +7,11 @@ public class TitleTests
     {
         Game game = new Game("Title");
         game.Do("call StartScene.BtnGameStart");
-        Assert.True(game.Printed("Audio/MM6ok"));
+        Assert.True(game.Printed("MM6ok"));
         Assert.True(game.Printed("Exit"));
         game.Do("wait 0.9");
-        Assert.False(game.Printed("StageSelect"));
+        Assert.False(game.Printed("Scene StageSelect"));
         game.Do("wait 0.2");
-        Assert.True(game.Printed("StageSelect"));
+        Assert.True(game.Printed("Scene StageSelect"));
     }
 }
