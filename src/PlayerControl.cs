@@ -267,6 +267,7 @@ public class PlayerControl : Unit
             MoveAnim(0);
         }
     }
+    protected const int idle = 0, left = 1, right = 2;// MoveAnim's values
     protected virtual void MoveAnim(int i)
     {
         switch (i)
@@ -491,11 +492,11 @@ public class PlayerControl : Unit
     /// <param name="_maxHp"></param>
     /// <param name="_reMp"></param>
     /// <param name="_upgradeSpellCost"></param>
-    public void SwitchUpgradeBasic(int _maxHp, int _reMp, int _upgradeSpellCost)
+    public void SwitchUpgradeBasic(float _maxHp, int _reMp, int _upgradeSpellCost)
     {
         // Base stats are reset first (attack 10, speed 8, max MP 100). The support card and rogue
         // bonuses below then add on top of them.
-        MaximumHP = _maxHp;
+        MaximumHP = Mathf.RoundToInt(_maxHp);
         playerMP.SetMaxMpMaxOnly(100);
         playerMP.SetMpRegenPlus(_reMp);
         upgradeSpellCost = _upgradeSpellCost;

@@ -12,6 +12,7 @@ public class Unit : MonoBehaviour
     protected enum CharState
     {
         normal = 0,
+        instinct = 0,
         gameover = 1,
         oraora = 2
     }
@@ -121,6 +122,8 @@ public class Unit : MonoBehaviour
     public List<Buff> buffs;
 
     public bool isFacingRight = true;
+
+    private KillRewards killRewards;
 
     /// <summary>
     /// Order matters: Upgrade runs before InitHP, so MaximumHP changes made there start the unit at
@@ -619,6 +622,12 @@ public class Unit : MonoBehaviour
         ReColor();
         RemoveAllBuffs();
         Deathrattle();
+        killRewards?.Drop(isFacingRight);
+    }
+
+    public void HaveKillRewards(KillRewards _killRewards)
+    {
+        killRewards = _killRewards;
     }
 
     public virtual void Deathrattle()
@@ -1169,7 +1178,7 @@ public class Unit : MonoBehaviour
         animator.SetTrigger("JumpFire");
     }
 
-    protected void SetFloatFiring(int i)
+    protected void SetFloatFiring(float i)
     {
         animator.SetFloat("firing", i);
     }
