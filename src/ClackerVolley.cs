@@ -57,7 +57,7 @@ public class ClackerVolley : Bullet
         }
     }
 
-    public void StartMove(Unit _attacker, Vector2 v2, int dmg, bool _step1clear)//第一次撞到目標清除damager ignorelist
+    public void StartMove(Unit _attacker, Vector2 v2, int dmg, bool _step1clear = false)//第一次撞到目標清除damager ignorelist
     {
         damager.damage = dmg;
         PersistentSingleton<SoundManager>.Instance.PlaySE(bulletAudio, transform.position);

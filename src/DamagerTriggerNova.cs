@@ -25,7 +25,7 @@ public class DamagerTriggerNova : DamagerTrigger
 		}
 	}
 
-	public void Init(float _moveSpeedMult, float _dur, int _damage, bool _on)
+	public void Init(float _moveSpeedMult, float _dur, int _damage, bool _on = false)
 	{
 		moveSpeedMult = _moveSpeedMult;
 		dur = _dur;

@@ -30,7 +30,7 @@ public class GunnerVelocity : MonoBehaviour
             {
                 // The shot never turns more than 90 degrees away from the facing.
                 int front = buff ? 0 : 180;
-                angle = front + Mathf.RoundToInt(Mathf.Clamp(Mathf.DeltaAngle(front, angle), -90f, 90f));
+                angle = front + Mathf.Clamp((angle - front + 540) % 360 - 180, -90, 90);
             }
         }
         for (int i = 0; i < raycastAccurate; i++)
