@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -6,6 +7,7 @@ using UnityEngine;
 
 // The typed commands: what a player does through the engine (UI clicks, animation events, keys, mouse, waiting).
 //   call <Component>.<Method> [arg]   calls that method (private too) on the component in the loaded scene
+//   show <Component> [field ...]      prints each active object with that component, where it is, and those fields
 //   key <button> down|up, axis <name> <value>, mouse <x> <y> down|up, wait <seconds>, quit
 public static class Commands
 {
@@ -42,6 +44,9 @@ public static class Commands
                     break;
                 case "call":
                     Call(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
+                    break;
+                case "show":
+                    Show(w[1], w.Skip(2));
                     break;
                 default:
                     Console.WriteLine("unknown command: " + w[0]);
@@ -85,6 +90,20 @@ public static class Commands
         m.Invoke(c, args);
         Engine.Frame();
     }
+
+    // What the screen or the inspector would show: one line per object, e.g. "Bat-0 at (8, 2) CurrentHP=60".
+    public static void Show (string typeName, IEnumerable<string> fields)
+    {
+        foreach (Component c in Engine.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Component>()).Where(x => Is(x.GetType(), typeName)))
+        {
+            Vector3 p = c.transform.position;
+            Engine.Log(c.name + " at (" + p.x.ToString(inv) + ", " + p.y.ToString(inv) + ")"
+                + string.Concat(fields.Select(f => " " + f + "=" + Shown(Engine.Get(c, f)))));
+        }
+    }
+
+    static string Shown (object v) => v is TMPro.TMP_Text t ? t.text : v is UnityEngine.UI.Text u ? u.text
+        : v is Array a ? "[" + string.Join(", ", a.Cast<object>().Select(Shown)) + "]" : Convert.ToString(v, inv);
 
     static bool Is (Type t, string name)
     {
