@@ -102,13 +102,7 @@ public class LevelManager : Singleton<LevelManager>
         }
         levelOver = true;
         player.GetComponent<PlayerControl>().OnVictory();
-        // The best (lowest) clear time is kept.
-        int clearTime = Mathf.FloorToInt(levelTime);
-        int best = StageResultSL.GetStageClearTime(stageID);
-        if (best == StageResultSL.GetUnclear() || clearTime < best)
-        {
-            StageResultSL.SaveStageClearTime(stageID, clearTime);
-        }
+        StageResultSL.SaveStageClearTime(stageID, Mathf.FloorToInt(levelTime));
         PersistentSingleton<AchievementManager>.Instance.StageCleard(stageID);
         if (IsArcade())
         {
