@@ -1,7 +1,8 @@
 // Plain stand-in for the Unity engine (headless): 2D physics reduced to what the game queries.
 // Shapes are boxes and circles (a rotated box counts by its bounding box). Each fixed step (1/60 s of scaled
 // time): gravity on Dynamic bodies, velocity moves Dynamic and Kinematic bodies, Dynamic bodies are pushed out
-// of solid colliders that have no Dynamic body (bounding-box push-out, the velocity into the surface zeroed).
+// of solid colliders that have no Dynamic body (bounding-box push-out, the velocity into the surface zeroed,
+// or reversed by a bouncy PhysicsMaterial2D).
 // Messages: a trigger collider and any other collider overlapping, at least one of them with a Rigidbody2D,
 // get OnTriggerEnter2D once, OnTriggerStay2D while they overlap, OnTriggerExit2D after; two solid colliders
 // touching, one of them on a Dynamic body, get OnCollisionEnter2D/Stay2D/Exit2D. Messages go to the collider's
@@ -216,8 +217,8 @@ namespace UnityEngine
                         Vector2 push = ox < oy ? new Vector2(a1.x + a2.x < b1.x + b2.x ? -ox : ox, 0) : new Vector2(0, a1.y + a2.y < b1.y + b2.y ? -oy : oy);
                         b.transform.position += (Vector3)push;
                         Vector2 v = b.velocity;
-                        if (push.x * v.x < 0) v.x = 0;
-                        if (push.y * v.y < 0) v.y = 0;
+                        if (push.x * v.x < 0) v.x = Rebound(c, o, v.x);
+                        if (push.y * v.y < 0) v.y = Rebound(c, o, v.y);
                         b.velocity = v;
                         touching.Add(Key(c, o));
                     }
