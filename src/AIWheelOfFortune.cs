@@ -14,6 +14,12 @@ public class AIWheelOfFortune : AI
     /// </summary>
     Vector2[] moveV2 = new Vector2[3] { new Vector2(1, 4), new Vector2(12.5f, 4), new Vector2(24, 4) };
 
+    protected override void Upgrade()
+    {
+        SetHpSlider(Singleton<SliderBoss>.Instance.InitHpSlider(8));
+        ThirdUpgradeBasic();
+    }
+
     public override void AutoDecision()
     {
         if (!DecAction)

@@ -1,6 +1,8 @@
-// Plain stand-in for the Unity engine (headless): animation events. A clip's events are given per state name
-// (AddEvent); when the animator's state reaches an event's time, the named method is called on every
-// MonoBehaviour of the animator's object that has it, as the engine's clips do. Nothing fires while the
+// Plain stand-in for the Unity engine (headless): animation events and the default state's loop. A clip's
+// events are given per state name (AddEvent); when the animator's state reaches an event's time, the named
+// method is called on every MonoBehaviour of the animator's object that has it, as the engine's clips do.
+// LoopDefault(s) is a self-transition with exit time on the default state: it is entered again (its
+// behaviours' OnStateEnter run again) every s seconds it lasts. Nothing fires and no time passes while the
 // animator is frozen (speed 0) or inactive; a state that is entered again fires its events again.
 using System.Collections.Generic;
 
@@ -10,6 +12,13 @@ namespace UnityEngine
     {
         internal struct ClipEvent { public string state, function; public float time; public object arg; }
         internal List<ClipEvent> clipEvents;
+        internal float defaultLoop;
+
+        public void LoopDefault(float seconds)
+        {
+            defaultLoop = seconds;
+            if (gameObject.GetComponent<AnimationEventRelay>() == null) gameObject.AddComponent<AnimationEventRelay>();
+        }
 
         public void AddEvent(string stateName, float time, string function, object arg = null)
         {
@@ -26,13 +35,22 @@ namespace UnityEngine
     public sealed class AnimationEventRelay : MonoBehaviour
     {
         string lastState;
-        float lastTime;
+        float lastTime, inDefault;
 
         void LateUpdate()
         {
             Animator a = GetComponent<Animator>();
-            if (a == null || a.clipEvents == null || a.speed == 0 || !a.isActiveAndEnabled || a.state == null) return;
+            if (a == null || a.speed == 0 || !a.isActiveAndEnabled || a.state == null) return;
             bool entered = a.state != lastState || a.stateTime < lastTime;
+            inDefault = entered ? 0 : inDefault + Time.deltaTime * a.speed;
+            if (a.defaultLoop > 0 && a.state == a.defaultState && inDefault >= a.defaultLoop - 1e-5f)
+            {
+                // Entered again at the animator's next update.
+                a.Deactivated();
+                lastState = null;
+                return;
+            }
+            if (a.clipEvents == null) { lastState = a.state; lastTime = a.stateTime; return; }
             float from = lastTime;
             lastState = a.state;
             lastTime = a.stateTime;
