@@ -5,7 +5,7 @@ using TMPro;
 
 /// <summary>
 /// Shows a line of the bosses' talk by id for a few seconds, while the DialogueBox option is on.
-/// The lines are the "Dialogue" text data, one "id text" pair a line.
+/// The lines are the "Data/Dialogue" text, one "id text" pair a line.
 /// </summary>
 public class DialogueBox : Singleton<DialogueBox>
 {
@@ -25,7 +25,7 @@ public class DialogueBox : Singleton<DialogueBox>
         if (lines == null)
         {
             lines = new Dictionary<int, string>();
-            foreach (string line in Resources.Load<TextAsset>("Dialogue").text.Split('\n'))
+            foreach (string line in Resources.Load<TextAsset>("Data/Dialogue").text.Split('\n'))
             {
                 int space = line.IndexOf(' ');
                 if (space > 0)
