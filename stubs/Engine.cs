@@ -73,6 +73,9 @@ namespace UnityEngine
         // Drops every object, coroutine, pending load and loaded asset; time starts again at 0.
         public static void Reset()
         {
+            // As at quit: objects are disabled and destroyed, so static events lose their listeners.
+            inFrame = false;
+            foreach (var g in scene.Where(g => !g.destroyed && (object)g.m_Transform.m_Parent == null).ToList()) DestroyNow(g);
             foreach (var g in scene) g.destroyed = true;
             foreach (var c in comps) c.destroyed = true;
             scene.Clear(); comps.Clear(); coroutines.Clear(); toDestroy.Clear(); asyncOps.Clear(); assets.Clear();
