@@ -1,7 +1,8 @@
 // Plain stand-in for the Unity engine (headless): 2D physics reduced to what the game queries.
 // Shapes are boxes and circles (a rotated box counts by its bounding box). Each fixed step (1/60 s of scaled
 // time): gravity on Dynamic bodies, velocity moves Dynamic and Kinematic bodies, Dynamic bodies are pushed out
-// of solid colliders that have no Dynamic body (bounding-box push-out, the velocity into the surface zeroed).
+// of solid colliders that have no Dynamic body (bounding-box push-out, the velocity into the surface zeroed,
+// or reversed by a bouncy PhysicsMaterial2D).
 // Messages: a trigger collider and any other collider overlapping, at least one of them on a non-Static body,
 // get OnTriggerEnter2D once, OnTriggerStay2D while they overlap, OnTriggerExit2D after; two solid colliders
 // touching, one of them on a Dynamic body, get OnCollisionEnter2D/Stay2D/Exit2D. Messages go to the collider's
@@ -227,8 +228,8 @@ namespace UnityEngine
                     b.transform.position += (Vector3)push;
                     for (int k = 0; k < n; k++) if ((object)body[k] == b) { lo[k] += push; hi[k] += push; }
                     Vector2 v = b.velocity;
-                    if (push.x * v.x < 0) v.x = 0;
-                    if (push.y * v.y < 0) v.y = 0;
+                    if (push.x * v.x < 0) v.x = Rebound(all[i], all[j], v.x);
+                    if (push.y * v.y < 0) v.y = Rebound(all[i], all[j], v.y);
                     b.velocity = v;
                     touching.Add(Key(all[i], all[j]));
                 }
