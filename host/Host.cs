@@ -28,8 +28,9 @@ public static class Host
         {
             return false;
         }
-        // The persistent sound service sits in every scene; a second copy destroys itself.
+        // The persistent services sit in every scene; a second copy destroys itself.
         SoundManagerPrefab();
+        MenuParts.Achievements();
         build.Invoke(null, null);
         return true;
     }

@@ -32,7 +32,6 @@ public static class ArcadeScene
         Engine.Set(arcade, "selectUpgradeCard2", MenuParts.Object(up, "card2"));
         Engine.Set(arcade, "panelVictory", Panel(canvas, "panelVictory"));
         Engine.Set(arcade, "panelDefeat", Panel(canvas, "panelDefeat"));
-        MenuParts.Achievements();
     }
 
     static GameObject Panel (GameObject parent, string name)

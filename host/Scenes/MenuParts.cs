@@ -54,7 +54,7 @@ public static class MenuParts
 
     public static void CharacterPanel ()
     {
-        Achievements();
+
         new GameObject("TimeScale").AddComponent<TimeScale>();
         GameObject loading = new GameObject("Loading");
         loading.AddComponent<Animator>();
