@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// What a unit prefab's inspector holds where its builder sets nothing else: every unset serialized field of
+// the unit (and of its sub-units and relays, named AI*) gets a blank working part of its type. A GameObject
+// is a child with a sprite and an animator, a Transform a child; a damager a hit box reaching the player; a
+// gunner a muzzle with its own pool of projectiles of the kind it fires; a pool a few blank projectiles; a
+// sub-unit a body of its own, filled the same way; clips and sprites blank assets; an array eight of them
+// (twelve clips).
+public static class Parts
+{
+    static readonly Assembly game = typeof(AI).Assembly;
+
+    public static T Fill<T> (T c, params (string field, object value)[] set) where T : Component
+    {
+        foreach ((string field, object value) in set)
+        {
+            Engine.Set(c, field, value);
+        }
+        foreach (FieldInfo f in Fields(c.GetType()))
+        {
+            if (f.GetValue(c) == null || f.GetValue(c) is Array a && a.Length == 0)
+            {
+                f.SetValue(c, Make(c.gameObject, f.Name, f.FieldType));
+            }
+        }
+        return c;
+    }
+
+    // A unit's body: tagged "AI" on the layer the player's hits reach, deciding on each entry of its animator's
+    // "Idle", which it enters again every second it stays there.
+    public static void Body (GameObject go)
+    {
+        go.tag = "AI";
+        go.layer = LayerMask.NameToLayer("Player2");
+        Animator animator = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
+        animator.AddBehaviour("Idle", ScriptableObject.CreateInstance<AIAutoDecision>());
+        animator.LoopDefault(1);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+    }
+
+    // An object made of the given parts (a unit, a Bullet flight, a damager, relays ...) under go, or a
+    // template when go is null. A part with a "damager" field gets the object's damager.
+    public static GameObject Thing (GameObject parent, string name, params Type[] parts)
+    {
+        if (parent == null)
+        {
+            return Engine.Prefab(() => Thing(new GameObject(name), parts));
+        }
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return Thing(go, parts);
+    }
+
+    static GameObject Thing (GameObject go, Type[] parts)
+    {
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Animator>();
+        if (parts.Any(t => typeof(AI).IsAssignableFrom(t)))
+        {
+            Body(go);
+        }
+        else if (parts.Any(t => typeof(Bullet).IsAssignableFrom(t)))
+        {
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+        }
+        Component hurt = parts.Where(IsDamager).Select(t => Hurts(go, t)).LastOrDefault();
+        foreach (Type t in parts.Where(t => !IsDamager(t)))
+        {
+            Component c = go.AddComponent(t);
+            if (c is Bullet b)
+            {
+                b.dur = 5;
+            }
+            if (c is BulletVelocity v)
+            {
+                v.Speed = 10;
+            }
+            else if (hurt != null && Fields(t).Any(f => f.Name == "damager" && f.FieldType.IsInstanceOfType(hurt)))
+            {
+                Engine.Set(c, "damager", hurt);
+            }
+            if (c is Unit u)
+            {
+                u.MaximumHP = 1000;
+            }
+            if (t.Name.StartsWith("AI"))
+            {
+                Fill(c);
+            }
+        }
+        return go;
+    }
+
+    public static SimpleObjectPooler Pool (GameObject parent, string name, params Type[] parts)
+    {
+        SimpleObjectPooler pool = Thing(parent, name).AddComponent<SimpleObjectPooler>();
+        pool.GameObjectToPool = Thing(null, name + "Shot", parts);
+        pool.PoolSize = 3;
+        return pool;
+    }
+
+    static bool IsDamager (Type t)
+    {
+        return typeof(Damager).IsAssignableFrom(t) || typeof(DamagerTrigger).IsAssignableFrom(t);
+    }
+
+    static IEnumerable<FieldInfo> Fields (Type type)
+    {
+        for (Type t = type; t != null && t.Assembly == game && t != typeof(AI) && t != typeof(Unit); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized)
+                {
+                    yield return f;
+                }
+            }
+        }
+    }
+
+    static object Make (GameObject owner, string name, Type t)
+    {
+        if (t.IsArray)
+        {
+            Type e = t.GetElementType();
+            Array a = Array.CreateInstance(e, e == typeof(AudioClip) ? 12 : 8);
+            for (int i = 0; i < a.Length && !e.IsValueType; i++)
+            {
+                a.SetValue(Make(owner, name + i, e), i);
+            }
+            return a;
+        }
+        if (t == typeof(AudioClip) || t == typeof(Sprite))
+        {
+            return Resources.Load(owner.name + "/" + name, t);
+        }
+        if (t == typeof(GameObject) || t == typeof(Transform))
+        {
+            GameObject go = Thing(owner, name);
+            return t == typeof(GameObject) ? go : go.transform;
+        }
+        if (typeof(GunnerVelocity).IsAssignableFrom(t))
+        {
+            GunnerVelocity gunner = (GunnerVelocity)Thing(owner, name, t).GetComponent(t);
+            Type damager = t == typeof(GunnerVelocityDmg) ? typeof(Damager) : t == typeof(GunnerVelocityList) ? typeof(DamagerTriggerList) : null;
+            gunner.objectPooler = Pool(gunner.gameObject, "pool", new[] { typeof(BulletVelocity), damager }.Where(x => x != null).ToArray());
+            return gunner;
+        }
+        if (typeof(ObjectPooler).IsAssignableFrom(t))
+        {
+            return Pool(owner, name, typeof(BulletVelocity), typeof(Damager));
+        }
+        if (t == typeof(GunnerSummon) || t == typeof(GunnerPosition))
+        {
+            Component gunner = Thing(owner, name, t).GetComponent(t);
+            Engine.Set(gunner, "objectPooler", Pool(gunner.gameObject, "pool"));
+            return gunner;
+        }
+        if (typeof(Component).IsAssignableFrom(t) && t != typeof(Component) && !t.IsAbstract)
+        {
+            return Thing(owner, name, t == typeof(AI) ? typeof(AIZombie) : t).GetComponent(t);
+        }
+        return null;
+    }
+
+    // A damager of type t on go, reaching the player: a box damager checks its size, a trigger one its collider.
+    static Component Hurts (GameObject go, Type t)
+    {
+        if (typeof(DamagerTrigger).IsAssignableFrom(t))
+        {
+            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(2, 2);
+            return go.AddComponent(t);
+        }
+        Damager d = (Damager)go.AddComponent(t);
+        d.size = new Vector2(2, 2);
+        d.Layers = LayerMask.GetMask("Player1");
+        return d;
+    }
+}

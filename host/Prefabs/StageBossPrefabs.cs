@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+// The stage bosses besides Avdol (BossPrefabs): each a prefab under "Boss/<stage id>", the path LevelManager
+// loads. A builder names only the parts that differ from the blank ones Parts.Fill gives every other field.
+public static class StageBossPrefabs
+{
+    static readonly Type Hit = typeof(Damager), Knock = typeof(DamagerTriggerKnockback), Fly = typeof(BulletVelocity), Towards = typeof(BulletLinearTowards), SetDmg = typeof(DamagerSetDmg);
+
+    static readonly Dictionary<int, Func<GameObject>> bosses = new Dictionary<int, Func<GameObject>>
+    {
+        { 1, () => Boss<AIKakyoin>("Kakyoin", Pool("pollerEmerald", Fly, Hit, typeof(KakyoinEmerald))) },
+        { 2, () => Boss<AIPolnareff>("Polnareff") },
+        { 3, () => Boss<AIDarkBlueMoon>("DarkBlueMoon") },
+        { 4, () => Boss<AIStrength>("Strength", Sub<AIStrengthHanger>("hanger"), Made("aiStrengthBullet", typeof(AIStrengthFan), Hit),
+            ("jumpJumpGO", go => new[] { Parts.Thing(null, "warning"), Parts.Thing(null, "rope", Hit, SetDmg) })) },
+        { 5, () => Boss<AIEbonyDevil>("EbonyDevil") },
+        { 6, () => Boss<AIYellowTemperance>("YellowTemperance", Mp()) },
+        { 7, () => Boss<AIHolHorse>("HolHorse", Made("hangedManGO", typeof(AIHangedMan))) },
+        { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune") },
+        { 9, () => Boss<AIEnya>("Enya") },
+        { 10, () => Boss<AIDeath13>("Death13", Pool("gunnerPooler", typeof(AIDeath13Gun))) },
+        { 11, () => Boss<AIJudgement>("Judgement", ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
+            Parts.Thing(null, "sister", typeof(AIJudgementSister)), Parts.Thing(null, "avdol", typeof(AIJudgementAvdol)),
+            Parts.Thing(null, "candle", typeof(AICandle)), Parts.Thing(null, "art") })) },
+        { 12, () => Boss<AIHighPriestess1>("HighPriestess1") },
+        { 13, () => Boss<AINDoul>("NDoul") },
+        { 14, () => Boss<AIAnubis>("Anubis") },
+        { 15, () => Boss<AIMariah>("Mariah", Pool("poolerKnife", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("poolerBicycle", Towards, Hit),
+            Pool("poolerJumpJump", Towards, Hit), Pool("poolerSpell", Towards, Hit), Pool("poolerTrap", typeof(AIMariahTrap))) },
+        { 16, () => Boss<AIPetShop>("PetShop", Pool("jumpJumpPooler", Hit, SetDmg)) },
+        { 17, () => Boss<AIVanillaIce>("VanillaIce") },
+        { 18, () => Boss<AIDio>("Dio", Pool("poolerJumpAttack", Hit, SetDmg)) },
+        { 22, () => Boss<AIEsidisi>("Esidisi") },
+        { 23, () => Boss<AITartaglia>("Tartaglia") },
+        { 25, () => Boss<AIRyuHayabusa>("RyuHayabusa", Made("aiRyuHayabusaStarGO", typeof(AIRyuHayabusaStar), Hit)) },
+        { 26, () => Boss<AIHighDio>("HighDio", Pool("poolerJumpJump", Hit, SetDmg)) },
+        { 27, () => Boss<AISimon>("Simon", Made("aiSimonCrossGO", typeof(AISimonCross), Hit)) },
+        { 28, () => Boss<AIAnubisPolnareff>("AnubisPolnareff") },
+        { 29, () => Events(Boss<AIRisottoNero>("RisottoNero", Pool("poolerMoveAttack", typeof(AIRisottoNeroGunner))),
+            ("Death", 0.2f, "AnimDeathEvent"), ("Death", 0.5f, "AnimDeathExit"), ("Death", 0.9f, "AnimDeathExit1")) },
+        { 30, () => Boss<AIRedHot>("RedHot", Made("elec", Hit, SetDmg)) },
+        { 31, () => Boss<AIWamuu>("Wamuu") },
+        { 32, () => Boss<AISans>("Sans", Mp()) },
+        { 33, () => Boss<AITomiokaGiyuu>("TomiokaGiyuu", Mp()) },
+        { 34, () => Boss<AIRockman>("Rockman", Pool("fireCandlePooler", Towards, Hit)) },
+        { 35, () => Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)) },
+        { 38, () => With(Boss<AISabito>("Sabito"), go => Parts.Thing(go, "stone")) },
+        { 39, () => Boss<AIAkaza>("Akaza") },
+        { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi") },
+        { 42, () => Boss<AIFugo>("Fugo", Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
+        { 43, () => Boss<AIBucciarati>("Bucciarati") },
+        { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg)) },
+        { 45, () => Boss<AIKars>("Kars", Mp()) },
+        { 46, () => Events(Boss<AIKarsULF>("KarsULF", Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
+            ("stoneManager", go => Parts.Fill(Parts.Thing(go, "stones").AddComponent<StoneManager>(), ("attackSpeed", new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })))),
+            ("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit")) },
+        { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
+        { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Pool("effectBomb", Knock)) },
+        { 49, () => Boss<AIPlanetWaves>("PlanetWaves") },
+        { 50, () => Boss<AIDoppio>("Doppio") },
+        { 51, () => Boss<AIDiavolo>("Diavolo") },
+        { 52, () => Boss<AIDracula>("Dracula", Pool("poolerKnife", Towards, Hit), Pool("poolerEffect", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("effectBomb", Knock)) },
+    };
+
+    public static void Register ()
+    {
+        foreach (KeyValuePair<int, Func<GameObject>> boss in bosses)
+        {
+            Engine.Prefabs["Boss/" + boss.Key] = boss.Value;
+        }
+    }
+
+    // A part the builder gives a field, made once the boss's body exists.
+    static GameObject Boss<T> (string name, params (string field, Func<GameObject, object> make)[] set) where T : AI
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector2(20, 4);
+        go.AddComponent<SpriteRenderer>();
+        Parts.Body(go);
+        T boss = go.AddComponent<T>();
+        boss.MaximumHP = 1000;
+        Parts.Fill(boss, set.Select(s => (s.field, s.make(go))).ToArray());
+        return go;
+    }
+
+    static (string, Func<GameObject, object>) Pool (string field, params Type[] parts)
+    {
+        return (field, go => Parts.Pool(go, field, parts));
+    }
+
+    // A template the boss instantiates.
+    static (string, Func<GameObject, object>) Made (string field, params Type[] parts)
+    {
+        return (field, go => Parts.Thing(null, field, parts));
+    }
+
+    static (string, Func<GameObject, object>) Sub<T> (string field) where T : AI
+    {
+        return (field, go => Parts.Thing(go, field, typeof(T)).GetComponent<T>());
+    }
+
+    // Other parts of the boss's stage, which the boss finds by name.
+    static GameObject With (GameObject go, Action<GameObject> add)
+    {
+        add(go);
+        return go;
+    }
+
+    // The clips' animation events: state, time, method.
+    static GameObject Events (GameObject go, params (string state, float time, string function)[] events)
+    {
+        foreach ((string state, float time, string function) in events)
+        {
+            go.GetComponent<Animator>().AddEvent(state, time, function);
+        }
+        return go;
+    }
+
+    // The boss's magic gauge, on the boss itself.
+    static (string, Func<GameObject, object>) Mp ()
+    {
+        return ("bossMP", go => go.AddComponent<BossMP>());
+    }
+}
