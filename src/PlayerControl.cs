@@ -115,8 +115,8 @@ public class PlayerControl : Unit
     /// <summary>
     /// 跳跃的话就执行 body2D.velocity = new Vector2(body2D.velocity.x, jumpVelocity)
     /// </summary>
-    protected float jumpVelocity;// 就是跳跃的GetKeyDown的时候输入给body2D的velocity y, 并不是指向单位的表示跳跃高度的量
-    protected float airJumpVelocity;// 空中跳
+    [SerializeField] protected float jumpVelocity;// 就是跳跃的GetKeyDown的时候输入给body2D的velocity y, 并不是指向单位的表示跳跃高度的量
+    [SerializeField] protected float airJumpVelocity;// 空中跳
     readonly int airJumpTimes = 1;// 空中跳次数
     protected int curAirJumpTime;// 当前剩余空中跳
     protected float vy;// 正坐标是跳跃，负坐标是落

@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// The playable characters, prefabs under "Player/<character id>" (the path LevelManager loads), and the
+// weapons that risk cards bring, under "Weapons/<name>" (PlayerControl.GetRiskCard). A character is its class
+// (a PlayerControl where it has none of its own) on a body tagged "Player" on layer Player1, with its mana,
+// its ground checks, its stand, and the shared effects. Its animator and its stand's carry what the clips
+// would: the PlayerIdle, PlayerSpell and PlayerSpellAir behaviours, the hit boxes a state switches on (Clip),
+// and the animation events that fire shots. Every other unset inspector field gets a blank working part
+// (Fill): a hit box on the enemies' layer, a muzzle with its pool of shots, a pool, a child, a blank clip.
+public static class PlayerPrefabs
+{
+    static readonly Assembly game = typeof(PlayerControl).Assembly;
+    static readonly string[] weapons = { "Mines", "AvdolSpt", "FlameGuard", "Bedlam", "SpinnersSnareEX", "SpinnersSnare",
+        "Runaway", "Death13", "LightningBolt", "PlungingInside", "JotaroSpt", "HermitPurple", "NaturesAttendants", "Shockwave", "SplinterBlast" };
+
+    public static void Register ()
+    {
+        for (int id = 0; id <= 10; id++)
+        {
+            int i = id;
+            Engine.Prefabs["Player/" + i] = () => Build(i);
+        }
+        foreach (string w in weapons)
+        {
+            Engine.Prefabs["Weapons/" + w] = () => Weapon(w);
+        }
+    }
+
+    // The character of a character id (0 to 10, as PlayerControl.CharName and BasicID number them).
+    public static GameObject Build (int id)
+    {
+        switch (id)
+        {
+            case 0:
+                return Body<Jotaro>(id, Stand<StandStarP>(("Attack", 0.3f, "AnimAttackClear"), ("Attack", 0.6f, "AnimAttackClear"), ("JumpJump", 0.1f, "AnimJumpJumpArt")),
+                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell");
+            case 1:
+                return Body<Kakyoin>(id, Stand<StandHGreen>(("Attack", 0.2f, "AnimAttack", 0), ("MoveAttack", 0.2f, "AnimAttack", 1), ("JumpAttack", 0.2f, "AnimAttack", 0), ("Spell1", 0.1f, "AnimSpell1")),
+                    ("JumpJump", 0.1f, "AnimJumpJump"));
+            case 2:
+                return Body<Polnareff>(id, Stand<StandSilverC>(("Attack", 0.3f, "AnimAttack"), ("Spell", 0.5f, "AnimSpellFire")),
+                    "Attack", "MoveAttack", "JumpAttack", ("Spell", 0.1f, "AnimSpell"));
+            case 3:
+                return Body<PlayerControl>(id, Stand<StandMRed>(("JumpJump", 0.2f, "AnimJumpJump"), ("Spell", 0.2f, "AnimSpellShoot")), "Attack", "MoveAttack");
+            case 4:
+                return Body<Dio>(id, Stand<StandTheWorld>(("Attack", 0.3f, "AnimListClear"), ("Attack", 0.6f, "AnimListClear")),
+                    "Attack", "MoveAttack", "JumpAttack", ("JumpAttack", 0.2f, "AnimKnife", 0), ("Slam", 0.3f, "AnimGround"), ("Spell", 0.1f, "AnimSpell"), ("Spell1", 0.3f, "AnimSpell1Effect"));
+            case 5:
+            case 10:
+                return Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Spell", 0.2f, "AnimSpell", 0), ("Slam", 0.3f, "AnimSlam1"));
+            case 6:
+                return Body<Jolyne>(id, Stand<StandStoneFree>(("Attack", 0.3f, "AnimClearIgnoreList"), ("MoveAttack", 0.1f, "AnimMoveAttackFire"), ("MoveAttack", 0.6f, "AnimMoveAttackBack")),
+                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "SpellAir", ("JumpJump", 0.1f, "AnimJumpJump"));
+            case 7:
+                return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpJump", 0.2f, "AnimJumpJumpFire"));
+            case 8:
+                return Body<PlayerControl>(id, null, "Attack", "MoveAttack", "JumpAttack");
+            case 9:
+                return Body<Giorno>(id, Stand<StandGoldE>(("JumpJump", 0.2f, "AnimJumpJump"), ("Attack", 0.3f, "AnimClearIgnoreList")),
+                    "Attack", "MoveAttack", "MoveAttack_1", "JumpAttack", "JumpJump", ("Spell", 0.1f, "AnimSpell"), ("Spell_2", 0.2f, "AnimTree"));
+        }
+        return null;
+    }
+
+    // The stand of a character, with its animator's events.
+    static Func<GameObject, PlayerStand> Stand<T> (params object[] events) where T : PlayerStand
+    {
+        return root =>
+        {
+            T stand = Host.Child<T>(root, "Stand");
+            stand.gameObject.AddComponent<SpriteRenderer>();
+            Events(stand.gameObject.AddComponent<Animator>(), events);
+            return stand;
+        };
+    }
+
+    // hitStates[i] is the state that switches hit box i (of the stand, or else of the character) on; the
+    // other entries are the character's animation events.
+    static GameObject Body<T> (int id, Func<GameObject, PlayerStand> stand, params object[] parts) where T : PlayerControl
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.tag = "Player";
+        go.layer = 9;
+        go.transform.position = new Vector3(5, 4.5f, 0);
+        go.AddComponent<SpriteRenderer>();
+        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+        body.gravityScale = 5;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        Animator animator = go.AddComponent<Animator>();
+        animator.AddBehaviour("Idle", ScriptableObject.CreateInstance<PlayerIdle>());
+        foreach (string s in new[] { "Spell", "Spell1", "Spell_1", "Spell_2", "Combo" })
+        {
+            animator.AddBehaviour(s, ScriptableObject.CreateInstance<PlayerSpell>());
+        }
+        foreach (string s in new[] { "SpellAir", "ComboAir" })
+        {
+            animator.AddBehaviour(s, ScriptableObject.CreateInstance<PlayerSpellAir>());
+        }
+        Events(animator, parts);
+        PlayerMP mp = go.AddComponent<PlayerMP>();
+        Engine.Set(mp, "MaximumMP", 100);
+        Effects(go);
+
+        T pc = go.AddComponent<T>();
+        Engine.Set(pc, "charName", Math.Min(id, 9));
+        Transform[] feet = { Host.Child<Transform>(go, "groundCheck0"), Host.Child<Transform>(go, "groundCheck1") };
+        feet[0].localPosition = new Vector3(-0.4f, -1.1f, 0);
+        feet[1].localPosition = new Vector3(0.4f, -1.1f, 0);
+        Engine.Set(pc, "groundCheck", feet);
+        // What the classes' own Upgrade sets; a character with no class of its own keeps these.
+        pc.MaximumHP = 150;
+        Engine.Set(pc, "jumpVelocity", 20f);
+        Engine.Set(pc, "airJumpVelocity", 10f);
+        PlayerStand s0 = stand?.Invoke(go);
+        pc.playerStand = s0;
+        GameObject hits = s0 != null ? s0.gameObject : go;
+        string[] hitStates = parts.OfType<string>().ToArray();
+        Damager[] boxes = hitStates.Select((s, i) => Hit(hits, "hit" + i, false)).ToArray();
+        Component owner = s0 != null ? (Component)s0 : pc;
+        FieldInfo field = owner.GetType().GetField(s0 != null ? "damager" : "damagers", BindingFlags.Instance | BindingFlags.NonPublic);
+        field?.SetValue(owner, boxes);
+        foreach (var g in hitStates.Select((s, i) => (s, i)).GroupBy(x => x.s))
+        {
+            Clip clip = ScriptableObject.CreateInstance<Clip>();
+            clip.on = g.Select(x => "hit" + x.i).ToArray();
+            hits.GetComponent<Animator>().AddBehaviour(g.Key, clip);
+        }
+        foreach (Damager d in boxes)
+        {
+            d.damage = 20;
+        }
+        if (s0 != null)
+        {
+            Fill(s0, go);
+        }
+        Fill(pc, go);
+        return go;
+    }
+
+    // The (state, time, function[, int argument]) entries among parts.
+    static void Events (Animator animator, object[] parts)
+    {
+        foreach (object p in parts)
+        {
+            if (p is ValueTuple<string, float, string> e)
+            {
+                animator.AddEvent(e.Item1, e.Item2, e.Item3);
+            }
+            else if (p is ValueTuple<string, float, string, int> e4)
+            {
+                animator.AddEvent(e4.Item1, e4.Item2, e4.Item3, e4.Item4);
+            }
+        }
+    }
+
+    // What a clip keys on: the named children of the animator's object are on while its state plays.
+    public class Clip : StateMachineBehaviour
+    {
+        public string[] on;
+
+        public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            foreach (string n in on)
+            {
+                animator.transform.Find(n).gameObject.SetActive(true);
+            }
+        }
+
+        public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            foreach (string n in on)
+            {
+                animator.transform.Find(n).gameObject.SetActive(false);
+            }
+        }
+    }
+
+    // The shared jump, landing, dash, ghost, death and ice effects the characters ask for.
+    static void Effects (GameObject parent)
+    {
+        CommonEffectGunner effects = Host.Child<CommonEffectGunner>(parent, "CommonEffectGunner");
+        Fill(effects, parent);
+    }
+
+    // A risk card's weapon: its class on a blank object, its parts filled in.
+    static GameObject Weapon (string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Animator>();
+        Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
+        return go;
+    }
+
+    // A hit box in front of its owner, reaching the enemies' layer; on a character, its stand or a weapon it
+    // is off until a state (or the weapon) switches it on.
+    static Damager Hit (GameObject parent, string name, bool on)
+    {
+        Damager d = Host.Child<Damager>(parent, name);
+        d.transform.localPosition = new Vector3(1.5f, 0, 0);
+        d.size = new Vector2(3, 2);
+        d.Layers = LayerMask.GetMask("Player2");
+        d.gameObject.SetActive(on);
+        return d;
+    }
+
+    // A pooled thing: a shot (a body flying at its speed, with a hit box on the enemies' layer, breaking on a
+    // hit) or an effect that ends after a second; with its part, filled in (a summon ends on its own).
+    static GameObject Thing (string name, bool shot, Type part = null)
+    {
+        return Engine.Prefab(() =>
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<Animator>();
+            if (shot)
+            {
+                go.AddComponent<BulletVelocity>().Speed = 15;
+                Damager d = go.AddComponent<Damager>();
+                d.size = Vector2.one;
+                d.Layers = LayerMask.GetMask("Player2");
+                go.AddComponent<BulletHit>();
+            }
+            if (part == null || !typeof(AI).IsAssignableFrom(part))
+            {
+                (go.GetComponent<Bullet>() ?? go.AddComponent<Bullet>()).dur = shot ? 2 : 1;
+            }
+            if (part != null)
+            {
+                Component c = go.GetComponent(part) ?? go.AddComponent(part);
+                if (c is Damager d)
+                {
+                    d.size = new Vector2(3, 3);
+                    d.Layers = LayerMask.GetMask("Player2");
+                }
+                Fill(c, go);
+            }
+            return go;
+        });
+    }
+
+    // The things some pools and gunners hand out, by "class.field".
+    static readonly Dictionary<string, (Type part, bool shot)> pooled = new Dictionary<string, (Type, bool)>
+    {
+        ["Dio.slamPooler"] = (typeof(DamagerSetDmg), false),
+        ["Dio.gunnerKnife"] = (typeof(DioKnife), true),
+        ["Tanjirou.poolerSlam"] = (typeof(DamagerSetDmg), false),
+        ["Kakyoin.pollerEmerald"] = (typeof(KakyoinEmerald), false),
+        ["Kakyoin.pollerBullet"] = (null, true),
+        ["Polnareff.pollerJj1"] = (typeof(SilverChariotJumpJump), false),
+        ["Joestar.card51Pooler"] = (null, true),
+        ["Joestar.effectBomb"] = (typeof(Damager), false),
+        ["Joestar.moveAttackBullet"] = (typeof(ClackerVolley), false),
+        ["StandGoldE.gunnerSummon"] = (typeof(GrnSnake), false),
+        ["StandGoldE.gunnerSummon1"] = (typeof(GrnSnake), false),
+        ["StandMRed.gunnerSummon"] = (typeof(FireCandle), false),
+        ["Giorno.gunnerSummon"] = (typeof(GrnTree), false),
+    };
+
+    static SimpleObjectPooler Pool (GameObject parent, string name, GameObject template)
+    {
+        SimpleObjectPooler pool = Host.Child<SimpleObjectPooler>(parent, name);
+        pool.GameObjectToPool = template;
+        pool.PoolSize = 3;
+        return pool;
+    }
+
+    // Every unset inspector field of c: a part of the character (its stand, mana) where it has one, else a
+    // blank working part of the field's type.
+    static T Fill<T> (T c, GameObject root) where T : Component
+    {
+        for (Type t = c.GetType(); t != null && t.Assembly == game && t != typeof(Unit); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
+                object v = f.GetValue(c);
+                if (serialized && (v == null || v is Array a && a.Length == 0 || v is UnityEngine.Object o && o == null))
+                {
+                    f.SetValue(c, Make(c.gameObject, root, f.Name, f.FieldType, t.Name + "." + f.Name));
+                }
+            }
+        }
+        return c;
+    }
+
+    static object Make (GameObject owner, GameObject root, string name, Type t, string key)
+    {
+        pooled.TryGetValue(key, out var thing);
+        if (t.IsArray)
+        {
+            Type e = t.GetElementType();
+            Array a = Array.CreateInstance(e, 5);
+            for (int i = 0; i < a.Length; i++)
+            {
+                a.SetValue(Make(owner, root, name + i, e, key), i);
+            }
+            return a;
+        }
+        if (t == typeof(AudioClip) || t == typeof(Sprite))
+        {
+            return Resources.Load(root.name + "/" + name, t);
+        }
+        if (typeof(Unit).IsAssignableFrom(t) || typeof(PlayerStand).IsAssignableFrom(t) || typeof(UnitMP).IsAssignableFrom(t))
+        {
+            return root.GetComponentsInChildren<Component>(true).FirstOrDefault(t.IsInstanceOfType);
+        }
+        if (t == typeof(GameObject) && thing.part != null)
+        {
+            return Thing(name, thing.shot, thing.part);
+        }
+        if (t == typeof(GameObject) || t == typeof(Transform))
+        {
+            Transform child = Host.Child<Transform>(owner, name);
+            return t == typeof(Transform) ? child : child.gameObject;
+        }
+        if (typeof(Damager).IsAssignableFrom(t))
+        {
+            return Hit(owner, name, owner.GetComponent<Rigidbody2D>() != null && owner.GetComponent<PlayerControl>() == null);
+        }
+        if (typeof(ObjectPooler).IsAssignableFrom(t))
+        {
+            return Pool(owner, name, Thing(name + "Thing", thing.shot, thing.part));
+        }
+        if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+        {
+            Component c = Host.Child<Transform>(owner, name).gameObject.AddComponent(t);
+            if (c is GunnerVelocity || c is GunnerSummon || c is GunnerPosition)
+            {
+                Engine.Set(c, "objectPooler", Pool(c.gameObject, "pool", Thing(name + "Thing", thing.shot || c is GunnerVelocity, thing.part)));
+            }
+            return t.Assembly == game ? Fill(c, root) : c;
+        }
+        return null;
+    }
+}
