@@ -123,4 +123,113 @@ public class CombatTests
         game.Do("wait 3");
         Assert.InRange(dio.CurrentHP, hp + 2, hp + 3);
     }
+
+    // A pool of shots flying at speed 10 and a muzzle firing them.
+    static GunnerVelocity Muzzle (Vector3 position)
+    {
+        GameObject go = new GameObject("Muzzle");
+        go.SetActive(false);
+        go.transform.position = position;
+        SimpleObjectPooler pool = go.AddComponent<SimpleObjectPooler>();
+        pool.GameObjectToPool = Engine.Prefab(() =>
+        {
+            GameObject shot = new GameObject("Shot");
+            shot.AddComponent<Rigidbody2D>().gravityScale = 0;
+            shot.AddComponent<BulletVelocity>().Speed = 10;
+            return shot;
+        });
+        GunnerVelocity gunner = go.AddComponent<GunnerVelocity>();
+        gunner.objectPooler = pool;
+        go.SetActive(true);
+        return gunner;
+    }
+
+    static int[] Angles () => Object.FindObjectsOfType<BulletVelocity>().Where(b => b.GetComponent<Rigidbody2D>().velocity != Vector2.zero)
+        .Select(b => Mathf.RoundToInt(Mathf.Atan2(b.GetComponent<Rigidbody2D>().velocity.y, b.GetComponent<Rigidbody2D>().velocity.x) * Mathf.Rad2Deg)).OrderBy(a => a).ToArray();
+
+    [Fact]
+    public void UnitDamageResolution ()
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, 0);
+        // An enemy hit box on the player hurts nothing while a spell makes the player invulnerable.
+        GameObject box = new GameObject("EnemyHit");
+        box.transform.position = player.transform.position;
+        Damager hit = box.AddComponent<Damager>();
+        hit.size = new Vector2(2, 2);
+        hit.Layers = LayerMask.GetMask("Player1");
+        hit.damage = 30;
+        player.PlayerSpell(true);
+        game.Do("wait 0.1");
+        Assert.Equal(150, player.CurrentHP);
+        player.PlayerSpell(false);
+        hit.ClearIgnoreList();
+        game.Do("wait 0.1");
+        Assert.Equal(120, player.CurrentHP);
+        Object.Destroy(box);
+
+        // Bulwark blocks to a fifth what comes from the front only; DamageBlock blocks at its chance, at least 1.
+        Unit enemy = Enemy(player.transform.position + new Vector3(5, 0, 0));
+        Engine.Set(enemy, "Bulwark", true);
+        enemy.GetDamage(enemy.transform.position + Vector3.right, 50, 0, 0, false);
+        Assert.Equal(90, enemy.CurrentHP);
+        enemy.GetDamage(enemy.transform.position + Vector3.left, 50, 0, 0, false);
+        Assert.Equal(40, enemy.CurrentHP);
+        Engine.Set(enemy, "DamageBlock", true);
+        Engine.Set(enemy, "DamageBlockProcChance", 1f);
+        enemy.GetDamage(enemy.transform.position + Vector3.left, 3, 0, 0, false);
+        Assert.Equal(39, enemy.CurrentHP);
+
+        // Its death drops its kill rewards.
+        GunnerVelocity drop = Muzzle(enemy.transform.position);
+        Engine.Set(enemy.gameObject.AddComponent<KillRewardsItems>(), "gunnerDrop", new[] { drop });
+        game.Do("wait 0.1");
+        enemy.GetDamage(Vector2.zero, 200, 0, 0, false);
+        Assert.Equal(0, enemy.CurrentHP);
+        Assert.Single(Angles());
+    }
+
+    [Fact]
+    public void DiosTimeStopFreezesShotsAndPlatformsUntilItEnds ()
+    {
+        Game game = new Game();
+        Level(game, 4);
+        GunnerVelocity gunner = Muzzle(new Vector3(3, 10, 0));
+        gunner.Fire(true);
+        GameObject shot = Object.FindObjectOfType<BulletVelocity>().gameObject;
+        shot.tag = "Bullet";
+        GameObject go = new GameObject("Platform");
+        go.tag = "MovingPlatform";
+        MovingPlatform platform = go.AddComponent<MovingPlatform>();
+        platform.PathElements.Add(new PathMovementElement { PathElementPosition = Vector3.right * 10 });
+        game.Do("call Dio.AnimSpell", "wait 1");
+        Assert.Equal(Vector2.zero, shot.GetComponent<Rigidbody2D>().velocity);
+        Vector3 at = go.transform.position;
+        game.Do("wait 1");
+        Assert.Equal(at, go.transform.position);
+        game.Do("wait 3.5");
+        Assert.Equal(10, shot.GetComponent<Rigidbody2D>().velocity.x, 1);
+        Assert.NotEqual(at, go.transform.position);
+    }
+
+    [Fact]
+    public void AShootersSpreadCentresOnItsAngleMirroredWhenFacingLeftOrAimsAtItsTarget ()
+    {
+        new Game("Title");
+        GunnerVelocity gunner = Muzzle(Vector3.zero);
+        gunner.shootAngle = 10;
+        gunner.raycastAccurate = 3;
+        gunner.angleDistance = 20;
+        gunner.Fire(false);
+        Assert.Equal(new[] { -170, 150, 170 }, Angles());
+        foreach (BulletVelocity b in Object.FindObjectsOfType<BulletVelocity>())
+        {
+            b.gameObject.SetActive(false);
+        }
+        gunner.raycastAccurate = 1;
+        Transform target = new GameObject("Target").transform;
+        target.position = new Vector3(0, 5, 0);
+        gunner.Fire(false, target);
+        Assert.Equal(new[] { 90 }, Angles());
+    }
 }
