@@ -56,7 +56,7 @@ public static class PlayerPrefabs
                 return Body<Jolyne>(id, Stand<StandStoneFree>(("Attack", 0.3f, "AnimClearIgnoreList"), ("MoveAttack", 0.1f, "AnimMoveAttackFire"), ("MoveAttack", 0.6f, "AnimMoveAttackBack")),
                     "Attack", "MoveAttack", "JumpJump", "JumpAttack", "SpellAir", ("JumpJump", 0.1f, "AnimJumpJump"));
             case 7:
-                return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpJump", 0.2f, "AnimJumpJumpFire"));
+                return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpFire", 0.1f, "AnimFire"), ("JumpJump", 0.2f, "AnimJumpJumpFire"));
             case 8:
                 return Body<PlayerControl>(id, null, "Attack", "MoveAttack", "JumpAttack");
             case 9:
@@ -210,7 +210,7 @@ public static class PlayerPrefabs
 
     // A pooled thing: a shot (a body flying at its speed, with a hit box on the enemies' layer, breaking on a
     // hit) or an effect that ends after a second; with its part, filled in (a summon ends on its own).
-    static GameObject Thing (string name, bool shot, Type part = null)
+    static GameObject Thing (string name, bool shot, params Type[] parts)
     {
         return Engine.Prefab(() =>
         {
@@ -226,11 +226,11 @@ public static class PlayerPrefabs
                 d.Layers = LayerMask.GetMask("Player2");
                 go.AddComponent<BulletHit>();
             }
-            if (part == null || !typeof(AI).IsAssignableFrom(part))
+            if (!parts.Any(typeof(AI).IsAssignableFrom))
             {
                 (go.GetComponent<Bullet>() ?? go.AddComponent<Bullet>()).dur = shot ? 2 : 1;
             }
-            if (part != null)
+            foreach (Type part in parts)
             {
                 Component c = go.GetComponent(part) ?? go.AddComponent(part);
                 if (c is Damager d)
@@ -245,22 +245,26 @@ public static class PlayerPrefabs
     }
 
     // The things some pools and gunners hand out, by "class.field".
-    static readonly Dictionary<string, (Type part, bool shot)> pooled = new Dictionary<string, (Type, bool)>
+    static readonly Dictionary<string, Type[]> pooled = new Dictionary<string, Type[]>
     {
-        ["Dio.slamPooler"] = (typeof(DamagerSetDmg), false),
-        ["Dio.gunnerKnife"] = (typeof(DioKnife), true),
-        ["Tanjirou.poolerSlam"] = (typeof(DamagerSetDmg), false),
-        ["Kakyoin.pollerEmerald"] = (typeof(KakyoinEmerald), false),
-        ["Kakyoin.pollerBullet"] = (null, true),
-        ["Polnareff.pollerJj1"] = (typeof(SilverChariotJumpJump), false),
-        ["Joestar.card51Pooler"] = (null, true),
-        ["Joestar.effectBomb"] = (typeof(Damager), false),
-        ["Joestar.moveAttackBullet"] = (typeof(ClackerVolley), false),
-        ["StandGoldE.gunnerSummon"] = (typeof(GrnSnake), false),
-        ["StandGoldE.gunnerSummon1"] = (typeof(GrnSnake), false),
-        ["StandMRed.gunnerSummon"] = (typeof(FireCandle), false),
-        ["Giorno.gunnerSummon"] = (typeof(GrnTree), false),
+        ["Dio.slamPooler"] = new[] { typeof(DamagerSetDmg) },
+        ["Dio.gunnerKnife"] = new[] { typeof(DioKnife) },
+        ["Tanjirou.poolerSlam"] = new[] { typeof(DamagerSetDmg) },
+        ["Kakyoin.pollerEmerald"] = new[] { typeof(KakyoinEmerald) },
+        ["Polnareff.pollerJj1"] = new[] { typeof(SilverChariotJumpJump) },
+        ["Joestar.effectBomb"] = new[] { typeof(Damager) },
+        ["Joestar.moveAttackBullet"] = new[] { typeof(ClackerVolley) },
+        ["StandGoldE.gunnerSummon"] = new[] { typeof(GrnSnake) },
+        ["StandGoldE.gunnerSummon1"] = new[] { typeof(GrnSnake) },
+        ["StandMRed.gunnerSummon"] = new[] { typeof(FireCandle) },
+        ["Giorno.gunnerSummon"] = new[] { typeof(GrnTree) },
+        ["Mines.minesPooler"] = new[] { typeof(Damager) },
+        ["SpinnersSnare.webPooler"] = new[] { typeof(Damager), typeof(AreaMoveSpeed) },
+        ["SpinnersSnareEX.webPooler"] = new[] { typeof(Damager), typeof(AreaMoveSpeed) },
+        ["LightningBolt.lightningPooler"] = new[] { typeof(DamagerSetDmg) },
     };
+    // Pools of these fields hand out shots.
+    static readonly string[] shots = { "Kakyoin.pollerBullet", "Joestar.card51Pooler" };
 
     static SimpleObjectPooler Pool (GameObject parent, string name, GameObject template)
     {
@@ -291,7 +295,8 @@ public static class PlayerPrefabs
 
     static object Make (GameObject owner, GameObject root, string name, Type t, string key)
     {
-        pooled.TryGetValue(key, out var thing);
+        Type[] parts = pooled.TryGetValue(key, out Type[] p) ? p : new Type[0];
+        bool shot = shots.Contains(key);
         if (t.IsArray)
         {
             Type e = t.GetElementType();
@@ -310,9 +315,9 @@ public static class PlayerPrefabs
         {
             return root.GetComponentsInChildren<Component>(true).FirstOrDefault(t.IsInstanceOfType);
         }
-        if (t == typeof(GameObject) && thing.part != null)
+        if (t == typeof(GameObject) && parts.Length > 0)
         {
-            return Thing(name, thing.shot, thing.part);
+            return Thing(name, false, parts);
         }
         if (t == typeof(GameObject) || t == typeof(Transform))
         {
@@ -325,14 +330,14 @@ public static class PlayerPrefabs
         }
         if (typeof(ObjectPooler).IsAssignableFrom(t))
         {
-            return Pool(owner, name, Thing(name + "Thing", thing.shot, thing.part));
+            return Pool(owner, name, Thing(name + "Thing", shot, parts));
         }
         if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
         {
             Component c = Host.Child<Transform>(owner, name).gameObject.AddComponent(t);
             if (c is GunnerVelocity || c is GunnerSummon || c is GunnerPosition)
             {
-                Engine.Set(c, "objectPooler", Pool(c.gameObject, "pool", Thing(name + "Thing", thing.shot || c is GunnerVelocity, thing.part)));
+                Engine.Set(c, "objectPooler", Pool(c.gameObject, "pool", Thing(name + "Thing", c is GunnerVelocity, parts)));
             }
             return t.Assembly == game ? Fill(c, root) : c;
         }
