@@ -14,6 +14,8 @@ namespace UnityEngine
         internal List<ClipEvent> clipEvents;
         internal float defaultLoop;
 
+        public bool HasEvent(string function) => clipEvents != null && clipEvents.Exists(e => e.function == function);
+
         public void LoopDefault(float seconds)
         {
             defaultLoop = seconds;

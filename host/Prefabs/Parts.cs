@@ -42,6 +42,31 @@ public static class Parts
         go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
     }
 
+    // The clips' animation events, named after the states they sit in: a unit's Anim<State><Step> method runs in
+    // <State> (the longest state name that starts it), early for an In/Enter/Start/Check/Warning step, late for
+    // an Exit/End/Out/Back step, midway otherwise; one taking an int gets 0. A method the builder already placed
+    // keeps its place.
+    static readonly string[] states = { "MoveAttack", "JumpAttack", "JumpJump", "Attack", "Spell1", "Spell", "Intro1", "Intro",
+        "Death", "Move", "Jump", "Slam", "Fire", "Ground", "Dash", "Victory", "Rise" };
+
+    public static void Clips (Animator animator, Type unit)
+    {
+        foreach (MethodInfo m in unit.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.Name.StartsWith("Anim") && m.DeclaringType.Assembly == game && m.GetParameters().Length <= 1))
+        {
+            string rest = m.Name.Substring(4);
+            string state = states.FirstOrDefault(rest.StartsWith);
+            if (state == null || animator.HasEvent(m.Name))
+            {
+                continue;
+            }
+            string step = rest.Substring(state.Length);
+            float time = new[] { "In", "Enter", "Start", "Check", "Warning" }.Any(step.StartsWith) ? 0.1f
+                : new[] { "Exit", "End", "Out", "Back" }.Any(step.StartsWith) ? 0.8f : 0.4f;
+            animator.AddEvent(state, time, m.Name, m.GetParameters().Length == 1 ? (object)0 : null);
+        }
+    }
+
     // An object made of the given parts (a unit, a Bullet flight, a damager, relays ...) under go, or a
     // template when go is null. A part with a "damager" field gets the object's damager.
     public static GameObject Thing (GameObject parent, string name, params Type[] parts)
@@ -86,6 +111,7 @@ public static class Parts
             if (c is Unit u)
             {
                 u.MaximumHP = 1000;
+                Clips(go.GetComponent<Animator>(), t);
             }
             if (t.Name.StartsWith("AI"))
             {

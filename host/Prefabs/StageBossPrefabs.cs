@@ -39,26 +39,29 @@ public static class StageBossPrefabs
         { 26, () => Boss<AIHighDio>("HighDio", Pool("poolerJumpJump", Hit, SetDmg)) },
         { 27, () => Boss<AISimon>("Simon", Made("aiSimonCrossGO", typeof(AISimonCross), Hit)) },
         { 28, () => Boss<AIAnubisPolnareff>("AnubisPolnareff") },
-        { 29, () => Events(Boss<AIRisottoNero>("RisottoNero", Pool("poolerMoveAttack", typeof(AIRisottoNeroGunner))),
-            ("Death", 0.2f, "AnimDeathEvent"), ("Death", 0.5f, "AnimDeathExit"), ("Death", 0.9f, "AnimDeathExit1")) },
+        { 29, () => Boss<AIRisottoNero>("RisottoNero", Clips(("Death", 0.2f, "AnimDeathEvent"), ("Death", 0.5f, "AnimDeathExit"), ("Death", 0.9f, "AnimDeathExit1")),
+            Pool("poolerMoveAttack", typeof(AIRisottoNeroGunner))) },
         { 30, () => Boss<AIRedHot>("RedHot", Made("elec", Hit, SetDmg)) },
         { 31, () => Boss<AIWamuu>("Wamuu") },
-        { 32, () => Boss<AISans>("Sans", Mp()) },
+        { 32, () => Boss<AISans>("Sans", Mp(), Sub<AISansAttacker>("aISansAttacker", Summons("gunnerSummonPlatform", typeof(AISansPlatform)),
+            Summons("gunnerSummonGB", typeof(AISansGb)), Summons("gunnerSummonGB1", typeof(AISansGb)))) },
         { 33, () => Boss<AITomiokaGiyuu>("TomiokaGiyuu", Mp()) },
         { 34, () => Boss<AIRockman>("Rockman", Pool("fireCandlePooler", Towards, Hit)) },
         { 35, () => Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)) },
         { 38, () => With(Boss<AISabito>("Sabito"), go => Parts.Thing(go, "stone")) },
         { 39, () => Boss<AIAkaza>("Akaza") },
-        { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi") },
+        // Its jump attack's pooled shot is looked for with GetComponentInChildren while inactive, which finds nothing.
+        { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("none", 0, "AnimJumpAttackFire"))) },
         { 42, () => Boss<AIFugo>("Fugo", Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
         { 43, () => Boss<AIBucciarati>("Bucciarati") },
         { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg)) },
         { 45, () => Boss<AIKars>("Kars", Mp()) },
-        { 46, () => Events(Boss<AIKarsULF>("KarsULF", Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
-            ("stoneManager", go => Parts.Fill(Parts.Thing(go, "stones").AddComponent<StoneManager>(), ("attackSpeed", new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })))),
-            ("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit")) },
-        { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
-        { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Pool("effectBomb", Knock)) },
+        { 46, () => Boss<AIKarsULF>("KarsULF", Clips(("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit")),
+            Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
+            ("stoneManager", go => Parts.Fill(Parts.Thing(go, "stones").AddComponent<StoneManager>(), ("attackSpeed", new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })))) },
+        { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb")), Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
+        { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb"), ("Spell_1", 0.4f, "AnimIntro1Fire")),
+            MadeUnit<AIKosakuKawajiriPhoto>("aIKosakuKawajiriPhoto"), Pool("effectBomb", Knock)) },
         { 49, () => Boss<AIPlanetWaves>("PlanetWaves") },
         { 50, () => Boss<AIDoppio>("Doppio") },
         { 51, () => Boss<AIDiavolo>("Diavolo") },
@@ -73,17 +76,48 @@ public static class StageBossPrefabs
         }
     }
 
-    // A part the builder gives a field, made once the boss's body exists.
-    static GameObject Boss<T> (string name, params (string field, Func<GameObject, object> make)[] set) where T : AI
+    // A unit: its body, its parts (those the builder gives, blank ones for the other fields), its clips'
+    // events (those the builder places, then the ones named after their states).
+    static T Unit<T> (GameObject parent, string name, (string field, Func<GameObject, object> make)[] set,
+        params (string state, float time, string function)[] events) where T : AI
     {
         GameObject go = new GameObject(name);
-        go.transform.position = new Vector2(20, 4);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent.transform, false);
+        }
         go.AddComponent<SpriteRenderer>();
         Parts.Body(go);
-        T boss = go.AddComponent<T>();
-        boss.MaximumHP = 1000;
-        Parts.Fill(boss, set.Select(s => (s.field, s.make(go))).ToArray());
-        return go;
+        T unit = go.AddComponent<T>();
+        unit.MaximumHP = 1000;
+        Parts.Fill(unit, set.Select(s => (s.field, s.make(go))).ToArray());
+        foreach ((string state, float time, string function) in events)
+        {
+            go.GetComponent<Animator>().AddEvent(state, time, function);
+        }
+        Parts.Clips(go.GetComponent<Animator>(), typeof(T));
+        return unit;
+    }
+
+    static GameObject Boss<T> (string name, params (string field, Func<GameObject, object> make)[] set) where T : AI
+    {
+        T boss = Unit<T>(null, name, set);
+        boss.transform.position = new Vector2(20, 4);
+        return boss.gameObject;
+    }
+
+    static GameObject Boss<T> (string name, (string state, float time, string function)[] events,
+        params (string field, Func<GameObject, object> make)[] set) where T : AI
+    {
+        T boss = Unit<T>(null, name, set, events);
+        boss.transform.position = new Vector2(20, 4);
+        return boss.gameObject;
+    }
+
+    // Events placed by hand; a method placed in "none" runs in no clip.
+    static (string, float, string)[] Clips (params (string state, float time, string function)[] events)
+    {
+        return events;
     }
 
     static (string, Func<GameObject, object>) Pool (string field, params Type[] parts)
@@ -97,25 +131,32 @@ public static class StageBossPrefabs
         return (field, go => Parts.Thing(null, field, parts));
     }
 
-    static (string, Func<GameObject, object>) Sub<T> (string field) where T : AI
+    static (string, Func<GameObject, object>) Sub<T> (string field, params (string field, Func<GameObject, object> make)[] set) where T : AI
     {
-        return (field, go => Parts.Thing(go, field, typeof(T)).GetComponent<T>());
+        return (field, go => Unit<T>(go, field, set));
+    }
+
+    // A template unit the boss instantiates by its component.
+    static (string, Func<GameObject, object>) MadeUnit<T> (string field) where T : AI
+    {
+        return (field, go => Engine.Prefab(() => Unit<T>(null, field, new (string, Func<GameObject, object>)[0]).gameObject).GetComponent<T>());
+    }
+
+    // A muzzle summoning pooled units (or other objects) of the given parts.
+    static (string, Func<GameObject, object>) Summons (string field, params Type[] parts)
+    {
+        return (field, go =>
+        {
+            GunnerSummon gunner = Parts.Thing(go, field, typeof(GunnerSummon)).GetComponent<GunnerSummon>();
+            Engine.Set(gunner, "objectPooler", Parts.Pool(gunner.gameObject, "pool", parts));
+            return gunner;
+        });
     }
 
     // Other parts of the boss's stage, which the boss finds by name.
     static GameObject With (GameObject go, Action<GameObject> add)
     {
         add(go);
-        return go;
-    }
-
-    // The clips' animation events: state, time, method.
-    static GameObject Events (GameObject go, params (string state, float time, string function)[] events)
-    {
-        foreach ((string state, float time, string function) in events)
-        {
-            go.GetComponent<Animator>().AddEvent(state, time, function);
-        }
         return go;
     }
 
