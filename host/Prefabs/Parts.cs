@@ -67,6 +67,25 @@ public static class Parts
         }
     }
 
+    // A hit box named after a state (attackDamager, damagerMoveAttack, jumpJumpCatch ...) is off but while its
+    // unit's animator is in that state, as the clip switches it; any other stays on.
+    public static void HitBoxes (Component unit)
+    {
+        foreach (FieldInfo f in Fields(unit.GetType()).Where(f => IsDamager(f.FieldType)))
+        {
+            Component box = f.GetValue(unit) as Component;
+            string state = states.FirstOrDefault(s => f.Name.ToLower().Contains(s.ToLower()));
+            if (box == null || state == null || box.transform.parent != unit.transform)
+            {
+                continue;
+            }
+            box.gameObject.SetActive(false);
+            PlayerPrefabs.Clip clip = ScriptableObject.CreateInstance<PlayerPrefabs.Clip>();
+            clip.on = new[] { box.name };
+            unit.GetComponent<Animator>().AddBehaviour(state, clip);
+        }
+    }
+
     // An object made of the given parts (a unit, a Bullet flight, a damager, relays ...) under go, or a
     // template when go is null. A part with a "damager" field gets the object's damager.
     public static GameObject Thing (GameObject parent, string name, params Type[] parts)
@@ -108,14 +127,15 @@ public static class Parts
             {
                 Engine.Set(c, "damager", hurt);
             }
+            if (t.Name.StartsWith("AI"))
+            {
+                Fill(c);
+            }
             if (c is Unit u)
             {
                 u.MaximumHP = 1000;
                 Clips(go.GetComponent<Animator>(), t);
-            }
-            if (t.Name.StartsWith("AI"))
-            {
-                Fill(c);
+                HitBoxes(u);
             }
         }
         return go;

@@ -25,7 +25,16 @@ public static class StageBossPrefabs
         { 11, () => Boss<AIJudgement>("Judgement", ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
             Parts.Thing(null, "sister", typeof(AIJudgementSister)), Parts.Thing(null, "avdol", typeof(AIJudgementAvdol)),
             Parts.Thing(null, "candle", typeof(AICandle)), Parts.Thing(null, "art") })) },
-        { 12, () => Boss<AIHighPriestess1>("HighPriestess1") },
+        // Twelve teeth, each taking one of her twelve HP when it falls.
+        { 12, () => With(Boss<AIHighPriestess1>("HighPriestess1"), go =>
+        {
+            go.transform.position = new Vector2(12.5f, 4);
+            for (int i = 0; i < 12; i++)
+            {
+                Unit<AIHighPriestess1Tooth>(go, "tooth" + i, new[] { ("HighPriestess", (Func<GameObject, object>)(t => go.GetComponent<AI>())) })
+                    .transform.localPosition = new Vector2(i * 2 - 11, 0);
+            }
+        }) },
         { 13, () => Boss<AINDoul>("NDoul") },
         { 14, () => Boss<AIAnubis>("Anubis") },
         { 15, () => Boss<AIMariah>("Mariah", Pool("poolerKnife", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("poolerBicycle", Towards, Hit),
@@ -47,14 +56,23 @@ public static class StageBossPrefabs
             Summons("gunnerSummonGB", typeof(AISansGb)), Summons("gunnerSummonGB1", typeof(AISansGb)))) },
         { 33, () => Boss<AITomiokaGiyuu>("TomiokaGiyuu", Mp()) },
         { 34, () => Boss<AIRockman>("Rockman", Pool("fireCandlePooler", Towards, Hit)) },
-        { 35, () => Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)) },
+        { 35, () => With(Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)),
+            go => Parts.Thing(go, "bucket")) },
         { 38, () => With(Boss<AISabito>("Sabito"), go => Parts.Thing(go, "stone")) },
         { 39, () => Boss<AIAkaza>("Akaza") },
         // Its jump attack's pooled shot is looked for with GetComponentInChildren while inactive, which finds nothing.
         { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("none", 0, "AnimJumpAttackFire"))) },
         { 42, () => Boss<AIFugo>("Fugo", Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
         { 43, () => Boss<AIBucciarati>("Bucciarati") },
-        { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg)) },
+        { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg), ("whiteAlbumShield", go =>
+        {
+            // The shield turns the player's bullets into turrets that shoot back.
+            GameObject shield = Parts.Thing(go, "whiteAlbumShield");
+            BoxCollider2D box = shield.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(3, 3);
+            return Parts.Fill(shield.AddComponent<WhiteAlbumShield>(), ("pooler", Parts.Pool(shield, "pooler", typeof(WhiteAlbumGunner))));
+        })) },
         { 45, () => Boss<AIKars>("Kars", Mp()) },
         { 46, () => Boss<AIKarsULF>("KarsULF", Clips(("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit")),
             Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
@@ -96,6 +114,7 @@ public static class StageBossPrefabs
             go.GetComponent<Animator>().AddEvent(state, time, function);
         }
         Parts.Clips(go.GetComponent<Animator>(), typeof(T));
+        Parts.HitBoxes(unit);
         return unit;
     }
 
