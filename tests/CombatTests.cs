@@ -1,5 +1,7 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // The player side of a level through the host's "Level" scene: moving and jumping, a basic attack, a skill's
@@ -15,6 +17,111 @@ public class CombatTests
         PlayerControl.onPlayerDeath = null;
         CardItem.onGetCard = null;
         Unit.unitTheWorld = null;
+    }
+
+    // The level with the character of that id and those bought upgrade cards, the character standing on the floor.
+    static PlayerControl Level (Game game, int id, params int[] cards)
+    {
+        TempData.SetCharacterID(id);
+        foreach (int card in cards)
+        {
+            TempData.SetBasicUpgrade(card);
+        }
+        TempData.InitLevel(1, 0);
+        SceneManager.LoadScene("Level");
+        game.Do("wait 1");
+        return Object.FindObjectOfType<PlayerControl>();
+    }
+
+    // An enemy: a Unit on the enemies' layer.
+    static Unit Enemy (Vector3 position, int hp = 100)
+    {
+        GameObject go = new GameObject("Enemy");
+        go.SetActive(false);
+        go.layer = LayerMask.NameToLayer("Player2");
+        go.transform.position = position;
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        Unit unit = go.AddComponent<Unit>();
+        unit.MaximumHP = hp;
+        go.SetActive(true);
+        return unit;
+    }
+
+    [Fact]
+    public void ACharacterWalksAndJumpsOnTheFloorByInput ()
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, 0);
+        float x = player.transform.position.x, y = player.transform.position.y;
+        game.Do("axis Horizontal 1", "key Horizontal down", "wait 0.5", "axis Horizontal 0", "key Horizontal up");
+        Assert.True(player.transform.position.x > x + 3);
+        Assert.Equal(y, player.transform.position.y, 1);
+        game.Do("key A down", "wait 0.2");
+        Assert.True(player.transform.position.y > y + 2);
+        game.Do("key A up", "wait 2");
+        Assert.Equal(y, player.transform.position.y, 1);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(3)]
+    [InlineData(7)]
+    public void ABasicAttackHurtsAnEnemyInReachOnly (int id)
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, id);
+        Unit near = Enemy(player.transform.position + new Vector3(2, 0, 0));
+        Unit far = Enemy(player.transform.position + new Vector3(-6, 0, 0));
+        game.Do("key B down", "key B up", "wait 1");
+        Assert.True(game.Printed("Stand: animator trigger Attack") || game.Printed("animator state Attack"));
+        Assert.True(near.CurrentHP < 100);
+        Assert.Equal(100, far.CurrentHP);
+    }
+
+    [Fact]
+    public void AnAirSkillShowsItsCooldownAndIsRefusedWhileCooling ()
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, 1, 34);
+        float y = player.transform.position.y;
+        Image fill = Object.FindObjectsOfType<PlayerCD>().Single().transform.Find("fill").GetComponent<Image>();
+        game.Do("key A down", "wait 0.15", "key C down", "key C up", "key A up", "wait 0.5");
+        Assert.True(game.Printed("animator state SpellAir"));
+        Assert.True(fill.fillAmount > 0.9f);
+        game.Do("wait 2", "key A down", "wait 0.15");
+        Assert.True(player.transform.position.y > y + 1);
+        game.Do("key C down", "key C up", "key A up", "wait 0.1");
+        Assert.Single(game.Log, l => l.Contains("animator state SpellAir"));
+    }
+
+    [Fact]
+    public void ACardIsTakenOnTouchAndItsWeaponJoinsTheCharacter ()
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, 0);
+        int taken = -1;
+        CardItem.onGetCard += id => taken = id;
+        GameObject card = new GameObject("Card");
+        card.transform.position = player.transform.position + new Vector3(2, 0, 0);
+        card.AddComponent<BoxCollider2D>().isTrigger = true;
+        card.AddComponent<CardItem>().SetCardID(52);
+        game.Do("axis Horizontal 1", "key Horizontal down", "wait 0.5");
+        Assert.Equal(52, taken);
+        Assert.False(card.activeSelf);
+        Assert.NotNull(player.GetComponentInChildren<Runaway>());
+    }
+
+    [Fact]
+    public void ABoughtUpgradeGivesDioHisRegeneration ()
+    {
+        Game game = new Game();
+        PlayerControl dio = Level(game, 4, 43);
+        dio.GetDamage(Vector2.zero, 50, 0, 0, false);
+        int hp = dio.CurrentHP;
+        game.Do("wait 3");
+        Assert.InRange(dio.CurrentHP, hp + 2, hp + 3);
     }
 
     // A pool of shots flying at speed 10 and a muzzle firing them.
@@ -39,6 +146,71 @@ public class CombatTests
 
     static int[] Angles () => Object.FindObjectsOfType<BulletVelocity>().Where(b => b.GetComponent<Rigidbody2D>().velocity != Vector2.zero)
         .Select(b => Mathf.RoundToInt(Mathf.Atan2(b.GetComponent<Rigidbody2D>().velocity.y, b.GetComponent<Rigidbody2D>().velocity.x) * Mathf.Rad2Deg)).OrderBy(a => a).ToArray();
+
+    [Fact]
+    public void UnitDamageResolution ()
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, 0);
+        // An enemy hit box on the player hurts nothing while a spell makes the player invulnerable.
+        GameObject box = new GameObject("EnemyHit");
+        box.transform.position = player.transform.position;
+        Damager hit = box.AddComponent<Damager>();
+        hit.size = new Vector2(2, 2);
+        hit.Layers = LayerMask.GetMask("Player1");
+        hit.damage = 30;
+        player.PlayerSpell(true);
+        game.Do("wait 0.1");
+        Assert.Equal(150, player.CurrentHP);
+        player.PlayerSpell(false);
+        hit.ClearIgnoreList();
+        game.Do("wait 0.1");
+        Assert.Equal(120, player.CurrentHP);
+        Object.Destroy(box);
+
+        // Bulwark blocks to a fifth what comes from the front only; DamageBlock blocks at its chance, at least 1.
+        Unit enemy = Enemy(player.transform.position + new Vector3(5, 0, 0));
+        Engine.Set(enemy, "Bulwark", true);
+        enemy.GetDamage(enemy.transform.position + Vector3.right, 50, 0, 0, false);
+        Assert.Equal(90, enemy.CurrentHP);
+        enemy.GetDamage(enemy.transform.position + Vector3.left, 50, 0, 0, false);
+        Assert.Equal(40, enemy.CurrentHP);
+        Engine.Set(enemy, "DamageBlock", true);
+        Engine.Set(enemy, "DamageBlockProcChance", 1f);
+        enemy.GetDamage(enemy.transform.position + Vector3.left, 3, 0, 0, false);
+        Assert.Equal(39, enemy.CurrentHP);
+
+        // Its death drops its kill rewards.
+        GunnerVelocity drop = Muzzle(enemy.transform.position);
+        Engine.Set(enemy.gameObject.AddComponent<KillRewardsItems>(), "gunnerDrop", new[] { drop });
+        game.Do("wait 0.1");
+        enemy.GetDamage(Vector2.zero, 200, 0, 0, false);
+        Assert.Equal(0, enemy.CurrentHP);
+        Assert.Single(Angles());
+    }
+
+    [Fact]
+    public void DiosTimeStopFreezesShotsAndPlatformsUntilItEnds ()
+    {
+        Game game = new Game();
+        Level(game, 4);
+        GunnerVelocity gunner = Muzzle(new Vector3(3, 10, 0));
+        gunner.Fire(true);
+        GameObject shot = Object.FindObjectOfType<BulletVelocity>().gameObject;
+        shot.tag = "Bullet";
+        GameObject go = new GameObject("Platform");
+        go.tag = "MovingPlatform";
+        MovingPlatform platform = go.AddComponent<MovingPlatform>();
+        platform.PathElements.Add(new PathMovementElement { PathElementPosition = Vector3.right * 10 });
+        game.Do("call Dio.AnimSpell", "wait 1");
+        Assert.Equal(Vector2.zero, shot.GetComponent<Rigidbody2D>().velocity);
+        Vector3 at = go.transform.position;
+        game.Do("wait 1");
+        Assert.Equal(at, go.transform.position);
+        game.Do("wait 3.5");
+        Assert.Equal(10, shot.GetComponent<Rigidbody2D>().velocity.x, 1);
+        Assert.NotEqual(at, go.transform.position);
+    }
 
     [Fact]
     public void AShootersSpreadCentresOnItsAngleMirroredWhenFacingLeftOrAimsAtItsTarget ()
