@@ -13,7 +13,9 @@ public static class Host
     public static void Setup ()
     {
         Engine.BuildScene = BuildScene;
+        // The script execution order: input is polled first; a stand wakes before its character, whose Upgrade uses it.
         Engine.RunFirst.Add(typeof(InputManager));
+        Engine.RunFirst.Add(typeof(PlayerStand));
         foreach (Type t in types.Where(t => t.Name.EndsWith("Prefabs")))
         {
             t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static)?.Invoke(null, null);

@@ -103,7 +103,7 @@ namespace UnityEngine
             deferDepth++;
             try { built = BuildScene != null && BuildScene(name); } finally { deferDepth--; }
             Log((built ? $"Scene {name} loaded" : $"Scene {name} is not built yet") + $" (game time {Time.time:0.00} s)");
-            if (deferDepth == 0) foreach (var g in scene.ToList()) Wake(g);
+            if (deferDepth == 0) WakeAll(scene.ToList());
         }
 
         // Sets a field by name (private too, up the class chain), as the inspector does.
@@ -193,6 +193,13 @@ namespace UnityEngine
             if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
             if (!mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
             if (mb.enabled && !mb.live && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.live = true; Send(mb, "OnEnable"); }
+        }
+
+        // A batch (a loaded scene, an instantiated prefab) wakes the RunFirst types first, as a script execution order does.
+        static void WakeAll(List<GameObject> gs)
+        {
+            foreach (var g in gs) if (Awakeable(g)) foreach (var c in g.components.ToList()) if (c is MonoBehaviour mb && First(mb.GetType())) WakeOne(mb);
+            foreach (var g in gs) Wake(g);
         }
 
         internal static void Wake(GameObject g)
@@ -417,7 +424,7 @@ namespace UnityEngine
                 if ((object)parent != null) rt.SetParent(parent, position.HasValue || worldSpace);
             }
             finally { deferDepth--; }
-            if (deferDepth == 0) foreach (var g in Subtree(root)) Wake(g);
+            if (deferDepth == 0) WakeAll(Subtree(root));
             return original is Component oc ? (Object)map[oc] : root;
         }
 

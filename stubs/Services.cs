@@ -158,7 +158,8 @@ namespace UnityEngine
             if (pressed && held.Add(name)) down.Add(name);
             else if (!pressed && held.Remove(name)) up.Add(name);
         }
-        public static void SetAxis(string name, float value) => axes[name] = value;
+        // An axis is held as a button while it is off zero, as its keys are.
+        public static void SetAxis(string name, float value) { axes[name] = value; SetButton(name, value != 0); }
         public static void SetMouse(Vector3 position, int button, bool pressed) { mousePosition = position; SetButton("mouse" + button, pressed); }
 
         public static bool GetButton(string name) => held.Contains(name);
