@@ -1,0 +1,126 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The stage bosses through the level scene: each stage's boss comes in, decides, takes damage and its death
+// wins the level; then the rules the decisions rest on: the phase change below half HP, the time stop
+// freezing a boss, and the boss's victory pose when the player loses.
+public class AiTests
+{
+    public AiTests ()
+    {
+        // Engine.Reset drops objects without OnDisable, so the level's static events would keep the last
+        // test's subscribers.
+        LevelManager.onVictory = null;
+        LevelManager.onLose = null;
+        LevelManager.onVictorySec5 = null;
+        Unit.unitTheWorld = null;
+    }
+
+    public static TheoryData<int> Stages => new TheoryData<int>
+    {
+        0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 22, 23, 25, 26, 27, 28, 29, 30, 31, 32,
+        33, 34, 35, 38, 39, 41, 42, 43, 44, 45, 46, 47, 48, 49, 50, 51, 52,
+    };
+
+    // The level of a stage, entered through stage select and character select, and its boss.
+    static AI Level (Game game, int stage, int character = 0)
+    {
+        game.Do("call StageSelectUI.SetStage " + stage, "call StageSelectUI.BtnOK", "call CharacterUI.BtnChar " + character,
+            "call CharacterUI.BtnOK", "wait 1.1");
+        return Object.FindObjectsOfType<AI>().First(a => a.transform.parent == null);
+    }
+
+    static void Hit (AI unit, int damage)
+    {
+        unit.GetDamage(unit.transform.position, damage, 0, 0, false);
+    }
+
+    [Theory, MemberData(nameof(Stages))]
+    public void StageBossDecidesTakesDamageAndItsDeathWinsTheLevel (int stage)
+    {
+        Game game = new Game("StageSelect");
+        AI boss = Level(game, stage);
+        string name = boss.name;
+        game.Do("wait 3.5");
+        Assert.True(game.Printed(name + ": animator"));
+        Assert.True(game.Printed("SliderBoss: animator state toOn"));
+        // A boss that waits for the first hit (a puppet, a shield) acts once hit.
+        Hit(boss, 10);
+        Assert.True(boss.CurrentHP < boss.MaximumHP || boss.GetComponent<BossMP>() != null);
+        Vector3 at = boss.transform.position;
+        int n = game.Log.Count;
+        game.Do("wait 3");
+        Assert.True(boss.transform.position != at || game.Log.Skip(n).Any(l => l.StartsWith(name + ": animator")));
+        bool won = false;
+        LevelManager.onVictory += () => won = true;
+        for (int i = 0; i < 100 && !won; i++)
+        {
+            // Stage 7's pair wins only once both have fallen.
+            foreach (AI unit in Object.FindObjectsOfType<AI>().Where(a => a.transform.parent == null && a.CurrentHP > 0))
+            {
+                Hit(unit, 100);
+            }
+            game.Do("wait 0.2");
+        }
+        Assert.Equal(0, boss.CurrentHP);
+        Assert.True(won);
+        Assert.DoesNotContain(game.Log, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void BelowHalfHpTheBossEntersRageAndItsSpellComesFirst ()
+    {
+        Game game = new Game("StageSelect");
+        AI boss = Level(game, 3);
+        float ground = boss.transform.position.y, top = ground;
+        game.Do("wait 4");
+        Hit(boss, boss.MaximumHP * 4 / 10);
+        game.Do("wait 2");
+        Assert.Equal(0, Engine.Get(boss, "currentState"));
+        Hit(boss, boss.MaximumHP * 2 / 10);
+        // The spell starts with a rise to 15 above where the decision is taken, higher than any jump.
+        for (int i = 0; i < 16; i++)
+        {
+            game.Do("wait 0.25");
+            top = Mathf.Max(top, boss.transform.position.y);
+        }
+        Assert.Equal(1, Engine.Get(boss, "currentState"));
+        Assert.True(top > ground + 10);
+    }
+
+    [Fact]
+    public void TheTimeStopFreezesTheBossUntilItEnds ()
+    {
+        Game game = new Game("StageSelect");
+        // Stage 5's boss waits as a puppet until hit, while Dio's mana fills for his time stop.
+        AI boss = Level(game, 5, 4);
+        game.Do("wait 35");
+        Hit(boss, 10);
+        game.Do("wait 0.5", "key C down", "key C up", "wait 0.5");
+        Animator animator = boss.GetComponent<Animator>();
+        Assert.Equal(0, animator.speed);
+        Assert.False(boss.DecAction);
+        Vector3 at = boss.transform.position;
+        int n = game.Log.Count;
+        game.Do("wait 1");
+        Assert.Equal(at, boss.transform.position);
+        Assert.DoesNotContain(game.Log.Skip(n), l => l.StartsWith(boss.name + ": animator"));
+        game.Do("wait 10");
+        Assert.Equal(1, animator.speed);
+        Assert.True(boss.DecAction);
+    }
+
+    [Fact]
+    public void WhenThePlayerFallsTheBossStrikesItsVictoryPose ()
+    {
+        Game game = new Game("StageSelect");
+        AI boss = Level(game, 1);
+        game.Do("wait 4");
+        PlayerControl player = Object.FindObjectOfType<PlayerControl>();
+        player.GetDamage(boss.transform.position, 100000, 0, 0, false);
+        game.Do("wait 0.1");
+        Assert.True(game.Printed(boss.name + ": animator state Victory"));
+    }
+}
