@@ -20,7 +20,7 @@ public class RogueTests
         player = GameObject.FindGameObjectWithTag("Player");
     }
 
-    void Enter (DungeonRoom room, float x = 12, float y = 5)
+    void Enter (DungeonRoom room, float x = 3, float y = 5)
     {
         player.transform.position = room.transform.position + new Vector3(x, y);
         game.Do("wait 0.1");
