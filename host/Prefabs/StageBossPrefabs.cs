@@ -19,7 +19,7 @@ public static class StageBossPrefabs
         { 5, () => Boss<AIEbonyDevil>("EbonyDevil") },
         { 6, () => Boss<AIYellowTemperance>("YellowTemperance", Mp()) },
         { 7, () => Boss<AIHolHorse>("HolHorse", Made("hangedManGO", typeof(AIHangedMan))) },
-        { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune") },
+        { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune", Clips(("Move_1", 0.2f, "AnimMove1"))) },
         { 9, () => Boss<AIEnya>("Enya") },
         { 10, () => Boss<AIDeath13>("Death13", Pool("gunnerPooler", typeof(AIDeath13Gun))) },
         { 11, () => Boss<AIJudgement>("Judgement", ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
