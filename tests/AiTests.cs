@@ -27,6 +27,7 @@ public class AiTests
     // The level of a stage, entered through stage select and character select, and its boss.
     static AI Level (Game game, int stage, int character = 0)
     {
+        Random.InitState(stage);
         game.Do("call StageSelectUI.SetStage " + stage, "call StageSelectUI.BtnOK", "call CharacterUI.BtnChar " + character,
             "call CharacterUI.BtnOK", "wait 1.1");
         return Object.FindObjectsOfType<AI>().First(a => a.transform.parent == null);
