@@ -31,7 +31,7 @@ public class Experience : MonoBehaviour
     {
         if (TempData.GetLevelType() == 2) //随机冒险：加载经验数据 
         {
-            ExperienceManager.OnExperienceChange += HandleExperienceChange;
+            Singleton<ExperienceManager>.Instance.OnExperienceChange += HandleExperienceChange;
         }
     }
 
@@ -39,7 +39,7 @@ public class Experience : MonoBehaviour
     {
         if (TempData.GetLevelType() == 2) //随机冒险：加载经验数据 
         {
-            ExperienceManager.OnExperienceChange -= HandleExperienceChange;
+            Singleton<ExperienceManager>.Instance.OnExperienceChange -= HandleExperienceChange;
         }
     }
 
@@ -88,13 +88,13 @@ public class Experience : MonoBehaviour
                 expSlider.SetLv(level);
             }
 
-            Singleton<ExperienceManager>.Instance.LevelUpFX(transform.position);
+            Singleton<ExperienceManager>.Instance.LevelUp(transform.position);
             // At max level the experience is cleared and this object unsubscribes, so further
             // gains are ignored.
             if (level == maxLv)
             {
                 curExp = 0;
-                ExperienceManager.OnExperienceChange -= HandleExperienceChange;
+                Singleton<ExperienceManager>.Instance.OnExperienceChange -= HandleExperienceChange;
             }
         }
         #endregion
