@@ -8,16 +8,6 @@ using Xunit;
 // freezing a boss, and the boss's victory pose when the player loses.
 public class AiTests
 {
-    public AiTests ()
-    {
-        // Engine.Reset drops objects without OnDisable, so the level's static events would keep the last
-        // test's subscribers.
-        LevelManager.onVictory = null;
-        LevelManager.onLose = null;
-        LevelManager.onVictorySec5 = null;
-        Unit.unitTheWorld = null;
-    }
-
     public static TheoryData<int> Stages => new TheoryData<int>
     {
         0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 22, 23, 25, 26, 27, 28, 29, 30, 31, 32,

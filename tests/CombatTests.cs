@@ -9,16 +9,6 @@ using Xunit;
 // shooter's spread and facing.
 public class CombatTests
 {
-    public CombatTests ()
-    {
-        // Engine.Reset drops objects without OnDisable, so static events would keep the last test's subscribers.
-        PlayerControl.onAtkChange = null;
-        PlayerControl.onCooldownChange = null;
-        PlayerControl.onPlayerDeath = null;
-        CardItem.onGetCard = null;
-        Unit.unitTheWorld = null;
-    }
-
     // The level with the character of that id and those bought upgrade cards, the character standing on the floor.
     static PlayerControl Level (Game game, int id, params int[] cards)
     {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 
-// A fresh run of the game for one test: no objects, its own saved state, the printed lines kept.
+// A fresh run of the game for one test: no objects, the same random draws, its own saved state, the printed lines kept.
 public class Game
 {
     public readonly List<string> Log = new List<string>();
@@ -14,6 +14,7 @@ public class Game
     public Game (string scene = null)
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(1);
         Host.Setup();
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         Engine.Log = Log.Add;

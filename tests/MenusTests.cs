@@ -7,17 +7,6 @@ using Xunit;
 // upgrades, arcade, versus, the rogue lobby and its shop; then the saved-state rules under them.
 public class MenusTests
 {
-    public MenusTests ()
-    {
-        // Engine.Reset drops objects without OnDisable, so the screens' static events would keep the
-        // last test's subscribers.
-        CharacterUI.onUiSwitch = null;
-        UpgradeUI.onUiSwitch = null;
-        PowerUpsUI.onUiSwitch = null;
-        LoadingUI.onLoading = null;
-        TimeScale.onTimeScale1 = null;
-    }
-
     static void Load (string scene)
     {
         SceneManager.LoadScene(scene);
@@ -30,8 +19,6 @@ public class MenusTests
     static void Restart (Game game, string scene)
     {
         string prefs = PlayerPrefs.FilePath;
-        CharacterUI.onUiSwitch = null;
-        UpgradeUI.onUiSwitch = null;
         Engine.Reset();
         Host.Setup();
         PlayerPrefs.FilePath = prefs;
