@@ -55,6 +55,8 @@ public class LevelManager : Singleton<LevelManager>
 
     IEnumerator Intro(AI boss)
     {
+        // Named as its prefab, as a boss placed in the scene is: the stage's props find it by name.
+        boss.name = boss.name.Replace("(Clone)", "");
         // One frame later, so the boss's own Start has run before its intro.
         yield return null;
         boss.BossIntro();

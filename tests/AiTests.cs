@@ -5,7 +5,7 @@ using Xunit;
 
 // The stage bosses through the level scene: each stage's boss comes in, decides, takes damage and its death
 // wins the level; then the rules the decisions rest on: the phase change below half HP, the time stop
-// freezing a boss, and the boss's victory pose when the player loses.
+// freezing a boss, the boss's victory pose when the player loses, and the stages' switches.
 public class AiTests
 {
     public static TheoryData<int> Stages => new TheoryData<int>
@@ -21,6 +21,13 @@ public class AiTests
         game.Do("call StageSelectUI.SetStage " + stage, "call StageSelectUI.BtnOK", "call CharacterUI.BtnChar " + character,
             "call CharacterUI.BtnOK", "wait 1.1");
         return Object.FindObjectsOfType<AI>().First(a => a.transform.parent == null);
+    }
+
+    // Walking right from the start onto the stage's switch.
+    static PlayerControl WalkOntoTheSwitch (Game game)
+    {
+        game.Do("axis Horizontal 1", "key Horizontal down", "wait 0.5", "axis Horizontal 0", "key Horizontal up");
+        return Object.FindObjectOfType<PlayerControl>();
     }
 
     static void Hit (AI unit, int damage)
@@ -113,5 +120,30 @@ public class AiTests
         player.GetDamage(boss.transform.position, 100000, 0, 0, false);
         game.Do("wait 0.1");
         Assert.True(game.Printed(boss.name + ": animator state Victory"));
+    }
+
+    [Fact]
+    public void RisottoNerosSwitchCursesThePlayerAndTheBossHoldsTheCurse ()
+    {
+        Game game = new Game("StageSelect");
+        AI boss = Level(game, 29);
+        AIRisottoNeroBuff curse = WalkOntoTheSwitch(game).GetComponentInChildren<AIRisottoNeroBuff>();
+        Assert.NotNull(curse);
+        Assert.Same(curse.gameObject, Engine.Get(boss, "spell1buff"));
+        Assert.Null(GameObject.Find("RisottoNeroSwitch"));
+    }
+
+    [Fact]
+    public void MariahsSwitchGivesThePlayerAnElectricUnitThatRisesAndFires ()
+    {
+        Game game = new Game("StageSelect");
+        Level(game, 15);
+        PlayerControl player = WalkOntoTheSwitch(game);
+        game.Do("wait 3");
+        AIMariahElecn elecn = player.GetComponentInChildren<AIMariahElecn>();
+        Assert.Contains("AudioSourceSE: plays one shot se", game.Log);
+        Assert.True(elecn.transform.position.y > player.transform.position.y + 4);
+        Assert.True(game.Printed("AudioSourceSE: plays one shot fireSE"));
+        Assert.Null(GameObject.Find("MariahSwitch"));
     }
 }

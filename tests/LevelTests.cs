@@ -22,7 +22,7 @@ public class LevelTests
         Game game = new Game("StageSelect");
         game.Do("call StageSelectUI.SetStage 0", "call StageSelectUI.BtnOK", "call CharacterUI.BtnChar 0", "call CharacterUI.BtnOK", "wait 1");
         game.Do("wait 10.5");
-        Assert.True(game.Line("Avdol(Clone): animator state Intro") < game.Line("SliderBoss: animator state toOn"));
+        Assert.True(game.Line("Avdol: animator state Intro") < game.Line("SliderBoss: animator state toOn"));
         Assert.Equal("Stage 0", GameObject.Find("name").GetComponent<TMP_Text>().text);
         Assert.Equal("Line 16", GameObject.Find("text").GetComponent<TMP_Text>().text);
         game.Do("call AI.Death");
@@ -41,7 +41,7 @@ public class LevelTests
         Game game = new Game();
         Level(game);
         game.Do("call PlayerControl.Death", "wait 5.1");
-        Assert.True(game.Printed("Avdol(Clone): animator state Victory"));
+        Assert.True(game.Printed("Avdol: animator state Victory"));
         Assert.Equal(StageResultSL.GetUnclear(), StageResultSL.GetStageClearTime(0));
         Assert.True(game.Printed("Scene StageSelect loaded"));
     }
@@ -77,7 +77,7 @@ public class LevelTests
         OptionsSL.GetOptions("FloatImg");
         OptionsSL.SaveCurrentOptions(5, 5, on, true, on, on, 0, 0);
         Level(game);
-        GameObject.Find("Avdol(Clone)").GetComponent<Unit>().GetDamage(Vector2.zero, 10, 0, 0, false);
+        GameObject.Find("Avdol").GetComponent<Unit>().GetDamage(Vector2.zero, 10, 0, 0, false);
         Assert.Equal(on, GameObject.Find("timer") != null);
         Assert.Equal(on, game.Printed("DialogueBox: animator state toOn"));
         Assert.Equal(on, GameObject.Find("FloatNumber(Clone)") != null);

@@ -86,6 +86,34 @@ public static class StageBossPrefabs
         { 52, () => Boss<AIDracula>("Dracula", Pool("poolerKnife", Towards, Hit), Pool("poolerEffect", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("effectBomb", Knock)) },
     };
 
+    // The props of a boss's stage, placed in its level apart from the boss: a switch on the ground between the
+    // player's start and the boss, which puts its buff prefab on the player who walks onto it.
+    public static readonly Dictionary<int, Func<GameObject>> props = new Dictionary<int, Func<GameObject>>
+    {
+        { 15, () => Switch<AIMariahSwitch>(MariahElecn()) },
+        { 29, () => Switch<AIRisottoNeroSwitch>(Parts.Thing(null, "RisottoNeroBuff", typeof(AIRisottoNeroBuff))) },
+    };
+
+    // Mariah's outlet gives the player an electric unit: it decides from the start (its inspector's DecAction) and
+    // fires in the attack it triggers.
+    static GameObject MariahElecn ()
+    {
+        GameObject elecn = Parts.Thing(null, "MariahElecn", typeof(AIMariahElecn));
+        elecn.GetComponent<AI>().DecAction = true;
+        elecn.GetComponent<Animator>().AddEvent("Attack", 0.4f, "AnimFire");
+        return elecn;
+    }
+
+    static GameObject Switch<T> (GameObject buff) where T : MonoBehaviour
+    {
+        GameObject go = new GameObject(typeof(T).Name.Substring(2));
+        go.transform.position = new Vector2(9, 4);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        Parts.Fill(go.AddComponent<T>(), ("buffGo", buff));
+        return go;
+    }
+
     public static void Register ()
     {
         foreach (KeyValuePair<int, Func<GameObject>> boss in bosses)

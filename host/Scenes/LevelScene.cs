@@ -1,10 +1,11 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
 // The level: its manager (which brings in the character and the stage's boss as prefabs), the floor,
-// the camera, the on-screen controls and the HUD (player and boss bars, dialogue box, floating
-// numbers, event banner).
+// the stage's props apart from its boss (StageBossPrefabs.props), the camera, the on-screen controls and the
+// HUD (player and boss bars, dialogue box, floating numbers, event banner).
 public static class LevelScene
 {
     public static void Build ()
@@ -19,6 +20,11 @@ public static class LevelScene
         floor.transform.position = new Vector3(12.5f, 3f, 0);
         floor.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
         floor.AddComponent<BoxCollider2D>().size = new Vector2(25, 1);
+
+        if (StageBossPrefabs.props.TryGetValue(TempData.GetStageID(), out Func<GameObject> prop))
+        {
+            prop();
+        }
 
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
