@@ -54,7 +54,6 @@ public static class MenuParts
 
     public static void CharacterPanel ()
     {
-
         new GameObject("TimeScale").AddComponent<TimeScale>();
         GameObject loading = new GameObject("Loading");
         loading.AddComponent<Animator>();
