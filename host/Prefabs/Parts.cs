@@ -154,7 +154,8 @@ public static class Parts
         return typeof(Damager).IsAssignableFrom(t) || typeof(DamagerTrigger).IsAssignableFrom(t);
     }
 
-    static IEnumerable<FieldInfo> Fields (Type type)
+    // The serialized fields the inspector shows, of the game's own classes up to (not with) AI and Unit.
+    public static IEnumerable<FieldInfo> Fields (Type type)
     {
         for (Type t = type; t != null && t.Assembly == game && t != typeof(AI) && t != typeof(Unit); t = t.BaseType)
         {

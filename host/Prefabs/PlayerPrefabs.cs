@@ -278,16 +278,12 @@ public static class PlayerPrefabs
     // blank working part of the field's type.
     static T Fill<T> (T c, GameObject root) where T : Component
     {
-        for (Type t = c.GetType(); t != null && t.Assembly == game && t != typeof(Unit); t = t.BaseType)
+        foreach (FieldInfo f in Parts.Fields(c.GetType()))
         {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            object v = f.GetValue(c);
+            if (v == null || v is Array a && a.Length == 0 || v is UnityEngine.Object o && o == null)
             {
-                bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
-                object v = f.GetValue(c);
-                if (serialized && (v == null || v is Array a && a.Length == 0 || v is UnityEngine.Object o && o == null))
-                {
-                    f.SetValue(c, Make(c.gameObject, root, f.Name, f.FieldType, t.Name + "." + f.Name));
-                }
+                f.SetValue(c, Make(c.gameObject, root, f.Name, f.FieldType, f.DeclaringType.Name + "." + f.Name));
             }
         }
         return c;
