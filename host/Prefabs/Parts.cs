@@ -94,9 +94,7 @@ public static class Parts
         {
             return Engine.Prefab(() => Thing(new GameObject(name), parts));
         }
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return Thing(go, parts);
+        return Thing(Host.Child<Transform>(parent, name).gameObject, parts);
     }
 
     static GameObject Thing (GameObject go, Type[] parts)

@@ -7,9 +7,7 @@ public static class MenuParts
 {
     public static GameObject Object (GameObject parent, string name)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
+        return Host.Child<Transform>(parent, name).gameObject;
     }
 
     public static T[] Children<T> (GameObject parent, string name, int n) where T : Component
