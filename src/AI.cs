@@ -42,7 +42,13 @@ public class AI : Unit
     /// <summary>
     /// Values of currentState: each boss starts in normal/first and switches to rage/second once.
     /// </summary>
-    protected static class State { public const int normal = 0, rage = 1, first = 0, second = 1; }
+    protected static class State
+    {
+        public const int normal = 0;
+        public const int rage = 1;
+        public const int first = 0;
+        public const int second = 1;
+    }
 
     readonly WaitForSeconds wfsDashDamager = new WaitForSeconds(0.5f);
 
@@ -733,16 +739,6 @@ public class AI : Unit
     {
         currentAction = Action.none;
         PlayIdle();
-    }
-
-    protected void PlayMoveAttack_3()
-    {
-        animator.Play("MoveAttack_3");
-    }
-
-    protected void PlayJumpAttack_2()
-    {
-        animator.Play("JumpAttack_2");
     }
 
     protected void Iam3rdUnit()

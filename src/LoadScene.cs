@@ -3,12 +3,12 @@ using UnityEngine.SceneManagement;
 
 public static class LoadScene
 {
-    public static AsyncOperation StageSelect ()
+    public static AsyncOperation StageSelect()
     {
         return SceneManager.LoadSceneAsync("StageSelect");
     }
 
-    public static AsyncOperation Level ()
+    public static AsyncOperation Level()
     {
         return SceneManager.LoadSceneAsync("Level");
     }

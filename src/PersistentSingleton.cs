@@ -19,7 +19,7 @@ public class PersistentSingleton<T> : MonoBehaviour where T : Component
         }
     }
 
-    protected virtual void Awake ()
+    protected virtual void Awake()
     {
         if (instance == null)
         {

@@ -18,7 +18,7 @@ public class Singleton<T> : MonoBehaviour where T : Component
         }
     }
 
-    protected virtual void Awake ()
+    protected virtual void Awake()
     {
         if (instance == null)
         {

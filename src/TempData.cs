@@ -51,83 +51,173 @@ public static class TempData
         TempData.stageID = stageID;
     }
 
-    public static int GetStageID() { return stageID; }
+    public static int GetStageID()
+    {
+        return stageID;
+    }
 
-    public static void SetLevelType(int i) { levelType = i; }
+    public static void SetLevelType(int i)
+    {
+        levelType = i;
+    }
 
-    public static int GetLevelType() { return levelType; }
+    public static int GetLevelType()
+    {
+        return levelType;
+    }
 
-    public static void SetSelectCell(int stageID) { selectCell = stageID; }
+    public static void SetSelectCell(int stageID)
+    {
+        selectCell = stageID;
+    }
 
-    public static void SetStageCompleteness(int i) { stageCompleteness = i; }
+    public static void SetStageCompleteness(int i)
+    {
+        stageCompleteness = i;
+    }
 
-    public static int GetStageCompleteness() { return stageCompleteness; }
+    public static int GetStageCompleteness()
+    {
+        return stageCompleteness;
+    }
 
-    public static void Set3rdVL(int i) { thirdVL = i; }
+    public static void Set3rdVL(int i)
+    {
+        thirdVL = i;
+    }
 
     /// <summary>
     /// The last arcade level's result: 0 none, 1 victory, 2 defeat.
     /// </summary>
-    public static int Get3rdVL() { return thirdVL; }
+    public static int Get3rdVL()
+    {
+        return thirdVL;
+    }
 
-    public static void SetCharacterID(int id) { Set("CharacterID", id); }
+    public static void SetCharacterID(int id)
+    {
+        Set("CharacterID", id);
+    }
 
-    public static int GetCharacterID() { return Get("CharacterID"); }
+    public static int GetCharacterID()
+    {
+        return Get("CharacterID");
+    }
 
     /// <summary>
     /// 1 once the card is bought with skill points, else 0.
     /// </summary>
-    public static int GetBasicUpgrade(int id) { return Get("BasicUpgrade" + id); }
+    public static int GetBasicUpgrade(int id)
+    {
+        return Get("BasicUpgrade" + id);
+    }
 
-    public static void SetBasicUpgrade(int id) { Set("BasicUpgrade" + id, 1); }
+    public static void SetBasicUpgrade(int id)
+    {
+        Set("BasicUpgrade" + id, 1);
+    }
 
     /// <summary>
     /// The support charm of a character, 0 for none.
     /// </summary>
-    public static int GetSupportUpgrade(int charID) { return Get("SupportUpgrade" + charID); }
+    public static int GetSupportUpgrade(int charID)
+    {
+        return Get("SupportUpgrade" + charID);
+    }
 
-    public static void SetSupportUpgrade(int charID, int id) { Set("SupportUpgrade" + charID, id); }
+    public static void SetSupportUpgrade(int charID, int id)
+    {
+        Set("SupportUpgrade" + charID, id);
+    }
 
-    public static int GetRogueUpgradeLv(int id) { return Get("RogueUpgradeLv" + id); }
+    public static int GetRogueUpgradeLv(int id)
+    {
+        return Get("RogueUpgradeLv" + id);
+    }
 
-    public static void SetRogueUpgradeLv(int id, int lv) { Set("RogueUpgradeLv" + id, lv); }
+    public static void SetRogueUpgradeLv(int id, int lv)
+    {
+        Set("RogueUpgradeLv" + id, lv);
+    }
 
     /// <summary>
     /// All the gold ever picked up; the shop subtracts what the current levels cost.
     /// </summary>
-    public static int GetRogueGold() { return Get("RogueGold"); }
+    public static int GetRogueGold()
+    {
+        return Get("RogueGold");
+    }
 
-    public static void OnGetGold(int gold) { Set("RogueGold", GetRogueGold() + gold); }
+    public static void OnGetGold(int gold)
+    {
+        Set("RogueGold", GetRogueGold() + gold);
+    }
 
-    public static int GetRogueStage() { return Get("RogueStage"); }
+    public static int GetRogueStage()
+    {
+        return Get("RogueStage");
+    }
 
-    public static void SetRogueStage(int i) { Set("RogueStage", i); }
+    public static void SetRogueStage(int i)
+    {
+        Set("RogueStage", i);
+    }
 
-    public static int GetAvatarJot() { return Get("AvatarJot"); }
+    public static int GetAvatarJot()
+    {
+        return Get("AvatarJot");
+    }
 
-    public static void SetAvatarJot(int i) { Set("AvatarJot", i); }
+    public static void SetAvatarJot(int i)
+    {
+        Set("AvatarJot", i);
+    }
 
-    public static int GetAvatarDio() { return Get("AvatarDio"); }
+    public static int GetAvatarDio()
+    {
+        return Get("AvatarDio");
+    }
 
-    public static void SetAvatarDio(int i) { Set("AvatarDio", i); }
+    public static void SetAvatarDio(int i)
+    {
+        Set("AvatarDio", i);
+    }
 
     /// <summary>
     /// The options' boss sliders, in percent.
     /// </summary>
-    public static int GetBossHP() { return Get("BossHP"); }
+    public static int GetBossHP()
+    {
+        return Get("BossHP");
+    }
 
-    public static void SetBossHP(int i) { Set("BossHP", i); }
+    public static void SetBossHP(int i)
+    {
+        Set("BossHP", i);
+    }
 
-    public static int GetBossAtk() { return Get("BossAtk"); }
+    public static int GetBossAtk()
+    {
+        return Get("BossAtk");
+    }
 
-    public static void SetBossAtk(int i) { Set("BossAtk", i); }
+    public static void SetBossAtk(int i)
+    {
+        Set("BossAtk", i);
+    }
 
     /// <summary>
     /// The arcade step's boss, as HP (600 is 60% of a boss's 1000) and attack (6 is 60% of 10).
     /// </summary>
-    public static void SetArcBossHP(int i) { Set("ArcBossHP", i); }
+    public static void SetArcBossHP(int i)
+    {
+        Set("ArcBossHP", i);
+    }
 
-    public static void SetArcBossAtk(int i) { Set("ArcBossAtk", i); }
+    public static void SetArcBossAtk(int i)
+    {
+        Set("ArcBossAtk", i);
+    }
 
     /// <summary>
     /// In an arcade level the run's step sets the boss; in any other level the options do.
@@ -142,9 +232,15 @@ public static class TempData
         return levelType == 1 ? Get("ArcBossAtk") / 10f : GetBossAtk() / 100f;
     }
 
-    public static int GetArcUpgrade(int id) { return Get("ArcUpgrade" + id); }
+    public static int GetArcUpgrade(int id)
+    {
+        return Get("ArcUpgrade" + id);
+    }
 
-    public static void SetArcUpgrade(int id) { Set("ArcUpgrade" + id, 1); }
+    public static void SetArcUpgrade(int id)
+    {
+        Set("ArcUpgrade" + id, 1);
+    }
 
     /// <summary>
     /// Clears every arcade card, ids 0 to 66.

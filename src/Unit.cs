@@ -1133,6 +1133,11 @@ public class Unit : MonoBehaviour
         animator.Play("MoveAttack_2");
     }
 
+    protected void PlayMoveAttack_3()
+    {
+        animator.Play("MoveAttack_3");
+    }
+
     protected void SetTriggerJumpAttack()
     {
         animator.SetTrigger("JumpAttack");
@@ -1146,6 +1151,11 @@ public class Unit : MonoBehaviour
     protected void PlayJumpAttack_1()
     {
         animator.Play("JumpAttack_1");
+    }
+
+    protected void PlayJumpAttack_2()
+    {
+        animator.Play("JumpAttack_2");
     }
 
     protected void SetTriggerJumpJump()

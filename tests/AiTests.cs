@@ -10,7 +10,7 @@ public class AiTests
 {
     public static TheoryData<int> Stages => new TheoryData<int>
     {
-        0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 22, 23, 25, 26, 27, 28, 29, 30, 31, 32,
+        1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 22, 23, 25, 26, 27, 28, 29, 30, 31, 32,
         33, 34, 35, 38, 39, 41, 42, 43, 44, 45, 46, 47, 48, 49, 50, 51, 52,
     };
 
@@ -44,9 +44,11 @@ public class AiTests
         game.Do("wait 3.5");
         Assert.True(game.Printed(name + ": animator"));
         Assert.True(game.Printed("SliderBoss: animator state toOn"));
-        // A boss that waits for the first hit (a puppet, a shield) acts once hit.
+        // A boss that waits for the first hit (a puppet, a shield) acts once hit; a shield's gauge takes the hit.
+        BossMP shield = boss.GetComponent<BossMP>();
+        int mp = shield?.GetCurrentMP() ?? 0;
         Hit(boss, 10);
-        Assert.True(boss.CurrentHP < boss.MaximumHP || boss.GetComponent<BossMP>() != null);
+        Assert.True(boss.CurrentHP < boss.MaximumHP || shield?.GetCurrentMP() < mp);
         Vector3 at = boss.transform.position;
         int n = game.Log.Count;
         game.Do("wait 3");

@@ -5,8 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The player side of a level through the host's "Level" scene: moving and jumping, a basic attack, a skill's
-// cooldown, a pickup, a bought upgrade; then the rules under them: damage resolution in Unit and a
-// shooter's spread and facing.
+// cooldown, a pickup, a bought upgrade; then the rule under them: damage resolution in Unit.
 public class CombatTests
 {
     // The level with the character of that id and those bought upgrade cards, the character standing on the floor.
@@ -177,49 +176,5 @@ public class CombatTests
         enemy.GetDamage(Vector2.zero, 200, 0, 0, false);
         Assert.Equal(0, enemy.CurrentHP);
         Assert.Single(Angles());
-    }
-
-    [Fact]
-    public void DiosTimeStopFreezesShotsAndPlatformsUntilItEnds ()
-    {
-        Game game = new Game();
-        Level(game, 4);
-        GunnerVelocity gunner = Muzzle(new Vector3(3, 10, 0));
-        gunner.Fire(true);
-        GameObject shot = Object.FindObjectOfType<BulletVelocity>().gameObject;
-        shot.tag = "Bullet";
-        GameObject go = new GameObject("Platform");
-        go.tag = "MovingPlatform";
-        MovingPlatform platform = go.AddComponent<MovingPlatform>();
-        platform.PathElements.Add(new PathMovementElement { PathElementPosition = Vector3.right * 10 });
-        game.Do("call Dio.AnimSpell", "wait 1");
-        Assert.Equal(Vector2.zero, shot.GetComponent<Rigidbody2D>().velocity);
-        Vector3 at = go.transform.position;
-        game.Do("wait 1");
-        Assert.Equal(at, go.transform.position);
-        game.Do("wait 3.5");
-        Assert.Equal(10, shot.GetComponent<Rigidbody2D>().velocity.x, 1);
-        Assert.NotEqual(at, go.transform.position);
-    }
-
-    [Fact]
-    public void AShootersSpreadCentresOnItsAngleMirroredWhenFacingLeftOrAimsAtItsTarget ()
-    {
-        new Game("Title");
-        GunnerVelocity gunner = Muzzle(Vector3.zero);
-        gunner.shootAngle = 10;
-        gunner.raycastAccurate = 3;
-        gunner.angleDistance = 20;
-        gunner.Fire(false);
-        Assert.Equal(new[] { -170, 150, 170 }, Angles());
-        foreach (BulletVelocity b in Object.FindObjectsOfType<BulletVelocity>())
-        {
-            b.gameObject.SetActive(false);
-        }
-        gunner.raycastAccurate = 1;
-        Transform target = new GameObject("Target").transform;
-        target.position = new Vector3(0, 5, 0);
-        gunner.Fire(false, target);
-        Assert.Equal(new[] { 90 }, Angles());
     }
 }

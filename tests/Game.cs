@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // A fresh run of the game for one test: no objects, the same random draws, its own saved state, the printed lines kept.
 public class Game

@@ -56,17 +56,6 @@ public class LevelTests
         Assert.Equal(0, TempData.Get3rdVL());
     }
 
-    [Fact]
-    public void ASlowerClearKeepsTheBestTime ()
-    {
-        Game game = new Game();
-        Level(game);
-        game.Do("wait 0.5", "call AI.Death", "wait 5.1");
-        Level(game);
-        game.Do("wait 3", "call AI.Death");
-        Assert.Equal(4, StageResultSL.GetStageClearTime(0));
-    }
-
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

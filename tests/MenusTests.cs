@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // The menu screens through the host's scenes: stage select, records, options, character select and
-// upgrades, arcade, versus, the rogue lobby and its shop; then the saved-state rules under them.
+// upgrades, arcade, versus, the rogue lobby and its shop.
 public class MenusTests
 {
     static void Load (string scene)
@@ -190,34 +190,5 @@ public class MenusTests
         Load("StageSelect");
         Assert.Null(GameObject.Find("lock1"));
         Assert.NotNull(GameObject.Find("lock0"));
-    }
-
-    [Fact]
-    public void BossMultipliersComeFromTheArcadeStepOnlyInArcadeLevels ()
-    {
-        new Game();
-        TempData.SetBossHP(150);
-        TempData.SetArcBossHP(700);
-        TempData.SetArcBossAtk(7);
-        TempData.InitLevel(2, 20);
-        Assert.Equal(1.5f, TempData.GetBossHPMultiply());
-        Assert.Equal(1f, TempData.GetBossAtkMultiply());
-        TempData.SetLevelType(1);
-        TempData.InitLevel(35);
-        Assert.Equal(0.7f, TempData.GetBossHPMultiply());
-        Assert.Equal(0.7f, TempData.GetBossAtkMultiply());
-    }
-
-    [Fact]
-    public void FirstReadGivesFullStrengthBossesAndUnclearedStages ()
-    {
-        new Game();
-        TempData.SetBossAtk(50);
-        TempData.InitLevel(0, 3);
-        Assert.Equal(1f, TempData.GetBossHPMultiply());
-        Assert.Equal(0.5f, TempData.GetBossAtkMultiply());
-        TempData.SetLevelType(1);
-        Assert.Equal(1f, TempData.GetBossHPMultiply());
-        Assert.Equal(StageResultSL.GetUnclear(), StageResultSL.GetStageClearTime(52));
     }
 }

@@ -207,7 +207,7 @@ public static class Parts
         }
         if (typeof(Component).IsAssignableFrom(t) && t != typeof(Component) && !t.IsAbstract)
         {
-            return Thing(owner, name, t == typeof(AI) ? typeof(AIZombie) : t).GetComponent(t);
+            return Thing(owner, name, t).GetComponent(t);
         }
         return null;
     }
