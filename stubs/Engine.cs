@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -21,9 +20,6 @@ namespace UnityEngine
         public static string ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
         // Components of these types (or derived) get each message before all others.
         public static readonly HashSet<Type> RunFirst = new HashSet<Type>();
-        // Exceptions in messages are logged (as the engine does); tests may rethrow them instead.
-        public static bool Rethrow;
-        public static string ActiveScene { get; private set; } = "";
         public static IReadOnlyList<GameObject> Objects => scene.Where(g => !g.destroyed).ToList();
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
@@ -80,7 +76,7 @@ namespace UnityEngine
             foreach (var c in comps) c.destroyed = true;
             scene.Clear(); comps.Clear(); coroutines.Clear(); toDestroy.Clear(); asyncOps.Clear(); assets.Clear();
             Physics2D.Clear();
-            pendingScene = null; templateDepth = deferDepth = 0; ActiveScene = "";
+            pendingScene = null; templateDepth = deferDepth = 0;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
         }
 
@@ -98,7 +94,6 @@ namespace UnityEngine
         static void LoadNow(string name)
         {
             foreach (var g in scene.Where(g => !g.destroyed && (object)g.m_Transform.m_Parent == null && !g.persistent).ToList()) DestroyNow(g);
-            ActiveScene = name;
             bool built;
             deferDepth++;
             try { built = BuildScene != null && BuildScene(name); } finally { deferDepth--; }
@@ -279,7 +274,6 @@ namespace UnityEngine
 
         static void Report(Exception e, string where)
         {
-            if (Rethrow) ExceptionDispatchInfo.Capture(e).Throw();
             string at = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim() ?? "";
             Log($"Exception in {where}: {e.GetType().Name}: {e.Message} {at}");
         }
@@ -533,22 +527,17 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time => (float)timeD;
-        public static double timeAsDouble => timeD;
         public static float timeScale = 1;
         public static float fixedDeltaTime = 1f / 60;
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
         internal static double timeD, fixedAccum;
         internal static void Advance()
         {
             frameCount++;
-            unscaledDeltaTime = 1f / 60;
-            unscaledTime += unscaledDeltaTime;
-            deltaTime = unscaledDeltaTime * timeScale;
+            deltaTime = timeScale / 60;
             timeD += deltaTime;
         }
-        internal static void Reset() { deltaTime = 0; timeScale = 1; fixedDeltaTime = 1f / 60; unscaledDeltaTime = 0; unscaledTime = 0; frameCount = 0; timeD = fixedAccum = 0; }
+        internal static void Reset() { deltaTime = 0; timeScale = 1; fixedDeltaTime = 1f / 60; frameCount = 0; timeD = fixedAccum = 0; }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -556,36 +545,26 @@ namespace UnityEngine
         internal string scene;
         public bool allowSceneActivation = true;
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0.9f;
     }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static bool isPlaying => true;
         public static void OpenURL(string url) => Engine.Log($"OpenURL {url}");
-        public static void Quit() => Engine.Log("Application.Quit");
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Engine.Log("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogError(object message) => Engine.Log("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
+        public static void LogWarning(object message, Object context) => Engine.Log("Warning: " + message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     public static class Gizmos
     {
         public static Color color;
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }
 
@@ -597,7 +576,5 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
         // The load happens at the start of the first frame where allowSceneActivation is true.
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.LoadSceneAsync(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
     }
-    public struct Scene { public string name; }
 }

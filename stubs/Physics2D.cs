@@ -18,12 +18,9 @@ namespace UnityEngine
     public partial class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1, mass = 1;
+        public float gravityScale = 1, mass = 1;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public bool simulated = true;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) => position = p;
     }
 
     public abstract partial class Collider2D : Behaviour
@@ -33,8 +30,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal abstract void World(out Vector2 min, out Vector2 max);
         internal virtual bool Circle(out Vector2 c, out float r) { c = default; r = 0; return false; }
-        public Bounds bounds { get { World(out var a, out var b); return new Bounds((a + b) / 2, b - a); } }
-        public bool OverlapPoint(Vector2 p) => Physics2D.Distance(this, p) <= 0;
         internal bool Live => !destroyed && enabled && gameObject.inScene && gameObject.activeInHierarchy;
     }
 
@@ -75,21 +70,15 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point, normal;
-        public float distance, fraction;
+        public float distance;
         public Collider2D collider;
-        public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public partial class Collision2D
     {
-        public Collider2D collider, otherCollider;
-        public Vector2 relativeVelocity;
+        public Collider2D collider;
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider?.attachedRigidbody;
     }
 
     public static partial class Physics2D
@@ -121,8 +110,6 @@ namespace UnityEngine
             return a.x < q.x + margin && p.x < b.x + margin && a.y < q.y + margin && p.y < b.y + margin;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             Vector2 d = direction.normalized;
@@ -130,7 +117,7 @@ namespace UnityEngine
             foreach (var c in Colliders(layerMask))
             {
                 if (!Cast(c, origin, d, out float t, out Vector2 n) || t > distance || t >= best.distance) continue;
-                best = new RaycastHit2D { collider = c, distance = t, point = origin + d * t, normal = n, fraction = float.IsInfinity(distance) ? 0 : t / distance };
+                best = new RaycastHit2D { collider = c, distance = t, point = origin + d * t, normal = n };
             }
             if (best.collider == null) best.distance = 0;
             return best;
@@ -166,18 +153,14 @@ namespace UnityEngine
             return tmin <= tmax && tmin >= 0;
         }
 
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
             float len = Vector2.Distance(start, end);
             return len == 0 ? new RaycastHit2D { collider = OverlapPoint(start, layerMask), point = start } : Raycast(start, end - start, len, layerMask);
         }
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => Colliders(layerMask).FirstOrDefault(c => Distance(c, point) <= 0);
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => Colliders(layerMask).Where(c => Distance(c, point) < radius).ToArray();
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers) => OverlapAreaAll(pointA, pointB, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB) => OverlapAreaAll(pointA, pointB, DefaultRaycastLayers);
         public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask)
         {
             Vector2 lo = new Vector2(Math.Min(pointA.x, pointB.x), Math.Min(pointA.y, pointB.y)), hi = new Vector2(Math.Max(pointA.x, pointB.x), Math.Max(pointA.y, pointB.y));
@@ -274,7 +257,7 @@ namespace UnityEngine
         static void Send(Collider2D self, Collider2D other, string msg, bool trigger)
         {
             if (self.destroyed) return;
-            object arg = trigger ? other : (object)new Collision2D { collider = other, otherCollider = self, relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector2.zero) - (self.attachedRigidbody?.velocity ?? Vector2.zero) };
+            object arg = trigger ? other : (object)new Collision2D { collider = other };
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);

@@ -1,17 +1,15 @@
-// Plain stand-in for the Unity engine (headless): a 2D physics material. A bouncy one (on the collider, or on its
-// body) sends a Dynamic body back off a solid collider instead of stopping it; friction is not simulated.
+// Plain stand-in for the Unity engine (headless): a 2D physics material. A bouncy one on a collider sends a Dynamic
+// body back off a solid collider instead of stopping it.
 using System;
 
 namespace UnityEngine
 {
     public class PhysicsMaterial2D : Object
     {
-        public float bounciness, friction = 0.4f;
+        public float bounciness;
     }
 
     public abstract partial class Collider2D { public PhysicsMaterial2D sharedMaterial; }
-
-    public partial class Rigidbody2D { public PhysicsMaterial2D sharedMaterial; }
 
     public static partial class Physics2D
     {
@@ -22,6 +20,6 @@ namespace UnityEngine
             return k > 0 ? -v * k : 0;
         }
 
-        static float Bounciness(Collider2D c) => (c.sharedMaterial ?? c.attachedRigidbody?.sharedMaterial)?.bounciness ?? 0;
+        static float Bounciness(Collider2D c) => c.sharedMaterial?.bounciness ?? 0;
     }
 }

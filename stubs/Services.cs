@@ -9,32 +9,24 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     // Records what it is asked to do; Play and PlayOneShot print the clip's name.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time;
-        public bool loop, mute, playOnAwake = true;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; Engine.Log($"{name}: plays {(clip != null ? clip.name : "nothing")}{(loop ? " (loop)" : "")}"); }
-        public void Stop() { isPlaying = false; time = 0; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = clip != null; }
-        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
-        public void PlayOneShot(AudioClip c, float volumeScale) => Engine.Log($"{name}: plays one shot {(c != null ? c.name : "nothing")}");
+        public float volume = 1, time;
+        public bool loop;
+        public void Play() { Engine.Log($"{name}: plays {(clip != null ? clip.name : "nothing")}{(loop ? " (loop)" : "")}"); }
+        public void Stop() { time = 0; }
+        public void Pause() { }
+        public void PlayOneShot(AudioClip c) => Engine.Log($"{name}: plays one shot {(c != null ? c.name : "nothing")}");
     }
 
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public TextAsset() { text = ""; }
         public TextAsset(string text) { this.text = text; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
     // Text assets are files under Engine.ResourcesPath; clips, sprites and materials are blank assets named
@@ -42,7 +34,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             string key = type.Name + ":" + path;
@@ -65,12 +56,6 @@ namespace UnityEngine
             }
             if (o != null) Engine.assets[key] = o;
             return o;
-        }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Engine.ResourcesPath, path);
-            if (typeof(T) != typeof(TextAsset) || !Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => new TextAsset(File.ReadAllText(f)) { name = Path.GetFileNameWithoutExtension(f) }).Cast<T>().ToArray();
         }
         static string FindFile(string path)
         {
@@ -100,14 +85,7 @@ namespace UnityEngine
         }
         static void Put(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); Save(); }
         public static void SetInt(string key, int value) => Put(key, value);
-        public static void SetFloat(string key, float value) => Put(key, value);
-        public static void SetString(string key, string value) => Put(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             string dir = Path.GetDirectoryName(Path.GetFullPath(path));
@@ -124,7 +102,6 @@ namespace UnityEngine
             IncludeFields = true,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { Fields } },
         };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
         static void Fields(JsonTypeInfo ti)
         {
             if (ti.Kind != JsonTypeInfoKind.Object) return;
@@ -141,9 +118,6 @@ namespace UnityEngine
                     }
         }
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, options);
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
     }
 
     // Set by the host or the tests; a button's down and up edges last until the end of the next frame.
@@ -166,8 +140,6 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) => down.Contains(name);
         public static bool GetButtonUp(string name) => up.Contains(name);
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
-        public static float GetAxisRaw(string name) => Math.Sign(GetAxis(name));
-        public static bool GetMouseButton(int button) => GetButton("mouse" + button);
         public static bool GetMouseButtonDown(int button) => GetButtonDown("mouse" + button);
         public static bool GetMouseButtonUp(int button) => GetButtonUp("mouse" + button);
 

@@ -11,16 +11,12 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material, sharedMaterial;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
+        public Material material;
     }
 
     public class SpriteRenderer : Renderer
@@ -34,9 +30,6 @@ namespace UnityEngine
     // Screen and world coordinates are the same here.
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
-        public bool orthographic = true;
-        public Color backgroundColor;
         public static Camera main
         {
             get
@@ -48,13 +41,11 @@ namespace UnityEngine
             }
         }
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public int sortingOrder;
     }
 }
 
@@ -68,21 +59,17 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1;
-        public bool preserveAspect;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Selectable : MonoBehaviour
@@ -117,8 +104,6 @@ namespace TMPro
         public string text = "";
         public float fontSize = 36;
     }
-
-    public class TextMeshProUGUI : TMP_Text { }
 }
 
 namespace UnityEngine.EventSystems

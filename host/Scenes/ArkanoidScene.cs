@@ -65,7 +65,7 @@ public static class ArkanoidScene
         go.AddComponent<Rigidbody2D>().gravityScale = 0;
         CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
         circle.radius = 0.2f;
-        circle.sharedMaterial = new PhysicsMaterial2D { bounciness = 1, friction = 0 };
+        circle.sharedMaterial = new PhysicsMaterial2D { bounciness = 1 };
         go.AddComponent<ArkanoidBall>();
         return go;
     }
