@@ -6,8 +6,10 @@ using System.Reflection;
 using UnityEngine;
 
 // The typed commands: what a player does through the engine (UI clicks, animation events, keys, mouse, waiting).
-//   call <Component>.<Method> [arg]   calls that method (private too) on the component in the loaded scene
+//   call [<object>] <Component>.<Method> [arg]   calls that method (private too) on the component in the
+//                                               loaded scene, or on that object's
 //   show <Component> [field ...]      prints each active object with that component, where it is, and those fields
+//                                     or properties
 //   key <button> down|up, axis <name> <value>, mouse <x> <y> down|up, wait <seconds>, quit
 public static class Commands
 {
@@ -43,7 +45,9 @@ public static class Commands
                     Engine.Frame();
                     break;
                 case "call":
-                    Call(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
+                    // An object's name may come before <Component>.<Method>.
+                    int n = w[1].Contains('.') ? 1 : 2;
+                    Call(n == 2 ? w[1] : null, w[n], w.Length > n + 1 ? string.Join(" ", w.Skip(n + 1)) : null);
                     break;
                 case "show":
                     Show(w[1], w.Skip(2));
@@ -61,17 +65,17 @@ public static class Commands
         return true;
     }
 
-    public static void Call (string target, string arg)
+    public static void Call (string objectName, string target, string arg)
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         Component c = Engine.Objects
-            .Where(go => go != null && go.activeInHierarchy)
+            .Where(go => go != null && go.activeInHierarchy && (objectName == null || go.name == objectName))
             .SelectMany(go => go.GetComponents<Component>())
             .FirstOrDefault(x => Is(x.GetType(), typeName));
         if (c == null)
         {
-            Console.WriteLine("no active " + typeName + " in the scene");
+            Console.WriteLine("no active " + typeName + (objectName == null ? "" : " on " + objectName) + " in the scene");
             return;
         }
         MethodInfo m = null;

@@ -112,7 +112,9 @@ namespace UnityEngine
             var f = FindField(target.GetType(), field) ?? throw new MissingFieldException(target.GetType().Name, field);
             f.SetValue(target, Convert(value, f.FieldType));
         }
-        public static object Get(object target, string field) => (FindField(target.GetType(), field) ?? throw new MissingFieldException(target.GetType().Name, field)).GetValue(target);
+        // Reads a field by name, or a public property.
+        public static object Get(object target, string field) => FindField(target.GetType(), field) is FieldInfo f ? f.GetValue(target)
+            : (target.GetType().GetProperty(field) ?? throw new MissingFieldException(target.GetType().Name, field)).GetValue(target);
         static FieldInfo FindField(Type t, string name)
         {
             for (; t != null; t = t.BaseType)

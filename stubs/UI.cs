@@ -106,7 +106,8 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        // A property, as the engine's: its setter is what the control runs.
+        public bool isOn { get; set; }
     }
 }
 

@@ -66,15 +66,14 @@ public class MenusTests
     {
         Game game = new Game("StageSelect");
         game.Do("call StageSelectUI.BtnOptions");
-        Assert.Equal(5, Find<Slider>("bgmSlider").value);
-        Find<Slider>("bgmSlider").value = 8;
-        Find<Toggle>("freeJump").isOn = false;
-        Find<Slider>("bossHP").value = 150;
-        game.Do("call OptionsUI.ThirdSlider 0", "call OptionsUI.BtnDone");
+        game.Do("show Slider value");
+        Assert.True(game.Printed("bgmSlider at (0, 0) value=5"));
+        game.Do("call bgmSlider Slider.set_value 8", "call levelTimerOn Toggle.set_isOn false", "call bossHP Slider.set_value 150",
+            "call OptionsUI.ThirdSlider 0", "call OptionsUI.BtnDone");
         Restart(game, "StageSelect");
         game.Do("call StageSelectUI.BtnOptions");
         Assert.Equal(8, Find<Slider>("bgmSlider").value);
-        Assert.False(Find<Toggle>("freeJump").isOn);
+        Assert.False(Find<Toggle>("levelTimerOn").isOn);
         Assert.Equal(150, Find<Slider>("bossHP").value);
     }
 
@@ -105,11 +104,11 @@ public class MenusTests
         game.Do("call CharacterUI.BtnUpgrade");
         Assert.True(Find<Button>("purchase0").interactable);
         Assert.False(Find<Button>("purchase1").interactable);
-        game.Do("call UpgradeUI.BtnPurchase 0", "call UpgradeUI.BtnCharms 0", "call CardCell.BtnCard");
+        game.Do("call UpgradeUI.BtnPurchase 0", "call UpgradeUI.BtnCharms 0", "call CardCell-2 CardCell.BtnCard");
         Assert.Equal(1, TempData.GetBasicUpgrade(27));
         Assert.Null(GameObject.Find("purchase0"));
-        Assert.Equal(63, TempData.GetSupportUpgrade(0));
-        Assert.Equal("Card 63", Find<Text>("cardName5").text);
+        Assert.Equal(65, TempData.GetSupportUpgrade(0));
+        Assert.Equal("Card 65", Find<Text>("cardName5").text);
     }
 
     [Fact]
