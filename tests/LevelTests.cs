@@ -54,6 +54,12 @@ public class LevelTests
         Assert.True(game.Printed("Scene Arcade loaded"));
         Assert.Equal(2, PlayerPrefs.GetInt("arcStep"));
         Assert.Equal(0, TempData.Get3rdVL());
+        // The last step's stage 40 (a placeholder boss) won ends the run in victory.
+        PlayerPrefs.SetInt("arcStep", 7);
+        SceneManager.LoadScene("Arcade");
+        game.Do("wait 0.1", "call ArcadeUI.BtnStageSelect 1", "call ArcadeUI.BtnOK", "wait 4", "call AI.Death", "wait 5.1");
+        Assert.Equal(40, TempData.GetStageID());
+        Assert.NotNull(GameObject.Find("panelVictory"));
     }
 
     [Fact]

@@ -58,8 +58,11 @@ public static class StageBossPrefabs
         { 34, () => Boss<AIRockman>("Rockman", Pool("fireCandlePooler", Towards, Hit)) },
         { 35, () => With(Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)),
             go => Parts.Thing(go, "bucket")) },
+        { 36, () => Boss<PlaceholderBoss>("Stage36") },
+        { 37, () => Boss<PlaceholderBoss>("Stage37") },
         { 38, () => With(Boss<AISabito>("Sabito"), go => Parts.Thing(go, "stone")) },
         { 39, () => Boss<AIAkaza>("Akaza") },
+        { 40, () => Boss<PlaceholderBoss>("Stage40") },
         // Its jump attack's pooled shot is looked for with GetComponentInChildren while inactive, which finds nothing.
         { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("none", 0, "AnimJumpAttackFire"))) },
         { 42, () => Boss<AIFugo>("Fugo", Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },

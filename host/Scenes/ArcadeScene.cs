@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The arcade run: character pick, the ladder's boss choice, the upgrade cards and the run's end.
-// Nothing in the game loads it; it opens with the host's scene argument.
+// LevelManager loads it again after an arcade level; nothing else does, so it first opens with the host's
+// scene argument.
 public static class ArcadeScene
 {
     public static void Build ()
