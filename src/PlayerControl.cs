@@ -145,6 +145,8 @@ public class PlayerControl : Unit
 
         // FreeJump is stored as an int option, and 1 turns on variable-height jumps.
         freeJump = OptionsSL.GetOptions("FreeJump") == 1 ? true : false;
+        // The prefab's jump is what RejumpVelocity restores until a character's Upgrade sets its own.
+        SetInitJumpData(jumpVelocity, airJumpVelocity);
         SetHpSlider(Singleton<SliderPlayer>.Instance.GetHpSlider());// hp槽
         uiFlag = Singleton<SliderPlayer>.Instance.GetFlag();// 等待ui生成完毕
     }

@@ -38,11 +38,16 @@ public class CombatTests
         return unit;
     }
 
-    [Fact]
-    public void ACharacterWalksAndJumpsOnTheFloorByInput ()
+    // Character 8 has no class of its own: its jump is the prefab's, and it stays after the snow mode ends.
+    [Theory]
+    [InlineData(0)]
+    [InlineData(8)]
+    public void ACharacterWalksAndJumpsOnTheFloorByInput (int id)
     {
         Game game = new Game();
-        PlayerControl player = Level(game, 0);
+        PlayerControl player = Level(game, id);
+        player.SwitchSnowGo();
+        player.SwitchSnowGo();
         float x = player.transform.position.x, y = player.transform.position.y;
         game.Do("axis Horizontal 1", "key Horizontal down", "wait 0.5", "axis Horizontal 0", "key Horizontal up");
         Assert.True(player.transform.position.x > x + 3);
