@@ -109,6 +109,33 @@ public class CombatTests
     }
 
     [Fact]
+    public void AvdolsSkillSpendsManaOnTheAnkhHisAirJumpFiresACandleAndHisBurningCardBurnsTheBoss ()
+    {
+        Game game = new Game();
+        AchievementSL.SaveAchievement(0);
+        TempData.SetBasicUpgrade(41);
+        SceneManager.LoadScene("Title");
+        game.Do("call StartScene.BtnGameStart", "wait 2", "call StageSelectUI.SetStage 0", "call StageSelectUI.BtnOK",
+            "call CharacterUI.BtnChar 3", "call CharacterUI.BtnOK", "wait 4");
+        PlayerControl avdol = Object.FindObjectOfType<Avdol>();
+        AI boss = Object.FindObjectOfType<AIAvdol>();
+        int Mp () => (int)Engine.Get(avdol.GetComponent<PlayerMP>(), "CurrentMP");
+        int mp = Mp();
+        game.Do("key C down", "key C up", "wait 1");
+        Assert.True(Mp() > mp);
+        Assert.False(game.Printed("Avdol(Clone): animator state Spell"));
+        avdol.ManaRestored(100);
+        game.Do("key C down", "key C up", "wait 0.1");
+        Assert.True(Mp() <= 3);
+        game.Do("wait 1.4");
+        // The ankh hits for StandMRed.SetDmg's 5 times the attack of 10.
+        Assert.Equal(750, boss.CurrentHP);
+        Assert.NotNull(boss.GetComponent<BuffBurning>());
+        game.Do("key A down", "key A up", "wait 0.2", "key A down", "key A up", "wait 0.3");
+        Assert.Single(Object.FindObjectsOfType<FireCandle>());
+    }
+
+    [Fact]
     public void ABoughtUpgradeGivesDioHisRegeneration ()
     {
         Game game = new Game();

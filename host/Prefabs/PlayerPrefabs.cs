@@ -45,7 +45,7 @@ public static class PlayerPrefabs
                 return Body<Polnareff>(id, Stand<StandSilverC>(("Attack", 0.3f, "AnimAttack"), ("Spell", 0.5f, "AnimSpellFire")),
                     "Attack", "MoveAttack", "JumpAttack", ("Spell", 0.1f, "AnimSpell"));
             case 3:
-                return Body<PlayerControl>(id, Stand<StandMRed>(("JumpJump", 0.2f, "AnimJumpJump"), ("Spell", 0.2f, "AnimSpellShoot")), "Attack", "MoveAttack");
+                return Body<Avdol>(id, Stand<StandMRed>(("JumpJump", 0.2f, "AnimJumpJump"), ("Spell", 0.2f, "AnimSpellShoot")), "Attack", "MoveAttack");
             case 4:
                 return Body<Dio>(id, Stand<StandTheWorld>(("Attack", 0.3f, "AnimListClear"), ("Attack", 0.6f, "AnimListClear")),
                     "Attack", "MoveAttack", "JumpAttack", ("JumpAttack", 0.2f, "AnimKnife", 0), ("Slam", 0.3f, "AnimGround"), ("Spell", 0.1f, "AnimSpell"), ("Spell1", 0.3f, "AnimSpell1Effect"));
