@@ -37,11 +37,16 @@ public class CombatTests
         return unit;
     }
 
-    [Fact]
-    public void ACharacterWalksAndJumpsOnTheFloorByInput ()
+    // Character 8 has no class of its own: its jump is the prefab's, and it stays after the snow mode ends.
+    [Theory]
+    [InlineData(0)]
+    [InlineData(8)]
+    public void ACharacterWalksAndJumpsOnTheFloorByInput (int id)
     {
         Game game = new Game();
-        PlayerControl player = Level(game, 0);
+        PlayerControl player = Level(game, id);
+        player.SwitchSnowGo();
+        player.SwitchSnowGo();
         float x = player.transform.position.x, y = player.transform.position.y;
         game.Do("axis Horizontal 1", "key Horizontal down", "wait 0.5", "axis Horizontal 0", "key Horizontal up");
         Assert.True(player.transform.position.x > x + 3);
@@ -100,6 +105,33 @@ public class CombatTests
         Assert.Equal(52, taken);
         Assert.False(card.activeSelf);
         Assert.NotNull(player.GetComponentInChildren<Runaway>());
+    }
+
+    [Fact]
+    public void AvdolsSkillSpendsManaOnTheAnkhHisAirJumpFiresACandleAndHisBurningCardBurnsTheBoss ()
+    {
+        Game game = new Game();
+        AchievementSL.SaveAchievement(0);
+        TempData.SetBasicUpgrade(41);
+        SceneManager.LoadScene("Title");
+        game.Do("call StartScene.BtnGameStart", "wait 2", "call StageSelectUI.SetStage 0", "call StageSelectUI.BtnOK",
+            "call CharacterUI.BtnChar 3", "call CharacterUI.BtnOK", "wait 4");
+        PlayerControl avdol = Object.FindObjectOfType<Avdol>();
+        AI boss = Object.FindObjectOfType<AIAvdol>();
+        int Mp () => (int)Engine.Get(avdol.GetComponent<PlayerMP>(), "CurrentMP");
+        int mp = Mp();
+        game.Do("key C down", "key C up", "wait 1");
+        Assert.True(Mp() > mp);
+        Assert.False(game.Printed("Avdol(Clone): animator state Spell"));
+        avdol.ManaRestored(100);
+        game.Do("key C down", "key C up", "wait 0.1");
+        Assert.True(Mp() <= 3);
+        game.Do("wait 1.4");
+        // The ankh hits for StandMRed.SetDmg's 5 times the attack of 10.
+        Assert.Equal(750, boss.CurrentHP);
+        Assert.NotNull(boss.GetComponent<BuffBurning>());
+        game.Do("key A down", "key A up", "wait 0.2", "key A down", "key A up", "wait 0.3");
+        Assert.Single(Object.FindObjectsOfType<FireCandle>());
     }
 
     [Fact]
