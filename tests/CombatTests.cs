@@ -4,9 +4,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The player side of a level through the host's "Level" scene: moving and jumping, a basic attack, a skill's
-// cooldown, a pickup, a bought upgrade; then the rules under them: damage resolution in Unit and a
-// shooter's spread and facing.
+// The player side of a level through the host's "Level" scene: moving and jumping between the walls, a basic
+// attack, skills reaching the boss, a skill's cooldown, Joestar's styles, a pickup with its tip, deck and weapon,
+// a bought upgrade; then the rules under them: damage resolution in Unit and a shooter's spread and facing.
 public class CombatTests
 {
     // The level with the character of that id and those bought upgrade cards, the character standing on the floor.
@@ -51,6 +51,12 @@ public class CombatTests
         Assert.True(player.transform.position.y > y + 2);
         game.Do("key A up", "wait 2");
         Assert.Equal(y, player.transform.position.y, 1);
+        // Knocked back at the arena's edge, it stays in.
+        player.transform.position = new Vector3(2, y, 0);
+        player.BeKnockback(3, 0);
+        game.Do("wait 3");
+        Assert.InRange(player.transform.position.x, 0, 25);
+        Assert.Equal(y, player.transform.position.y, 1);
     }
 
     [Theory]
@@ -70,6 +76,39 @@ public class CombatTests
         Assert.Equal(100, far.CurrentHP);
     }
 
+    // The boss 2 units ahead, still in its intro: Jotaro's skill and Jolyne's in the air find it and stun it
+    // (their stands' rush hits it), Dio's road roller in his time stop hits it.
+    [Theory]
+    [InlineData(0, true, "key C down", "key C up")]
+    [InlineData(6, true, "key A down", "key C down", "key C up", "key A up")]
+    [InlineData(4, false, "key C down", "key C up", "wait 1.1", "key C down", "key C up")]
+    public void ASkillReachesTheBossAhead (int id, bool stuns, params string[] keys)
+    {
+        Game game = new Game();
+        PlayerControl player = Level(game, id);
+        AI boss = Object.FindObjectOfType<AI>();
+        player.transform.position = boss.transform.position + new Vector3(-2, 0.5f, 0);
+        player.GetComponent<PlayerMP>().SetCurMpMax();
+        int hp = boss.CurrentHP;
+        game.Do(keys);
+        game.Do("wait 0.5");
+        Assert.True(boss.CurrentHP < hp);
+        Assert.Equal(stuns, (float)Engine.Get(boss, "controlFalseTimer") > 0);
+    }
+
+    [Fact]
+    public void JoestarsAirJumpThrowsAGrenadeInHisSecondStyleOnly ()
+    {
+        Game game = new Game();
+        Level(game, 7).GetComponent<PlayerMP>().SetCurMpMax();
+        string[] airJump = { "key A down", "wait 0.2", "key A up", "key A down", "wait 0.3", "key A up" };
+        game.Do(airJump);
+        Assert.Null(GameObject.Find("gunnerGrenadeThing-0"));
+        game.Do("wait 1", "key C down", "key C up");
+        game.Do(airJump);
+        Assert.NotNull(GameObject.Find("gunnerGrenadeThing-0"));
+    }
+
     [Fact]
     public void AnAirSkillShowsItsCooldownAndIsRefusedWhileCooling ()
     {
@@ -86,21 +125,25 @@ public class CombatTests
         Assert.Single(game.Log, l => l.Contains("animator state SpellAir"));
     }
 
+    // The card behind the character, the boss out of its weapon's reach, an enemy in it.
     [Fact]
-    public void ACardIsTakenOnTouchAndItsWeaponJoinsTheCharacter ()
+    public void ACardIsTakenOnTouchShownAndListedAndItsWeaponFiresAtAnEnemy ()
     {
         Game game = new Game();
         PlayerControl player = Level(game, 0);
-        int taken = -1;
-        CardItem.onGetCard += id => taken = id;
+        Unit enemy = Enemy(player.transform.position + new Vector3(3, 0, 0));
         GameObject card = new GameObject("Card");
-        card.transform.position = player.transform.position + new Vector3(2, 0, 0);
+        card.transform.position = player.transform.position + new Vector3(-2, 0, 0);
         card.AddComponent<BoxCollider2D>().isTrigger = true;
-        card.AddComponent<CardItem>().SetCardID(52);
-        game.Do("axis Horizontal 1", "key Horizontal down", "wait 0.5");
-        Assert.Equal(52, taken);
+        card.AddComponent<CardItem>().SetCardID(65);
+        game.Do("axis Horizontal -1", "key Horizontal down", "wait 0.5", "axis Horizontal 0", "key Horizontal up");
         Assert.False(card.activeSelf);
-        Assert.NotNull(player.GetComponentInChildren<Runaway>());
+        Assert.Equal("Card 65", GameObject.Find("CardTips").transform.Find("name").GetComponent<Text>().text);
+        Assert.NotNull(player.GetComponentInChildren<Shockwave>());
+        game.Do("wait 1");
+        Assert.True(enemy.CurrentHP < 100);
+        game.Do("call DecksUI.BtnDecks");
+        Assert.Equal("Card 65", Object.FindObjectOfType<DecksCard>().transform.Find("name").GetComponent<Text>().text);
     }
 
     [Fact]

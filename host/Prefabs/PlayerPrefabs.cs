@@ -9,7 +9,7 @@ using UnityEngine;
 // (a PlayerControl where it has none of its own) on a body tagged "Player" on layer Player1, with its mana,
 // its ground checks, its stand, and the shared effects. Its animator and its stand's carry what the clips
 // would: the PlayerIdle, PlayerSpell and PlayerSpellAir behaviours, the hit boxes a state switches on (Clip),
-// and the animation events that fire shots. Every other unset inspector field gets a blank working part
+// Joestar's clips by style (StyleBlend), and the animation events that fire shots. Every other unset inspector field gets a blank working part
 // (Fill): a hit box on the enemies' layer, a muzzle with its pool of shots, a pool, a child, a blank clip.
 public static class PlayerPrefabs
 {
@@ -48,15 +48,17 @@ public static class PlayerPrefabs
                 return Body<PlayerControl>(id, Stand<StandMRed>(("JumpJump", 0.2f, "AnimJumpJump"), ("Spell", 0.2f, "AnimSpellShoot")), "Attack", "MoveAttack");
             case 4:
                 return Body<Dio>(id, Stand<StandTheWorld>(("Attack", 0.3f, "AnimListClear"), ("Attack", 0.6f, "AnimListClear")),
-                    "Attack", "MoveAttack", "JumpAttack", ("JumpAttack", 0.2f, "AnimKnife", 0), ("Slam", 0.3f, "AnimGround"), ("Spell", 0.1f, "AnimSpell"), ("Spell1", 0.3f, "AnimSpell1Effect"));
+                    "Attack", "MoveAttack", "JumpAttack", ("JumpAttack", 0.2f, "AnimKnife", 0), ("Slam", 0.3f, "AnimGround"), ("Spell", 0.1f, "AnimSpell"), ("Spell1", 0.3f, "AnimSpell1Effect"),
+                    ("Spell1", On("roadRollerDmg")));
             case 5:
             case 10:
                 return Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Spell", 0.2f, "AnimSpell", 0), ("Slam", 0.3f, "AnimSlam1"));
             case 6:
                 return Body<Jolyne>(id, Stand<StandStoneFree>(("Attack", 0.3f, "AnimClearIgnoreList"), ("MoveAttack", 0.1f, "AnimMoveAttackFire"), ("MoveAttack", 0.6f, "AnimMoveAttackBack")),
-                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "SpellAir", ("JumpJump", 0.1f, "AnimJumpJump"));
+                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("JumpJump", 0.1f, "AnimJumpJump"));
             case 7:
-                return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpFire", 0.1f, "AnimFire"), ("JumpJump", 0.2f, "AnimJumpJumpFire"));
+                return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpFire", 0.1f, "AnimFire"),
+                    ("JumpJump", Style("JumpJumpFire")), ("JumpJumpFire", 0.2f, "AnimJumpJumpFire"));
             case 8:
                 return Body<PlayerControl>(id, null, "Attack", "MoveAttack", "JumpAttack");
             case 9:
@@ -141,12 +143,16 @@ public static class PlayerPrefabs
         return go;
     }
 
-    // The (state, time, function[, int argument]) entries among parts.
+    // The (state, time, function[, int argument]) and (state, behaviour) entries among parts.
     static void Events (Animator animator, object[] parts)
     {
         foreach (object p in parts)
         {
-            if (p is ValueTuple<string, float, string> e)
+            if (p is ValueTuple<string, StateMachineBehaviour> b)
+            {
+                animator.AddBehaviour(b.Item1, b.Item2);
+            }
+            else if (p is ValueTuple<string, float, string> e)
             {
                 animator.AddEvent(e.Item1, e.Item2, e.Item3);
             }
@@ -179,6 +185,36 @@ public static class PlayerPrefabs
         }
     }
 
+    // A clip that switches on a hit box of the character itself (its stand's come from the hit states).
+    static StateMachineBehaviour On (string box)
+    {
+        Clip clip = ScriptableObject.CreateInstance<Clip>();
+        clip.on = new[] { box };
+        return clip;
+    }
+
+    // A state whose clip follows the character's style (the animator's float "State", Joestar's): in the
+    // second style it plays the named state, which carries that style's events.
+    public class StyleBlend : StateMachineBehaviour
+    {
+        public string second;
+
+        public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            if (animator.GetFloat("State") == 1)
+            {
+                animator.Play(second);
+            }
+        }
+    }
+
+    static StateMachineBehaviour Style (string second)
+    {
+        StyleBlend style = ScriptableObject.CreateInstance<StyleBlend>();
+        style.second = second;
+        return style;
+    }
+
     // The shared jump, landing, dash, ghost, death and ice effects the characters ask for.
     static void Effects (GameObject parent)
     {
@@ -186,13 +222,16 @@ public static class PlayerPrefabs
         Fill(effects, parent);
     }
 
-    // A risk card's weapon: its class on a blank object, its parts filled in.
+    // A risk card's weapon: its class on a blank object, its parts filled in; one that looks for a target
+    // looks on the enemies' layer.
     static GameObject Weapon (string name)
     {
         GameObject go = new GameObject(name);
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<Animator>();
-        Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
+        Component weapon = Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
+        FieldInfo mask = weapon.GetType().GetField("TargetLayerMask", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+        mask?.SetValue(weapon, (LayerMask)LayerMask.GetMask("Player2"));
         return go;
     }
 
@@ -331,6 +370,13 @@ public static class PlayerPrefabs
         if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
         {
             Component c = Host.Child<Transform>(owner, name).gameObject.AddComponent(t);
+            if (c is AreaFindTarget)
+            {
+                // The skills' targets: the enemies up to 8 units ahead of the character.
+                c.transform.localPosition = new Vector3(4, 0, 0);
+                Engine.Set(c, "size", new Vector2(8, 8));
+                Engine.Set(c, "layers", LayerMask.GetMask("Player2"));
+            }
             if (c is GunnerVelocity || c is GunnerSummon || c is GunnerPosition)
             {
                 Engine.Set(c, "objectPooler", Pool(c.gameObject, "pool", Thing(name + "Thing", c is GunnerVelocity, parts)));

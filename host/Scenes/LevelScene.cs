@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-// The level: its manager (which brings in the character and the stage's boss as prefabs), the floor,
-// the stage's props apart from its boss (StageBossPrefabs.props), the camera, the on-screen controls and the
-// HUD (player and boss bars, dialogue box, floating numbers, event banner).
+// The level: its manager (which brings in the character and the stage's boss as prefabs), the floor and
+// walls, the stage's props apart from its boss (StageBossPrefabs.props), the camera, the on-screen controls
+// and the HUD (player and boss bars, dialogue box, floating numbers, event banner, card tip and deck viewer).
 public static class LevelScene
 {
     public static void Build ()
@@ -14,12 +14,16 @@ public static class LevelScene
         Engine.Set(manager.AddComponent<LevelManager>(), "timerText", Host.Child<TMP_Text>(manager, "timer"));
         manager.AddComponent<CardManager>();
 
-        // The arena: 25 units wide, its ground at y 3.5.
-        GameObject floor = new GameObject("Floor");
-        floor.layer = LayerMask.NameToLayer("Platforms");
-        floor.transform.position = new Vector3(12.5f, 3f, 0);
-        floor.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
-        floor.AddComponent<BoxCollider2D>().size = new Vector2(25, 1);
+        // The arena: 25 units wide, its ground at y 3.5. But in the rogue runs (stages 20 and 21), whose rooms
+        // have their own, thick walls close it at both sides, with the floor running on under them, so that a
+        // player whom a boss presses into a wall keeps its footing and is pushed back in.
+        bool rogue = TempData.GetStageID() == 20 || TempData.GetStageID() == 21;
+        Block("Floor", 12.5f, 3f, rogue ? 25 : 65, 1);
+        if (!rogue)
+        {
+            Block("Wall", -10, 18.5f, 20, 30);
+            Block("Wall", 35, 18.5f, 20, 30);
+        }
 
         if (StageBossPrefabs.props.TryGetValue(TempData.GetStageID(), out Func<GameObject> prop))
         {
@@ -90,6 +94,44 @@ public static class LevelScene
         GameEvent gameEvent = banner.AddComponent<GameEvent>();
         Engine.Set(gameEvent, "animator", banner.AddComponent<Animator>());
         Engine.Set(gameEvent, "numText", Host.Child<TMP_Text>(banner, "num"));
+
+        GameObject tips = MenuParts.Object(hud, "CardTips");
+        CardTips cardTips = tips.AddComponent<CardTips>();
+        Engine.Set(cardTips, "anim", tips.AddComponent<Animator>());
+        Engine.Set(cardTips, "cardName", Host.Child<Text>(tips, "name"));
+        Engine.Set(cardTips, "cardIcon", Host.Child<Image>(tips, "icon"));
+
+        // The deck viewer: a row for each card of the run, and the card shown when a row is picked.
+        GameObject decks = MenuParts.Object(hud, "Decks");
+        DecksUI decksUI = decks.AddComponent<DecksUI>();
+        Engine.Set(decksUI, "anim", decks.AddComponent<Animator>());
+        RectTransform content = Host.Child<RectTransform>(decks, "content");
+        Engine.Set(decksUI, "content", content);
+        Engine.Set(decksUI, "_waitingPool", content.transform);
+        decksUI.GameObjectToPool = Engine.Prefab(() =>
+        {
+            GameObject row = new GameObject("DecksCard");
+            DecksCard c = row.AddComponent<DecksCard>();
+            Engine.Set(c, "cardName", Host.Child<Text>(row, "name"));
+            Engine.Set(c, "cardIcon", Host.Child<Image>(row, "icon"));
+            return row;
+        });
+        GameObject card = MenuParts.Object(decks, "card");
+        card.SetActive(false);
+        Engine.Set(decksUI, "cardGo", card);
+        Engine.Set(decksUI, "cardIcon", Host.Child<Image>(card, "icon"));
+        Engine.Set(decksUI, "cardName", Host.Child<Text>(card, "name"));
+        Engine.Set(decksUI, "cardDes", Host.Child<Text>(card, "des"));
+    }
+
+    // A solid block on the platforms' layer.
+    static void Block (string name, float x, float y, float w, float h)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = LayerMask.NameToLayer("Platforms");
+        go.transform.position = new Vector3(x, y, 0);
+        go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
     }
 
     // A bar: its fills, numbers and blink animator, and the hidden god's-strength gauge.
