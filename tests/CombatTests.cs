@@ -51,11 +51,14 @@ public class CombatTests
         Assert.True(player.transform.position.y > y + 2);
         game.Do("key A up", "wait 2");
         Assert.Equal(y, player.transform.position.y, 1);
-        // Knocked back at the arena's edge, it stays in.
+        // Knocked back at the arena's edge, it stays in; pressed into the wall by an enemy, it keeps its footing.
         player.transform.position = new Vector3(2, y, 0);
         player.BeKnockback(3, 0);
         game.Do("wait 3");
         Assert.InRange(player.transform.position.x, 0, 25);
+        Assert.Equal(y, player.transform.position.y, 1);
+        Enemy(new Vector3(0.6f, y, 0));
+        game.Do("axis Horizontal -1", "key Horizontal down", "wait 1");
         Assert.Equal(y, player.transform.position.y, 1);
     }
 

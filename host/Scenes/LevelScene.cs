@@ -14,9 +14,9 @@ public static class LevelScene
         Engine.Set(manager.AddComponent<LevelManager>(), "timerText", Host.Child<TMP_Text>(manager, "timer"));
         manager.AddComponent<CardManager>();
 
-        // The arena: 25 units wide, its ground at y 3.5. But in the rogue runs (stages 20 and 21), whose rooms
-        // have their own, thick walls close it at both sides, with the floor running on under them, so that a
-        // player whom a boss presses into a wall keeps its footing and is pushed back in.
+        // The arena: 25 units wide, its ground at y 3.5. Thick walls close it at both sides, the floor running on
+        // under them, so that a player whom a boss presses into a wall keeps its footing and is pushed back in;
+        // not in the rogue runs (stages 20 and 21), whose rooms have their own walls.
         bool rogue = TempData.GetStageID() == 20 || TempData.GetStageID() == 21;
         Block("Floor", 12.5f, 3f, rogue ? 25 : 65, 1);
         if (!rogue)
