@@ -137,7 +137,7 @@ public static class RoguePrefabs
 
     static GameObject Ledge (GameObject room, string name, float x)
     {
-        GameObject go = Block(room, name, x, 7, 3, 0.5f);
+        GameObject go = Block(room, name, x, 10, 3, 0.5f);
         go.SetActive(false);
         return go;
     }
