@@ -132,22 +132,21 @@ public class RogueTests
     }
 
     [Fact]
-    public void APitCallsTheRescueWhileRescuesLastThenKillsThePlayer ()
+    public void APitOverTheNextRoomCallsTheRescueWhileRescuesLastThenKillsThePlayer ()
     {
         Run();
-        DungeonRoom pitRoom = rooms.FirstOrDefault(r => r.GetComponentInChildren<Abysm>() != null);
-        if (pitRoom == null)
-        {
-            pitRoom = Object.Instantiate(Resources.Load<GameObject>("RogueRoom/15"), new Vector3(0, -50), Quaternion.identity).GetComponent<DungeonRoom>();
-            game.Do("wait 0.1");
-        }
-        Enter(pitRoom, 12.5f, -1);
+        // The pit's room with the next room below it, as a down exit joins them.
+        DungeonRoom pitRoom = Object.Instantiate(Resources.Load<GameObject>("RogueRoom/15"), new Vector3(0, -50), Quaternion.identity).GetComponent<DungeonRoom>();
+        Object.Instantiate(Resources.Load<GameObject>("RogueRoom/10"), new Vector3(0, -64), Quaternion.identity);
+        Enter(pitRoom, 12.5f, 5);
+        game.Do("wait 0.5");
         Assert.True(game.Printed("GameEvent: animator state Event3"));
         Assert.True(game.Printed("Iggy: animator trigger iggy"));
         Assert.Equal(2, Singleton<AbysmManager>.Instance.GetAbysmTimes());
         Engine.Set(Singleton<AbysmManager>.Instance, "times", 0);
         game.Do("wait 3");
-        Enter(pitRoom, 12.5f, -1);
+        Enter(pitRoom, 12.5f, 5);
+        game.Do("wait 0.5");
         Assert.Equal(0, player.GetComponent<Unit>().CurrentHP);
     }
 

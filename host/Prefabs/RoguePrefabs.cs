@@ -217,7 +217,7 @@ public static class RoguePrefabs
                 floor.size = new Vector2(3, 3.5f);
                 floor.transform.localPosition = new Vector3(8.5f, 1.75f);
                 Block(go, "wall", 16.5f, 1.75f, 3, 3.5f);
-                Abysm pit = Part<Abysm>(go, "Abysm", 12.5f, -1);
+                Abysm pit = Part<Abysm>(go, "Abysm", 12.5f, 0);
                 BoxCollider2D center = pit.gameObject.AddComponent<BoxCollider2D>();
                 center.isTrigger = true;
                 center.size = new Vector2(5, 2);
