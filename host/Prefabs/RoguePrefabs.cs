@@ -268,13 +268,16 @@ public static class RoguePrefabs
         return room.gameObject;
     }
 
-    // The snow run: the snowman form on the way in and off on the way out, with snow falling.
+    // The snow run: the snowman form once over the floor, wherever the room is entered (left, below
+    // or above), and off on the way out, with snow falling.
     static GameObject SnowGo ()
     {
         DungeonRoom room = Room<DungeonRoom>("snowGo", 50, Dir.right);
-        foreach (float x in new[] { 3f, 46f })
+        foreach ((float x, float w) in new[] { (15.5f, 17f), (46f, 1f) })
         {
-            Part<SnowGoBuff>(room.gameObject, "SnowGoBuff", x, 7).gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            BoxCollider2D trigger = Part<SnowGoBuff>(room.gameObject, "SnowGoBuff", x, 7).gameObject.AddComponent<BoxCollider2D>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector2(w, 12);
         }
         SnowManager snow = Part<SnowManager>(room.gameObject, "SnowManager");
         snow.gunnerVelocities = Enumerable.Range(0, 7).Select(i =>
