@@ -49,10 +49,4 @@ public static class RogueEnemyPrefabs
         Engine.Set(clacker, "moveSpeed", new float[] { 12, 12 });
         return go;
     }
-
-    // A shot falling on the player.
-    public static GameObject Shot (string name)
-    {
-        return Parts.Thing(null, name, typeof(BulletVelocity), typeof(Damager));
-    }
 }

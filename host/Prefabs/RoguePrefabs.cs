@@ -269,7 +269,7 @@ public static class RoguePrefabs
     }
 
     // The snow run: the snowman form once over the floor, wherever the room is entered (left, below
-    // or above), and off on the way out, with snow falling.
+    // or above), and off on the way out.
     static GameObject SnowGo ()
     {
         DungeonRoom room = Room<DungeonRoom>("snowGo", 50, Dir.right);
@@ -279,14 +279,6 @@ public static class RoguePrefabs
             trigger.isTrigger = true;
             trigger.size = new Vector2(w, 12);
         }
-        SnowManager snow = Part<SnowManager>(room.gameObject, "SnowManager");
-        snow.gunnerVelocities = Enumerable.Range(0, 7).Select(i =>
-        {
-            GunnerVelocity g = Part<GunnerVelocity>(snow.gameObject, "Snow" + i);
-            g.objectPooler = Pooler(g.gameObject, "Snowball", () => RogueEnemyPrefabs.Shot("Snowball"));
-            return g;
-        }).ToArray();
-        snow.attackSpeed = new float[] { 1, 1.5f, 2, 2.5f, 3, 3.5f, 4 };
         return room.gameObject;
     }
 }
