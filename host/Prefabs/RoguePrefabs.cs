@@ -137,7 +137,7 @@ public static class RoguePrefabs
 
     static GameObject Ledge (GameObject room, string name, float x)
     {
-        GameObject go = Block(room, name, x, 7, 3, 0.5f);
+        GameObject go = Block(room, name, x, 10, 3, 0.5f);
         go.SetActive(false);
         return go;
     }
@@ -217,7 +217,7 @@ public static class RoguePrefabs
                 floor.size = new Vector2(3, 3.5f);
                 floor.transform.localPosition = new Vector3(8.5f, 1.75f);
                 Block(go, "wall", 16.5f, 1.75f, 3, 3.5f);
-                Abysm pit = Part<Abysm>(go, "Abysm", 12.5f, -1);
+                Abysm pit = Part<Abysm>(go, "Abysm", 12.5f, 0);
                 BoxCollider2D center = pit.gameObject.AddComponent<BoxCollider2D>();
                 center.isTrigger = true;
                 center.size = new Vector2(5, 2);
@@ -268,22 +268,17 @@ public static class RoguePrefabs
         return room.gameObject;
     }
 
-    // The snow run: the snowman form on the way in and off on the way out, with snow falling.
+    // The snow run: the snowman form once over the floor, wherever the room is entered (left, below
+    // or above), and off on the way out.
     static GameObject SnowGo ()
     {
         DungeonRoom room = Room<DungeonRoom>("snowGo", 50, Dir.right);
-        foreach (float x in new[] { 3f, 46f })
+        foreach ((float x, float w) in new[] { (15.5f, 17f), (46f, 1f) })
         {
-            Part<SnowGoBuff>(room.gameObject, "SnowGoBuff", x, 7).gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            BoxCollider2D trigger = Part<SnowGoBuff>(room.gameObject, "SnowGoBuff", x, 7).gameObject.AddComponent<BoxCollider2D>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector2(w, 12);
         }
-        SnowManager snow = Part<SnowManager>(room.gameObject, "SnowManager");
-        snow.gunnerVelocities = Enumerable.Range(0, 7).Select(i =>
-        {
-            GunnerVelocity g = Part<GunnerVelocity>(snow.gameObject, "Snow" + i);
-            g.objectPooler = Pooler(g.gameObject, "Snowball", () => RogueEnemyPrefabs.Shot("Snowball"));
-            return g;
-        }).ToArray();
-        snow.attackSpeed = new float[] { 1, 1.5f, 2, 2.5f, 3, 3.5f, 4 };
         return room.gameObject;
     }
 }
