@@ -39,6 +39,9 @@ namespace UnityEngine
         string lastState;
         float lastTime, inDefault;
 
+        // An object that comes back (out of a pool) starts its default clip again.
+        void OnDisable() => lastState = null;
+
         void LateUpdate()
         {
             Animator a = GetComponent<Animator>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 // What a unit prefab's inspector holds where its builder sets nothing else: every unset serialized field of
@@ -42,29 +43,99 @@ public static class Parts
         go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
     }
 
-    // The clips' animation events, named after the states they sit in: a unit's Anim<State><Step> method runs in
-    // <State> (the longest state name that starts it), early for an In/Enter/Start/Check/Warning step, late for
-    // an Exit/End/Out/Back step, midway otherwise; one taking an int gets 0. A method the builder already placed
-    // keeps its place.
+    // The state names a hit box's field may carry (HitBoxes).
     static readonly string[] states = { "MoveAttack", "JumpAttack", "JumpJump", "Attack", "Spell1", "Spell", "Intro1", "Intro",
         "Death", "Move", "Jump", "Slam", "Fire", "Ground", "Dash", "Victory", "Rise" };
 
+    // The clips' animation events, named after the states they sit in: a unit's Anim<State><Step> method runs in
+    // the longest state its code plays that starts the name, as written or as <State><n> for <State>_<n> (Move1
+    // for Move_1), one naming no state in its Attack; early for an In/Enter/Start/Check/Warning step, late for
+    // an Exit/End/Out/Back step, midway otherwise; one taking an int gets 0. A relay whose code plays no state
+    // runs its events as its default state is entered. A method the builder already placed keeps its place.
     public static void Clips (Animator animator, Type unit)
     {
+        List<string> played = Played(unit);
         foreach (MethodInfo m in unit.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(m => m.Name.StartsWith("Anim") && m.DeclaringType.Assembly == game && m.GetParameters().Length <= 1))
         {
             string rest = m.Name.Substring(4);
-            string state = states.FirstOrDefault(rest.StartsWith);
+            // The played state that starts the rest as written, else as <State><n>; the longest.
+            (string state, int score) = played.Select(s => (s, rest.StartsWith(s, StringComparison.OrdinalIgnoreCase) ? 2 * s.Length + 1
+                : rest.StartsWith(s.Replace("_", "")) ? 2 * s.Length - 2 : 0)).Where(p => p.Item2 > 0).OrderByDescending(p => p.Item2).FirstOrDefault();
+            state ??= played.Count == 0 ? animator.defaultState : played.Contains("Attack") ? "Attack" : null;
             if (state == null || animator.HasEvent(m.Name))
             {
                 continue;
             }
-            string step = rest.Substring(state.Length);
-            float time = new[] { "In", "Enter", "Start", "Check", "Warning" }.Any(step.StartsWith) ? 0.1f
+            string step = rest.Substring(score / 2);
+            float time = played.Count == 0 ? 0 : new[] { "In", "Enter", "Start", "Check", "Warning" }.Any(step.StartsWith) ? 0.1f
                 : new[] { "Exit", "End", "Out", "Back" }.Any(step.StartsWith) ? 0.8f : 0.4f;
             animator.AddEvent(state, time, m.Name, m.GetParameters().Length == 1 ? (object)0 : null);
         }
+    }
+
+    static readonly Dictionary<short, OpCode> opCodes = typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+    // The states a unit's code plays: the names that its methods, and the methods of its own and its base
+    // classes that they call, pass to Animator.Play or SetTrigger (read from their IL); an AI's death plays "Death".
+    static List<string> Played (Type unit)
+    {
+        HashSet<string> played = new HashSet<string>();
+        HashSet<MethodBase> seen = new HashSet<MethodBase>();
+        Stack<MethodBase> todo = new Stack<MethodBase>();
+        for (Type t = unit; t.Assembly == game && t != typeof(AI) && t != typeof(Unit); t = t.BaseType)
+        {
+            foreach (Type n in t.GetNestedTypes(BindingFlags.NonPublic).Append(t))
+            {
+                n.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).ToList().ForEach(todo.Push);
+            }
+        }
+        if (typeof(AI).IsAssignableFrom(unit))
+        {
+            played.Add("Death");
+        }
+        while (todo.Count > 0)
+        {
+            MethodBase m = todo.Pop();
+            byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+            if (!seen.Add(m) || il == null)
+            {
+                continue;
+            }
+            string text = null;
+            for (int i = 0; i < il.Length;)
+            {
+                OpCode op = opCodes[il[i] == 0xFE ? unchecked((short)(0xFE00 | il[i + 1])) : il[i]];
+                i += op.Size;
+                int token = op.OperandType == OperandType.InlineString || op.OperandType == OperandType.InlineMethod ? BitConverter.ToInt32(il, i) : 0;
+                i += op.OperandType switch
+                {
+                    OperandType.InlineNone => 0,
+                    OperandType.ShortInlineBrTarget or OperandType.ShortInlineI or OperandType.ShortInlineVar => 1,
+                    OperandType.InlineVar => 2,
+                    OperandType.InlineI8 or OperandType.InlineR => 8,
+                    OperandType.InlineSwitch => 4 + 4 * BitConverter.ToInt32(il, i),
+                    _ => 4,
+                };
+                if (op == OpCodes.Ldstr)
+                {
+                    text = m.Module.ResolveString(token);
+                }
+                else if (token != 0)
+                {
+                    MethodBase callee = m.Module.ResolveMethod(token, m.DeclaringType.GetGenericArguments(), m.IsGenericMethod ? m.GetGenericArguments() : null);
+                    if (callee.DeclaringType == typeof(Animator) && (callee.Name == "Play" || callee.Name == "SetTrigger"))
+                    {
+                        played.Add(text);
+                    }
+                    else if ((callee.DeclaringType.DeclaringType ?? callee.DeclaringType).IsAssignableFrom(unit))
+                    {
+                        todo.Push(callee);
+                    }
+                }
+            }
+        }
+        return played.ToList();
     }
 
     // A hit box named after a state (attackDamager, damagerMoveAttack, jumpJumpCatch ...) is off but while its
@@ -129,10 +200,10 @@ public static class Parts
             {
                 Fill(c);
             }
+            Clips(go.GetComponent<Animator>(), t);
             if (c is Unit u)
             {
                 u.MaximumHP = 1000;
-                Clips(go.GetComponent<Animator>(), t);
                 HitBoxes(u);
             }
         }

@@ -11,7 +11,7 @@ public static class StageBossPrefabs
 
     static readonly Dictionary<int, Func<GameObject>> bosses = new Dictionary<int, Func<GameObject>>
     {
-        { 1, () => Boss<AIKakyoin>("Kakyoin", Pool("pollerEmerald", Fly, Hit, typeof(KakyoinEmerald))) },
+        { 1, () => Boss<AIKakyoin>("Kakyoin", Clips(("Attack", 0.4f, "AnimFire"), ("JumpAttack", 0.4f, "AnimFire")), Pool("pollerEmerald", Fly, Hit, typeof(KakyoinEmerald))) },
         { 2, () => Boss<AIPolnareff>("Polnareff") },
         { 3, () => Boss<AIDarkBlueMoon>("DarkBlueMoon") },
         { 4, () => Boss<AIStrength>("Strength", Sub<AIStrengthHanger>("hanger"), Made("aiStrengthBullet", typeof(AIStrengthFan), Hit),
@@ -21,8 +21,8 @@ public static class StageBossPrefabs
         { 7, () => Boss<AIHolHorse>("HolHorse", Made("hangedManGO", typeof(AIHangedMan))) },
         { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune", Clips(("Move_1", 0.2f, "AnimMove1"))) },
         { 9, () => Boss<AIEnya>("Enya") },
-        { 10, () => Boss<AIDeath13>("Death13", Pool("gunnerPooler", typeof(AIDeath13Gun))) },
-        { 11, () => Boss<AIJudgement>("Judgement", ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
+        { 10, () => Boss<AIDeath13>("Death13", Clips(("Idle", 0, "AnimInit")), Pool("gunnerPooler", typeof(AIDeath13Gun))) },
+        { 11, () => Boss<AIJudgement>("Judgement", Clips(("MoveAttack", 0.5f, "AnimClearIgnoreList")), ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
             Parts.Thing(null, "sister", typeof(AIJudgementSister)), Parts.Thing(null, "avdol", typeof(AIJudgementAvdol)),
             Parts.Thing(null, "candle", typeof(AICandle)), Parts.Thing(null, "art") })) },
         // Twelve teeth, each taking one of her twelve HP when it falls.
@@ -40,7 +40,7 @@ public static class StageBossPrefabs
         { 15, () => Boss<AIMariah>("Mariah", Pool("poolerKnife", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("poolerBicycle", Towards, Hit),
             Pool("poolerJumpJump", Towards, Hit), Pool("poolerSpell", Towards, Hit), Pool("poolerTrap", typeof(AIMariahTrap))) },
         { 16, () => Boss<AIPetShop>("PetShop", Pool("jumpJumpPooler", Hit, SetDmg)) },
-        { 17, () => Boss<AIVanillaIce>("VanillaIce") },
+        { 17, () => Boss<AIVanillaIce>("VanillaIce", Clips(("Attack", 0.1f, "AnimInvulnerableTrue"), ("Attack", 0.8f, "AnimInvulnerableFalse"))) },
         { 18, () => Boss<AIDio>("Dio", Pool("poolerJumpAttack", Hit, SetDmg)) },
         { 22, () => Boss<AIEsidisi>("Esidisi") },
         { 23, () => Boss<AITartaglia>("Tartaglia") },
@@ -52,9 +52,12 @@ public static class StageBossPrefabs
             Pool("poolerMoveAttack", typeof(AIRisottoNeroGunner))) },
         { 30, () => Boss<AIRedHot>("RedHot", Made("elec", Hit, SetDmg)) },
         { 31, () => Boss<AIWamuu>("Wamuu") },
-        { 32, () => Boss<AISans>("Sans", Mp(), Sub<AISansAttacker>("aISansAttacker", Summons("gunnerSummonPlatform", typeof(AISansPlatform)),
+        // Each pull of the player ends before the next begins.
+        { 32, () => Boss<AISans>("Sans", Clips(("Spell", 0.05f, "AnimMissAnimOff"), ("Spell", 0.1f, "AnimWarningLeft"), ("Spell", 0.2f, "AnimPullLeft"),
+            ("Spell", 0.8f, "AnimWarningBottom"), ("Spell", 0.9f, "AnimMissAnimOn"), ("MoveAttack", 0.1f, "AnimPullBottom"), ("JumpJump", 0.1f, "AnimPullTop"),
+            ("JumpAttack", 0.1f, "AnimPullRight")), Mp(), Sub<AISansAttacker>("aISansAttacker", Summons("gunnerSummonPlatform", typeof(AISansPlatform)),
             Summons("gunnerSummonGB", typeof(AISansGb)), Summons("gunnerSummonGB1", typeof(AISansGb)))) },
-        { 33, () => Boss<AITomiokaGiyuu>("TomiokaGiyuu", Mp()) },
+        { 33, () => Boss<AITomiokaGiyuu>("TomiokaGiyuu", Clips(("Spell1", 0.1f, "AnimOut")), Mp()) },
         { 34, () => Boss<AIRockman>("Rockman", Pool("fireCandlePooler", Towards, Hit)) },
         { 35, () => With(Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)),
             go => Parts.Thing(go, "bucket")) },
@@ -63,7 +66,8 @@ public static class StageBossPrefabs
         // Its jump attack's pooled shot is looked for with GetComponentInChildren while inactive, which finds nothing.
         { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("none", 0, "AnimJumpAttackFire"))) },
         { 42, () => Boss<AIFugo>("Fugo", Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
-        { 43, () => Boss<AIBucciarati>("Bucciarati") },
+        { 43, () => Boss<AIBucciarati>("Bucciarati", Clips(("JumpJump_1", 0.3f, "AnimClearIgnoreList"), ("JumpJump_1", 0.6f, "AnimClearIgnoreList"),
+            ("JumpJump_1", 0.6f, "AnimCameraShake1"))) },
         { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg), ("whiteAlbumShield", go =>
         {
             // The shield turns the player's bullets into turrets that shoot back.
@@ -73,8 +77,9 @@ public static class StageBossPrefabs
             box.size = new Vector2(3, 3);
             return Parts.Fill(shield.AddComponent<WhiteAlbumShield>(), ("pooler", Parts.Pool(shield, "pooler", typeof(WhiteAlbumGunner))));
         })) },
-        { 45, () => Boss<AIKars>("Kars", Mp()) },
-        { 46, () => Boss<AIKarsULF>("KarsULF", Clips(("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit")),
+        { 45, () => Boss<AIKars>("Kars", Clips(("Attack_1", 0.1f, "AnimAttackAirBlink"), ("Attack_1", 0.4f, "AnimAttackAirMove")), Mp()) },
+        { 46, () => Boss<AIKarsULF>("KarsULF", Clips(("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit"),
+            ("Attack_1", 0.1f, "AnimAttackAirBlink"), ("Attack_1", 0.4f, "AnimAttackAirMove")),
             Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
             ("stoneManager", go => Parts.Fill(Parts.Thing(go, "stones").AddComponent<StoneManager>(), ("attackSpeed", new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })))) },
         { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb")), Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
@@ -100,7 +105,6 @@ public static class StageBossPrefabs
     {
         GameObject elecn = Parts.Thing(null, "MariahElecn", typeof(AIMariahElecn));
         elecn.GetComponent<AI>().DecAction = true;
-        elecn.GetComponent<Animator>().AddEvent("Attack", 0.4f, "AnimFire");
         return elecn;
     }
 
