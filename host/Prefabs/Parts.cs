@@ -8,7 +8,7 @@ using UnityEngine;
 // What a unit prefab's inspector holds where its builder sets nothing else: every unset serialized field of
 // the unit (and of its sub-units and relays, named AI*) gets a blank working part of its type. A GameObject
 // is a child with a sprite and an animator, a Transform a child; a damager a hit box reaching the player; a
-// gunner a muzzle with its own pool of projectiles of the kind it fires; a pool a few blank projectiles; a
+// gunner a muzzle with its own pool of projectiles of the kind it fires, each with a damager; a pool a few blank projectiles; a
 // sub-unit a body of its own, filled the same way; clips and sprites blank assets; an array eight of them
 // (twelve clips).
 public static class Parts
@@ -138,15 +138,15 @@ public static class Parts
         return played.ToList();
     }
 
-    // A hit box named after a state (attackDamager, damagerMoveAttack, jumpJumpCatch ...) is off but while its
-    // unit's animator is in that state, as the clip switches it; any other stays on.
+    // A hit box named after a state its unit plays (attackDamager, damagerMoveAttack, jumpJumpCatch ...) is off but
+    // while its unit's animator is in that state, as the clip switches it; any other stays on.
     public static void HitBoxes (Component unit)
     {
         foreach (FieldInfo f in Fields(unit.GetType()).Where(f => IsDamager(f.FieldType)))
         {
             Component box = f.GetValue(unit) as Component;
             string state = states.FirstOrDefault(s => f.Name.ToLower().Contains(s.ToLower()));
-            if (box == null || state == null || box.transform.parent != unit.transform)
+            if (box == null || state == null || !Played(unit.GetType()).Contains(state) || box.transform.parent != unit.transform)
             {
                 continue;
             }
@@ -262,8 +262,7 @@ public static class Parts
         if (typeof(GunnerVelocity).IsAssignableFrom(t))
         {
             GunnerVelocity gunner = (GunnerVelocity)Thing(owner, name, t).GetComponent(t);
-            Type damager = t == typeof(GunnerVelocityDmg) ? typeof(Damager) : t == typeof(GunnerVelocityList) ? typeof(DamagerTriggerList) : null;
-            gunner.objectPooler = Pool(gunner.gameObject, "pool", new[] { typeof(BulletVelocity), damager }.Where(x => x != null).ToArray());
+            gunner.objectPooler = Pool(gunner.gameObject, "pool", typeof(BulletVelocity), t == typeof(GunnerVelocityList) ? typeof(DamagerTriggerList) : typeof(Damager));
             return gunner;
         }
         if (typeof(ObjectPooler).IsAssignableFrom(t))

@@ -35,7 +35,8 @@ public static class StageBossPrefabs
                     .transform.localPosition = new Vector2(i * 2 - 11, 0);
             }
         }) },
-        { 13, () => Boss<AINDoul>("NDoul") },
+        // Its shots come from the player's right; each summon hurts with its body.
+        { 13, () => With(Boss<AINDoul>("NDoul", Summons("gunnerSummon", typeof(AINDoulGeb), Hit)), go => Aim(go, 180, "gunnerMoveAttack", "gunnerJumpAttack")) },
         { 14, () => Boss<AIAnubis>("Anubis") },
         { 15, () => Boss<AIMariah>("Mariah", Pool("poolerKnife", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("poolerBicycle", Towards, Hit),
             Pool("poolerJumpJump", Towards, Hit), Pool("poolerSpell", Towards, Hit), Pool("poolerTrap", typeof(AIMariahTrap))) },
@@ -209,6 +210,15 @@ public static class StageBossPrefabs
     {
         add(go);
         return go;
+    }
+
+    // Turns the boss's muzzles to the given angle (0 right, 180 left; mirrored when it faces left).
+    static void Aim (GameObject go, int angle, params string[] fields)
+    {
+        foreach (string field in fields)
+        {
+            ((GunnerVelocity)Engine.Get(go.GetComponent<AI>(), field)).shootAngle = angle;
+        }
     }
 
     // The boss's magic gauge, on the boss itself.
