@@ -82,7 +82,7 @@ public static class StageBossPrefabs
         { 46, () => Boss<AIKarsULF>("KarsULF", Clips(("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit"),
             ("Attack_1", 0.1f, "AnimAttackAirBlink"), ("Attack_1", 0.4f, "AnimAttackAirMove")),
             Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
-            ("stoneManager", go => Parts.Fill(Parts.Thing(go, "stones").AddComponent<StoneManager>(), ("attackSpeed", new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f })))) },
+            ("stoneManager", go => Stones(go))) },
         { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb")), Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
         { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb"), ("Spell_1", 0.4f, "AnimIntro1Fire")),
             MadeUnit<AIKosakuKawajiriPhoto>("aIKosakuKawajiriPhoto"), Pool("effectBomb", Knock)) },
@@ -219,6 +219,25 @@ public static class StageBossPrefabs
         {
             ((GunnerVelocity)Engine.Get(go.GetComponent<AI>(), field)).shootAngle = angle;
         }
+    }
+
+    // Kars's stone rain: seven launchers, which the manager places under the arena, each throwing a stone up
+    // that falls back onto it and hurts the player.
+    static StoneManager Stones (GameObject go)
+    {
+        StoneManager stones = Parts.Thing(go, "stones").AddComponent<StoneManager>();
+        stones.attackSpeed = new[] { 2f, 2.5f, 3f, 3.5f, 4f, 4.5f, 5f };
+        stones.gunnerVelocities = Enumerable.Range(0, 7).Select(i =>
+        {
+            GunnerVelocity launcher = Parts.Thing(stones.gameObject, "launcher" + i, typeof(GunnerVelocity)).GetComponent<GunnerVelocity>();
+            launcher.shootAngle = 90;
+            launcher.objectPooler = Parts.Pool(launcher.gameObject, "stone", Fly, Hit);
+            BulletVelocity stone = launcher.objectPooler.GameObjectToPool.GetComponent<BulletVelocity>();
+            stone.Speed = 20;
+            stone.ay = -0.3f;
+            return launcher;
+        }).ToArray();
+        return stones;
     }
 
     // The boss's magic gauge, on the boss itself.
