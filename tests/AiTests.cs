@@ -5,7 +5,7 @@ using Xunit;
 
 // The stage bosses through the level scene: each stage's boss comes in, decides, takes damage and its death
 // wins the level; then the rules the decisions rest on: the phase change below half HP, the time stop
-// freezing a boss, the boss's victory pose when the player loses, and the stages' switches.
+// freezing a boss, a boss hurting the idle player and its victory pose when he loses, Kars's stone rain and the stages' switches.
 public class AiTests
 {
     public static TheoryData<int> Stages => new TheoryData<int>
@@ -111,15 +111,28 @@ public class AiTests
     }
 
     [Fact]
-    public void WhenThePlayerFallsTheBossStrikesItsVictoryPose ()
+    public void TheBossHurtsTheIdlePlayerAndWhenHeFallsStrikesItsVictoryPose ()
     {
         Game game = new Game("StageSelect");
-        AI boss = Level(game, 1);
+        // Stage 10's boss fires through its pooled guns' clips and its own idle clip.
+        AI boss = Level(game, 10);
         game.Do("wait 4");
         PlayerControl player = Object.FindObjectOfType<PlayerControl>();
+        Assert.True(player.CurrentHP < player.MaximumHP);
         player.GetDamage(boss.transform.position, 100000, 0, 0, false);
         game.Do("wait 0.1");
         Assert.True(game.Printed(boss.name + ": animator state Victory"));
+    }
+
+    [Fact]
+    public void KarsStonesRiseFromUnderTheArenaAndFallBackOntoIt ()
+    {
+        Game game = new Game("StageSelect");
+        Level(game, 46);
+        game.Do("wait 2.5");
+        BulletVelocity stone = Object.FindObjectsOfType<BulletVelocity>().First(b => b.name.StartsWith("stone"));
+        Assert.True(stone.transform.position.y > 3.5f && stone.GetComponent<Rigidbody2D>().velocity.y < 0);
+        Assert.NotNull(stone.GetComponent<Damager>());
     }
 
     [Fact]
