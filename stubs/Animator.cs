@@ -1,6 +1,8 @@
 // Plain stand-in for the Unity engine (headless): an Animator without clips. A played or triggered name becomes
 // the current state; behaviours attached to a state name (AddBehaviour) get OnStateEnter/OnStateExit; any state
-// other than the default one returns to the default after stateLength seconds of scaled time * speed.
+// other than the default one returns to the default after stateLength seconds of scaled time * speed, unless
+// holds says that the code leaves it itself (a state with no exit time); while held, the default state is not
+// entered again either.
 // The animator is frozen while speed is 0 or its object is inactive, and starts again in its default state.
 using System.Collections.Generic;
 
@@ -22,6 +24,7 @@ namespace UnityEngine
     {
         public string defaultState = "Idle";
         public float stateLength = 1f;
+        public System.Func<Animator, bool> holds;
         public float speed = 1f;
         // The last played or triggered name; its behaviours run at the animator's next update (after Update).
         public string state;
@@ -64,11 +67,12 @@ namespace UnityEngine
         internal void Tick(float dt)
         {
             if (destroyed || !isActiveAndEnabled || !gameObject.inScene) return;
-            if (state == null) state = defaultState;
+            // While held, the default state (at the start or again by its loop) comes without its behaviours.
+            if (state == null) { state = defaultState; if (Held()) entered = state; }
             if (state == entered && state != defaultState && speed != 0)
             {
                 stateTime += dt * speed;
-                if (stateTime >= stateLength - 1e-5f) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
+                if (stateTime >= stateLength - 1e-5f && !Held()) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
             }
             if (state == entered) return;
             string next = state;
@@ -78,6 +82,8 @@ namespace UnityEngine
             if (behaviours.TryGetValue(next, out var enters))
                 foreach (var b in enters.ToArray()) Engine.Guard(() => b.OnStateEnter(this, default, 0), b.GetType().Name + ".OnStateEnter");
         }
+
+        bool Held() => holds != null && holds(this);
 
         internal void Deactivated() { state = entered = null; stateTime = 0; }
     }

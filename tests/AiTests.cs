@@ -5,7 +5,8 @@ using Xunit;
 
 // The stage bosses through the level scene: each stage's boss comes in, decides, takes damage and its death
 // wins the level; then the rules the decisions rest on: the phase change below half HP, the time stop
-// freezing a boss, the boss's victory pose when the player loses, and the stages' switches.
+// freezing a boss (whose jumps then land), the boss's victory pose when the player loses, and the stages'
+// switches.
 public class AiTests
 {
     public static TheoryData<int> Stages => new TheoryData<int>
@@ -78,8 +79,9 @@ public class AiTests
         game.Do("wait 2");
         Assert.Equal(0, Engine.Get(boss, "currentState"));
         Hit(boss, boss.MaximumHP * 2 / 10);
-        // The spell starts with a rise to 15 above where the decision is taken, higher than any jump.
-        for (int i = 0; i < 16; i++)
+        // The spell comes at the next decision, once the action under way has ended, with a rise to 15 above where
+        // the decision is taken, higher than any jump.
+        for (int i = 0; i < 40; i++)
         {
             game.Do("wait 0.25");
             top = Mathf.Max(top, boss.transform.position.y);
@@ -89,7 +91,7 @@ public class AiTests
     }
 
     [Fact]
-    public void TheTimeStopFreezesTheBossUntilItEnds ()
+    public void TheTimeStopFreezesTheBossUntilItEndsThenItsJumpsLand ()
     {
         Game game = new Game("StageSelect");
         // Stage 5's boss waits as a puppet until hit, while Dio's mana fills for his time stop.
@@ -108,6 +110,14 @@ public class AiTests
         game.Do("wait 10");
         Assert.Equal(1, animator.speed);
         Assert.True(boss.DecAction);
+        // Then it fights, each jump landing before its next decision.
+        float top = at.y;
+        for (int i = 0; i < 80; i++)
+        {
+            game.Do("wait 0.25");
+            top = Mathf.Max(top, boss.transform.position.y);
+        }
+        Assert.InRange(top, at.y + 1, at.y + 8);
     }
 
     [Fact]

@@ -31,7 +31,8 @@ public static class Parts
     }
 
     // A unit's body: tagged "AI" on the layer the player's hits reach, deciding on each entry of its animator's
-    // "Idle", which it enters again every second it stays there.
+    // "Idle", which it enters again every second it stays there. A state entered while the unit's action is
+    // under way lasts until the action's code leaves it; any other returns to "Idle" after a second.
     public static void Body (GameObject go)
     {
         go.tag = "AI";
@@ -39,6 +40,7 @@ public static class Parts
         Animator animator = go.GetComponent<Animator>() ?? go.AddComponent<Animator>();
         animator.AddBehaviour("Idle", ScriptableObject.CreateInstance<AIAutoDecision>());
         animator.LoopDefault(1);
+        animator.holds = a => !Equals(Engine.Get(a.GetComponent<AI>(), "currentAction"), AI.Action.none);
         go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
     }
 
