@@ -43,6 +43,8 @@ public class AiTests
         AI boss = Level(game, stage);
         string name = boss.name;
         game.Do("wait 3.5");
+        // Its intro has brought it onto the ground (a boss may hover, none fights under the floor).
+        Assert.True(boss.transform.position.y >= 3.5f);
         Assert.True(game.Printed(name + ": animator"));
         Assert.True(game.Printed("SliderBoss: animator state toOn"));
         // A boss that waits for the first hit (a puppet, a shield) acts once hit.

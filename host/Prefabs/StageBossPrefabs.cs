@@ -86,6 +86,9 @@ public static class StageBossPrefabs
         { 52, () => Boss<AIDracula>("Dracula", Pool("poolerKnife", Towards, Hit), Pool("poolerEffect", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("effectBomb", Knock)) },
     };
 
+    // The bosses whose intro comes down onto the ground: each appears that high above it, so that it lands there.
+    static readonly Dictionary<int, float> drops = new Dictionary<int, float> { { 25, 12 }, { 34, 12 }, { 38, 3 }, { 43, 12 }, { 52, 8 } };
+
     // The props of a boss's stage, placed in its level apart from the boss: a switch on the ground between the
     // player's start and the boss, which puts its buff prefab on the player who walks onto it.
     public static readonly Dictionary<int, Func<GameObject>> props = new Dictionary<int, Func<GameObject>>
@@ -118,8 +121,18 @@ public static class StageBossPrefabs
     {
         foreach (KeyValuePair<int, Func<GameObject>> boss in bosses)
         {
-            Engine.Prefabs["Boss/" + boss.Key] = boss.Value;
+            Engine.Prefabs["Boss/" + boss.Key] = () => Placed(boss.Key, boss.Value());
         }
+    }
+
+    // The stage's boss where its intro lands.
+    static GameObject Placed (int stage, GameObject boss)
+    {
+        if (drops.TryGetValue(stage, out float height))
+        {
+            boss.transform.position += new Vector3(0, height);
+        }
+        return boss;
     }
 
     // A unit: its body, its parts (those the builder gives, blank ones for the other fields), its clips'
