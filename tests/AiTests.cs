@@ -5,8 +5,8 @@ using Xunit;
 
 // The stage bosses through the level scene: each stage's boss comes in, decides, takes damage and its death
 // wins the level; then the rules the decisions rest on: the phase change below half HP, the time stop
-// freezing a boss (whose jumps then land), the boss's victory pose when the player loses, and the stages'
-// switches.
+// freezing a boss (whose jumps then land), the boss's strike reaching the idle player and its victory pose when
+// he falls, and the stages' switches.
 public class AiTests
 {
     public static TheoryData<int> Stages => new TheoryData<int>
@@ -123,12 +123,14 @@ public class AiTests
     }
 
     [Fact]
-    public void WhenThePlayerFallsTheBossStrikesItsVictoryPose ()
+    public void TheBossHurtsTheIdlePlayerAndWhenHeFallsStrikesItsVictoryPose ()
     {
         Game game = new Game("StageSelect");
-        AI boss = Level(game, 1);
-        game.Do("wait 4");
+        // Stage 9's boss walks up to 2 in front of the player and strikes.
+        AI boss = Level(game, 9);
+        game.Do("wait 6");
         PlayerControl player = Object.FindObjectOfType<PlayerControl>();
+        Assert.True(player.CurrentHP < player.MaximumHP);
         player.GetDamage(boss.transform.position, 100000, 0, 0, false);
         game.Do("wait 0.1");
         Assert.True(game.Printed(boss.name + ": animator state Victory"));

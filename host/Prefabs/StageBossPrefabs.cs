@@ -89,6 +89,15 @@ public static class StageBossPrefabs
     // The bosses whose intro comes down onto the ground: each appears that high above it, so that it lands there.
     static readonly Dictionary<int, float> drops = new Dictionary<int, float> { { 25, 12 }, { 34, 12 }, { 38, 3 }, { 43, 12 }, { 52, 8 } };
 
+    // The hit boxes of the bosses that strike from 2 in front of the player: they reach 2 in front of the boss.
+    static readonly Dictionary<int, string[]> reaches = new Dictionary<int, string[]>
+    {
+        { 9, new[] { "attackDamager" } },
+        { 42, new[] { "attackDamager", "moveAttackDamager" } },
+        { 47, new[] { "damagerAttack", "jumpAttackCatch" } },
+        { 48, new[] { "damagerAttack", "jumpAttackCatch" } },
+    };
+
     // The props of a boss's stage, placed in its level apart from the boss: a switch on the ground between the
     // player's start and the boss, which puts its buff prefab on the player who walks onto it.
     public static readonly Dictionary<int, Func<GameObject>> props = new Dictionary<int, Func<GameObject>>
@@ -125,12 +134,16 @@ public static class StageBossPrefabs
         }
     }
 
-    // The stage's boss where its intro lands.
+    // The stage's boss where its intro lands, its hit boxes where its attacks reach.
     static GameObject Placed (int stage, GameObject boss)
     {
         if (drops.TryGetValue(stage, out float height))
         {
             boss.transform.position += new Vector3(0, height);
+        }
+        foreach (string hitBox in reaches.GetValueOrDefault(stage, new string[0]))
+        {
+            boss.transform.Find(hitBox).localPosition = new Vector2(2, 0);
         }
         return boss;
     }
