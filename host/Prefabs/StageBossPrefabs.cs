@@ -69,7 +69,8 @@ public static class StageBossPrefabs
         { 40, () => Boss<PlaceholderBoss>("Stage40") },
         // Its jump attack's pooled shot is looked for with GetComponentInChildren while inactive, which finds nothing.
         { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("none", 0, "AnimJumpAttackFire"))) },
-        { 42, () => Boss<AIFugo>("Fugo", Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
+        // The jump attack's second leap comes down from its pose in the air, JumpAttack_1.
+        { 42, () => Boss<AIFugo>("Fugo", Clips(("JumpAttack_1", 0.2f, "AnimJumpAttackFire"), ("JumpAttack_1", 0.6f, "AnimJumpAttackMove")), Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
         { 43, () => Boss<AIBucciarati>("Bucciarati", Clips(("JumpJump_1", 0.3f, "AnimClearIgnoreList"), ("JumpJump_1", 0.6f, "AnimClearIgnoreList"),
             ("JumpJump_1", 0.6f, "AnimCameraShake1"))) },
         { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg), ("whiteAlbumShield", go =>
@@ -83,7 +84,10 @@ public static class StageBossPrefabs
         })) },
         { 45, () => Boss<AIKars>("Kars", Clips(("Attack_1", 0.1f, "AnimAttackAirBlink"), ("Attack_1", 0.4f, "AnimAttackAirMove")), Mp()) },
         { 46, () => Boss<AIKarsULF>("KarsULF", Clips(("Intro", 0.3f, "AnimIntro1Break"), ("Intro", 0.9f, "AnimIntro1Exit"),
-            ("Attack_1", 0.1f, "AnimAttackAirBlink"), ("Attack_1", 0.4f, "AnimAttackAirMove")),
+            ("Attack_1", 0.1f, "AnimAttackAirBlink"), ("Attack_1", 0.4f, "AnimAttackAirMove"),
+            // Its move attack's four shots and exit in the air (MoveAttack_1), then the dash down (MoveAttack_2).
+            ("MoveAttack_1", 0.2f, "AnimMoveAttackFire"), ("MoveAttack_1", 0.35f, "AnimMoveAttackFire"), ("MoveAttack_1", 0.5f, "AnimMoveAttackFire"),
+            ("MoveAttack_1", 0.65f, "AnimMoveAttackFire"), ("MoveAttack_1", 0.8f, "AnimMoveAttackFireExit"), ("MoveAttack_2", 0.1f, "AnimMoveAttackDashStart")),
             Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
             ("stoneManager", go => Stones(go))) },
         { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb")), Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
@@ -92,7 +96,8 @@ public static class StageBossPrefabs
         { 49, () => Boss<AIPlanetWaves>("PlanetWaves") },
         { 50, () => Boss<AIDoppio>("Doppio") },
         { 51, () => Boss<AIDiavolo>("Diavolo") },
-        { 52, () => Boss<AIDracula>("Dracula", Pool("poolerKnife", Towards, Hit), Pool("poolerEffect", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("effectBomb", Knock)) },
+        // Both jump attacks end in the fall.
+        { 52, () => Boss<AIDracula>("Dracula", Clips(("JumpAttack", 0.8f, "AnimJumpAttackExit"), ("JumpAttack_1", 0.8f, "AnimJumpAttackExit")), Pool("poolerKnife", Towards, Hit), Pool("poolerEffect", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("effectBomb", Knock)) },
     };
 
     // The bosses whose intro comes down onto the ground: each appears that high above it, so that it lands there.
