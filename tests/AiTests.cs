@@ -60,12 +60,13 @@ public class AiTests
         LevelManager.onVictory += () => won = true;
         for (int i = 0; i < 100 && !won; i++)
         {
-            // Stage 7's pair wins only once both have fallen.
+            // Stage 7's pair wins only once both have fallen. The hits come slowly enough for a boss to reach its
+            // later phases, as in a fight (Fugo's death takes his second phase's helper with him).
             foreach (AI unit in Object.FindObjectsOfType<AI>().Where(a => a.transform.parent == null && a.CurrentHP > 0))
             {
                 Hit(unit, 100);
             }
-            game.Do("wait 0.2");
+            game.Do("wait 0.5");
         }
         Assert.Equal(0, boss.CurrentHP);
         Assert.True(won);
