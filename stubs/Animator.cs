@@ -8,11 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct AnimatorStateInfo
-    {
-        public float normalizedTime, length;
-        public bool IsName(string name) => false;
-    }
+    public struct AnimatorStateInfo { }
 
     public class StateMachineBehaviour : ScriptableObject
     {
@@ -29,7 +25,6 @@ namespace UnityEngine
         // The last played or triggered name; its behaviours run at the animator's next update (after Update).
         public string state;
         public float stateTime;
-        public List<string> triggers = new List<string>();
         string entered;
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
@@ -47,22 +42,16 @@ namespace UnityEngine
             state = stateName;
             stateTime = 0;
         }
-        public void Play(string stateName, int layer) => Play(stateName);
-        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); stateTime = normalizedTime * stateLength; }
 
         public void SetTrigger(string trigger)
         {
-            triggers.Add(trigger);
             Engine.Log($"{name}: animator trigger {trigger}");
             if (trigger != state) { state = trigger; stateTime = 0; }
         }
-        public void ResetTrigger(string trigger) { }
         public void SetBool(string key, bool value) => parameters[key] = value;
         public void SetFloat(string key, float value) => parameters[key] = value;
         public void SetInteger(string key, int value) => parameters[key] = value;
-        public bool GetBool(string key) => parameters.TryGetValue(key, out var v) && v is bool b && b;
         public float GetFloat(string key) => parameters.TryGetValue(key, out var v) && v is float f ? f : 0;
-        public int GetInteger(string key) => parameters.TryGetValue(key, out var v) && v is int i ? i : 0;
 
         internal void Tick(float dt)
         {
