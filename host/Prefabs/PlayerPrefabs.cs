@@ -37,7 +37,7 @@ public static class PlayerPrefabs
         {
             case 0:
                 return Body<Jotaro>(id, Stand<StandStarP>(("Attack", 0.3f, "AnimAttackClear"), ("Attack", 0.6f, "AnimAttackClear"), ("JumpJump", 0.1f, "AnimJumpJumpArt")),
-                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell");
+                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("Spell", 0.9f, "AnimKnockback"));
             case 1:
                 return Body<Kakyoin>(id, Stand<StandHGreen>(("Attack", 0.2f, "AnimAttack", 0), ("MoveAttack", 0.2f, "AnimAttack", 1), ("JumpAttack", 0.2f, "AnimAttack", 0), ("Spell1", 0.1f, "AnimSpell1")),
                     ("JumpJump", 0.1f, "AnimJumpJump"));
@@ -55,7 +55,7 @@ public static class PlayerPrefabs
                 return Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Spell", 0.2f, "AnimSpell", 0), ("Slam", 0.3f, "AnimSlam1"));
             case 6:
                 return Body<Jolyne>(id, Stand<StandStoneFree>(("Attack", 0.3f, "AnimClearIgnoreList"), ("MoveAttack", 0.1f, "AnimMoveAttackFire"), ("MoveAttack", 0.6f, "AnimMoveAttackBack")),
-                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("JumpJump", 0.1f, "AnimJumpJump"));
+                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("JumpJump", 0.1f, "AnimJumpJump"), ("SpellAir", 0.9f, "AnimKnockback"));
             case 7:
                 return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpFire", 0.1f, "AnimFire"),
                     ("JumpJump", Style("JumpJumpFire")), ("JumpJumpFire", 0.2f, "AnimJumpJumpFire"));
@@ -222,16 +222,13 @@ public static class PlayerPrefabs
         Fill(effects, parent);
     }
 
-    // A risk card's weapon: its class on a blank object, its parts filled in; one that looks for a target
-    // looks on the enemies' layer.
+    // A risk card's weapon: its class on a blank object, its parts filled in.
     static GameObject Weapon (string name)
     {
         GameObject go = new GameObject(name);
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<Animator>();
-        Component weapon = Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
-        FieldInfo mask = weapon.GetType().GetField("TargetLayerMask", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-        mask?.SetValue(weapon, (LayerMask)LayerMask.GetMask("Player2"));
+        Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
         return go;
     }
 
@@ -314,13 +311,18 @@ public static class PlayerPrefabs
     }
 
     // Every unset inspector field of c: a part of the character (its stand, mana) where it has one, else a
-    // blank working part of the field's type.
+    // blank working part of the field's type; a part that looks for targets (a weapon, a shot) looks on the
+    // enemies' layer.
     static T Fill<T> (T c, GameObject root) where T : Component
     {
         foreach (FieldInfo f in Parts.Fields(c.GetType()))
         {
             object v = f.GetValue(c);
-            if (v == null || v is Array a && a.Length == 0 || v is UnityEngine.Object o && o == null)
+            if (f.Name == "TargetLayerMask")
+            {
+                f.SetValue(c, (LayerMask)LayerMask.GetMask("Player2"));
+            }
+            else if (v == null || v is Array a && a.Length == 0 || v is UnityEngine.Object o && o == null)
             {
                 f.SetValue(c, Make(c.gameObject, root, f.Name, f.FieldType, f.DeclaringType.Name + "." + f.Name));
             }
