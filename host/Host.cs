@@ -49,11 +49,21 @@ public static class Host
         }
     }
 
-    // A blank child object with component T, as a scene or prefab holds one.
-    public static T Child<T> (GameObject parent, string name) where T : Component
+    // A blank child object with component T, as a scene or prefab holds one, at (x, y) in its parent.
+    public static T Child<T> (GameObject parent, string name, float x = 0, float y = 0) where T : Component
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = new Vector3(x, y, 0);
         return go.AddComponent<T>();
+    }
+
+    // A pool of a template's copies.
+    public static SimpleObjectPooler Pool (GameObject parent, string name, GameObject template, int size = 3)
+    {
+        SimpleObjectPooler pool = Child<SimpleObjectPooler>(parent, name);
+        pool.GameObjectToPool = template;
+        pool.PoolSize = size;
+        return pool;
     }
 }

@@ -214,10 +214,7 @@ public static class Parts
 
     public static SimpleObjectPooler Pool (GameObject parent, string name, params Type[] parts)
     {
-        SimpleObjectPooler pool = Thing(parent, name).AddComponent<SimpleObjectPooler>();
-        pool.GameObjectToPool = Thing(null, name + "Shot", parts);
-        pool.PoolSize = 3;
-        return pool;
+        return Host.Pool(parent, name, Thing(null, name + "Shot", parts));
     }
 
     static bool IsDamager (Type t)

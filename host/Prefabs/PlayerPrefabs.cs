@@ -302,14 +302,6 @@ public static class PlayerPrefabs
     // Pools of these fields hand out shots.
     static readonly string[] shots = { "Kakyoin.pollerBullet", "Joestar.card51Pooler" };
 
-    static SimpleObjectPooler Pool (GameObject parent, string name, GameObject template)
-    {
-        SimpleObjectPooler pool = Host.Child<SimpleObjectPooler>(parent, name);
-        pool.GameObjectToPool = template;
-        pool.PoolSize = 3;
-        return pool;
-    }
-
     // Every unset inspector field of c: a part of the character (its stand, mana) where it has one, else a
     // blank working part of the field's type; a part that looks for targets (a weapon, a shot) looks on the
     // enemies' layer.
@@ -367,7 +359,7 @@ public static class PlayerPrefabs
         }
         if (typeof(ObjectPooler).IsAssignableFrom(t))
         {
-            return Pool(owner, name, Thing(name + "Thing", shot, parts));
+            return Host.Pool(owner, name, Thing(name + "Thing", shot, parts));
         }
         if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
         {
@@ -381,7 +373,7 @@ public static class PlayerPrefabs
             }
             if (c is GunnerVelocity || c is GunnerSummon || c is GunnerPosition)
             {
-                Engine.Set(c, "objectPooler", Pool(c.gameObject, "pool", Thing(name + "Thing", c is GunnerVelocity, parts)));
+                Engine.Set(c, "objectPooler", Host.Pool(c.gameObject, "pool", Thing(name + "Thing", c is GunnerVelocity, parts)));
             }
             return t.Assembly == game ? Fill(c, root) : c;
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -40,30 +39,30 @@ public static class RoguePrefabs
         Engine.Set(go.AddComponent<RogueManager>(), "dungeonGenerator", go.AddComponent<DungeonGenerator>());
         go.AddComponent<RogueEnemyManager>();
 
-        GoldManager gold = Part<GoldManager>(go, "GoldManager");
-        Engine.Set(gold, "poolerFX", Pooler(gold.gameObject, "GoldFX", () => new GameObject("GoldFX")));
-        Engine.Set(gold, "poolerText", Pooler(gold.gameObject, "GoldText", GoldText));
-        Engine.Set(gold, "poolerCoin", Pooler(gold.gameObject, "Coin", Coin));
-        Image[] digits = Enumerable.Range(0, 4).Select(i => Part<Image>(gold.gameObject, "Gold digit " + i)).ToArray();
+        GoldManager gold = Host.Child<GoldManager>(go, "GoldManager");
+        Engine.Set(gold, "poolerFX", Host.Pool(gold.gameObject, "GoldFX pool", Engine.Prefab(() => new GameObject("GoldFX"))));
+        Engine.Set(gold, "poolerText", Host.Pool(gold.gameObject, "GoldText pool", Engine.Prefab(GoldText)));
+        Engine.Set(gold, "poolerCoin", Host.Pool(gold.gameObject, "Coin pool", Engine.Prefab(Coin)));
+        Image[] digits = Enumerable.Range(0, 4).Select(i => Host.Child<Image>(gold.gameObject, "Gold digit " + i)).ToArray();
         Engine.Set(gold, "images", digits);
         Engine.Set(gold, "imgAnim", digits.Select(d => d.gameObject.AddComponent<Animator>()).ToArray());
         Engine.Set(gold, "Style", Enumerable.Range(0, 10).Select(i => Resources.Load<Sprite>("UI/Gold/" + i)).ToArray());
         Engine.Set(gold, "goldSE", Resources.Load<AudioClip>("Audio/gold"));
 
-        ExperienceManager exp = Part<ExperienceManager>(go, "ExperienceManager");
-        Engine.Set(exp, "lvUpFxPooler", Pooler(exp.gameObject, "LevelUpFX", () => new GameObject("LevelUpFX")));
+        ExperienceManager exp = Host.Child<ExperienceManager>(go, "ExperienceManager");
+        Engine.Set(exp, "lvUpFxPooler", Host.Pool(exp.gameObject, "LevelUpFX pool", Engine.Prefab(() => new GameObject("LevelUpFX"))));
         Engine.Set(exp, "lvUpSE", Resources.Load<AudioClip>("Audio/levelUp"));
 
-        CoinPooler coins = Part<CoinPooler>(go, "CoinPooler");
-        GunnerPosition place = Part<GunnerPosition>(coins.gameObject, "CoinPlacer");
-        Engine.Set(place, "objectPooler", Pooler(place.gameObject, "Coin", Coin));
+        CoinPooler coins = Host.Child<CoinPooler>(go, "CoinPooler");
+        GunnerPosition place = Host.Child<GunnerPosition>(coins.gameObject, "CoinPlacer");
+        Engine.Set(place, "objectPooler", Host.Pool(place.gameObject, "Coin pool", Engine.Prefab(Coin)));
         Engine.Set(coins, "gunnerPosition", place);
-        GunnerVelocityItems drop = Part<GunnerVelocityItems>(coins.gameObject, "CoinDropper");
-        drop.objectPooler = Pooler(drop.gameObject, "Coin", Coin);
+        GunnerVelocityItems drop = Host.Child<GunnerVelocityItems>(coins.gameObject, "CoinDropper");
+        drop.objectPooler = Host.Pool(drop.gameObject, "Coin pool", Engine.Prefab(Coin));
         Engine.Set(coins, "gunnerVelocityItems", drop);
 
-        AbysmManager abysm = Part<AbysmManager>(go, "AbysmManager");
-        GameObject vehicle = Part<Animator>(abysm.gameObject, "Iggy").gameObject;
+        AbysmManager abysm = Host.Child<AbysmManager>(go, "AbysmManager");
+        GameObject vehicle = Host.Child<Animator>(abysm.gameObject, "Iggy").gameObject;
         Engine.Set(abysm, "vehicles", vehicle);
         Engine.Set(abysm, "dieSE", Enumerable.Range(0, 4).Select(i => Resources.Load<AudioClip>("Audio/abysm" + i)).ToArray());
         return go;
@@ -86,7 +85,7 @@ public static class RoguePrefabs
     {
         GameObject go = new GameObject("GoldText");
         go.AddComponent<Rigidbody2D>().gravityScale = 1;
-        Engine.Set(go.AddComponent<GoldText>(), "hpNum", Part<TMP_Text>(go, "Text"));
+        Engine.Set(go.AddComponent<GoldText>(), "hpNum", Host.Child<TMP_Text>(go, "Text"));
         return go;
     }
 
@@ -129,7 +128,7 @@ public static class RoguePrefabs
 
     static GameObject Block (GameObject room, string name, float x, float y, float w, float h)
     {
-        BoxCollider2D box = Part<BoxCollider2D>(room, name, x, y);
+        BoxCollider2D box = Host.Child<BoxCollider2D>(room, name, x, y);
         box.size = new Vector2(w, h);
         box.gameObject.layer = Platforms;
         return box.gameObject;
@@ -140,22 +139,6 @@ public static class RoguePrefabs
         GameObject go = Block(room, name, x, 10, 3, 0.5f);
         go.SetActive(false);
         return go;
-    }
-
-    static T Part<T> (GameObject parent, string name, float x = 0, float y = 0) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        return go.AddComponent<T>();
-    }
-
-    static SimpleObjectPooler Pooler (GameObject parent, string name, Func<GameObject> item)
-    {
-        SimpleObjectPooler pooler = Part<SimpleObjectPooler>(parent, name + " pool");
-        pooler.GameObjectToPool = Engine.Prefab(item);
-        pooler.PoolSize = 2;
-        return pooler;
     }
 
     static DungeonRoomEnemy Enemies (string name, int[] ids)
@@ -170,7 +153,7 @@ public static class RoguePrefabs
     // The start room holds the slot machine (a card for 100 gold).
     static GameObject Start (DungeonRoom room)
     {
-        SlotMachine slot = Part<SlotMachine>(room.gameObject, "SlotMachine", 18, 4.5f);
+        SlotMachine slot = Host.Child<SlotMachine>(room.gameObject, "SlotMachine", 18, 4.5f);
         slot.gameObject.layer = LayerMask.NameToLayer("Player2");
         slot.gameObject.AddComponent<SpriteRenderer>();
         slot.MaximumHP = 100;
@@ -178,13 +161,13 @@ public static class RoguePrefabs
         slot.gameObject.AddComponent<Animator>().AddEvent("MoveAttack", 0.3f, "AnimFire");
         slot.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         Engine.Set(slot, "fireAc", Resources.Load<AudioClip>("Audio/slot"));
-        Engine.Set(slot, "objectPooler", Pooler(slot.gameObject, "CardItem", () =>
+        Engine.Set(slot, "objectPooler", Host.Pool(slot.gameObject, "CardItem pool", Engine.Prefab(() =>
         {
             GameObject card = new GameObject("CardItem");
             card.AddComponent<BoxCollider2D>().isTrigger = true;
             card.AddComponent<CardItem>();
             return card;
-        }));
+        })));
         return room.gameObject;
     }
 
@@ -195,20 +178,20 @@ public static class RoguePrefabs
         switch (name)
         {
             case "11":
-                CoinTrigger coins = Part<CoinTrigger>(go, "CoinTrigger", 3, 7);
+                CoinTrigger coins = Host.Child<CoinTrigger>(go, "CoinTrigger", 3, 7);
                 coins.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-                Engine.Set(coins, "points", Enumerable.Range(0, 3).Select(i => Part<Transform>(go, "coin" + i, 10 + 2 * i, 6)).ToArray());
+                Engine.Set(coins, "points", Enumerable.Range(0, 3).Select(i => Host.Child<Transform>(go, "coin" + i, 10 + 2 * i, 6)).ToArray());
                 break;
             case "12":
-                CoinTriggerArrow arrow = Part<CoinTriggerArrow>(go, "CoinTriggerArrow", 12, 5);
+                CoinTriggerArrow arrow = Host.Child<CoinTriggerArrow>(go, "CoinTriggerArrow", 12, 5);
                 arrow.gameObject.AddComponent<SpriteRenderer>();
                 arrow.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
                 Engine.Set(arrow, "type", 1);
                 break;
             case "13":
-                RunesSpawning runes = Part<RunesSpawning>(go, "Runes", 12.5f, 4.5f);
+                RunesSpawning runes = Host.Child<RunesSpawning>(go, "Runes", 12.5f, 4.5f);
                 HasteRunes haste = Rune<HasteRunes>(runes.gameObject);
-                Engine.Set(haste, "buff", Part<BuffHaste>(haste.gameObject, "Buff"));
+                Engine.Set(haste, "buff", Host.Child<BuffHaste>(haste.gameObject, "Buff"));
                 Engine.Set(runes, "runes", new[] { Rune<BountyRunes>(runes.gameObject).gameObject, haste.gameObject, Rune<WaterRunes>(runes.gameObject).gameObject });
                 break;
             case "15":
@@ -217,15 +200,15 @@ public static class RoguePrefabs
                 floor.size = new Vector2(3, 3.5f);
                 floor.transform.localPosition = new Vector3(8.5f, 1.75f);
                 Block(go, "wall", 16.5f, 1.75f, 3, 3.5f);
-                Abysm pit = Part<Abysm>(go, "Abysm", 12.5f, 0);
+                Abysm pit = Host.Child<Abysm>(go, "Abysm", 12.5f, 0);
                 BoxCollider2D center = pit.gameObject.AddComponent<BoxCollider2D>();
                 center.isTrigger = true;
                 center.size = new Vector2(5, 2);
                 Engine.Set(pit, "center", center);
-                Engine.Set(pit, "startPoint", Part<Transform>(go, "startPoint", 4, 4.5f));
-                Engine.Set(pit, "left", Part<Transform>(pit.gameObject, "left").transform);
-                Engine.Set(pit, "right", Part<Transform>(pit.gameObject, "right").transform);
-                Engine.Set(pit, "bottom", Part<BoxCollider2D>(pit.gameObject, "bottom", 0, -3));
+                Engine.Set(pit, "startPoint", Host.Child<Transform>(go, "startPoint", 4, 4.5f));
+                Engine.Set(pit, "left", Host.Child<Transform>(pit.gameObject, "left").transform);
+                Engine.Set(pit, "right", Host.Child<Transform>(pit.gameObject, "right").transform);
+                Engine.Set(pit, "bottom", Host.Child<BoxCollider2D>(pit.gameObject, "bottom", 0, -3));
                 break;
         }
         return go;
@@ -233,7 +216,7 @@ public static class RoguePrefabs
 
     static T Rune<T> (GameObject parent) where T : PickableItem
     {
-        T rune = Part<T>(parent, typeof(T).Name);
+        T rune = Host.Child<T>(parent, typeof(T).Name);
         rune.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         return rune;
     }
@@ -245,14 +228,14 @@ public static class RoguePrefabs
         DungeonRoomBoss room = miniBoss ? Room<DungeonRoomBoss>(name, 50, Dir.right) : Room<DungeonRoomBoss>(name, 50);
         Engine.Set(room, "enemyID", ids);
         Engine.Set(room, "miniBoss", miniBoss);
-        Engine.Set(room, "cutscene", Part<TTCutscene>(room.gameObject, "Cutscene"));
+        Engine.Set(room, "cutscene", Host.Child<TTCutscene>(room.gameObject, "Cutscene"));
         BossParts(room, room.gameObject);
         return room.gameObject;
     }
 
     static void BossParts (DungeonRoom room, GameObject go)
     {
-        RogueRoomBgm bgm = Part<RogueRoomBgm>(go, "RoomBgm");
+        RogueRoomBgm bgm = Host.Child<RogueRoomBgm>(go, "RoomBgm");
         Engine.Set(bgm, "bossBgm", Resources.Load<AudioClip>("Bgm/RogueBoss"));
         Engine.Set(bgm, "stageBgm", Resources.Load<AudioClip>("Bgm/RogueStage"));
         Engine.Set(room, "thenPlayStageBgm", bgm);
@@ -275,7 +258,7 @@ public static class RoguePrefabs
         DungeonRoom room = Room<DungeonRoom>("snowGo", 50, Dir.right);
         foreach ((float x, float w) in new[] { (15.5f, 17f), (46f, 1f) })
         {
-            BoxCollider2D trigger = Part<SnowGoBuff>(room.gameObject, "SnowGoBuff", x, 7).gameObject.AddComponent<BoxCollider2D>();
+            BoxCollider2D trigger = Host.Child<SnowGoBuff>(room.gameObject, "SnowGoBuff", x, 7).gameObject.AddComponent<BoxCollider2D>();
             trigger.isTrigger = true;
             trigger.size = new Vector2(w, 12);
         }

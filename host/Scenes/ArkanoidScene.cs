@@ -21,7 +21,7 @@ public static class ArkanoidScene
         gunnerGo.transform.position = new Vector2(0, -6);
         BallGunner gunner = gunnerGo.AddComponent<BallGunner>();
         Engine.Set(gunner, "ballText", Host.Child<Text>(gunnerGo, "BallText"));
-        Engine.Set(gunner, "ballPooler", Pooler(gunnerGo, "BallPooler", Engine.Prefab(Ball), 5));
+        Engine.Set(gunner, "ballPooler", Host.Pool(gunnerGo, "BallPooler", Engine.Prefab(Ball), 5));
         Trajectory trajectory = new GameObject("Trajectory").AddComponent<Trajectory>();
         Engine.Set(trajectory, "dotsParent", new GameObject("Dots"));
         Engine.Set(trajectory, "dotPrefab", Engine.Prefab(() => new GameObject("Dot", typeof(SpriteRenderer))));
@@ -30,7 +30,7 @@ public static class ArkanoidScene
         GameObject managerGo = new GameObject("ArkanoidManager");
         ArkanoidManager manager = managerGo.AddComponent<ArkanoidManager>();
         Engine.Set(manager, "ballGunner", gunner);
-        Engine.Set(manager, "brickpooler", new[] { Pooler(managerGo, "BrickPooler", Engine.Prefab(Brick), 20) });
+        Engine.Set(manager, "brickpooler", new[] { Host.Pool(managerGo, "BrickPooler", Engine.Prefab(Brick), 20) });
         Engine.Set(manager, "warningGo", warning);
     }
 
@@ -39,14 +39,6 @@ public static class ArkanoidScene
         GameObject go = new GameObject("Wall", typeof(SpriteRenderer)) { layer = LayerMask.NameToLayer("Platforms") };
         go.transform.position = new Vector2(x, y);
         go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-    }
-
-    static SimpleObjectPooler Pooler (GameObject parent, string name, GameObject prefab, int size)
-    {
-        SimpleObjectPooler pooler = Host.Child<SimpleObjectPooler>(parent, name);
-        pooler.GameObjectToPool = prefab;
-        pooler.PoolSize = size;
-        return pooler;
     }
 
     // On the layer the lose and warning raycasts look for; its "death" state hides it when it ends.
