@@ -47,7 +47,7 @@ public static class Parts
 
     // The state names a hit box's field may carry (HitBoxes).
     static readonly string[] states = { "MoveAttack", "JumpAttack", "JumpJump", "Attack", "Spell1", "Spell", "Intro1", "Intro",
-        "Death", "Move", "Jump", "Slam", "Fire", "Ground", "Dash", "Victory", "Rise" };
+        "Death", "Move", "Jump", "Slam", "Fall", "Fire", "Ground", "Dash", "Victory", "Rise" };
 
     // The clips' animation events, named after the states they sit in: a unit's Anim<State><Step> method runs in
     // the longest state its code plays that starts the name, as written or as <State><n> for <State>_<n> (Move1

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-// The stage bosses besides Avdol (BossPrefabs): each a prefab under "Boss/<stage id>", the path LevelManager
+// The stage bosses: each a prefab under "Boss/<stage id>", the path LevelManager
 // loads. A builder names only the parts that differ from the blank ones Parts.Fill gives every other field.
 public static class StageBossPrefabs
 {
@@ -11,6 +11,9 @@ public static class StageBossPrefabs
 
     static readonly Dictionary<int, Func<GameObject>> bosses = new Dictionary<int, Func<GameObject>>
     {
+        // Avdol's spell goes on in Spell_1.
+        { 0, () => Boss<AIAvdol>("Avdol", Clips(("Spell_1", 0.3f, "AnimSpellAttack"), ("Spell_1", 0.8f, "AnimSpellEnd")),
+            Pool("fireCandlePooler", Towards, Hit)) },
         { 1, () => Boss<AIKakyoin>("Kakyoin", Clips(("Attack", 0.4f, "AnimFire"), ("JumpAttack", 0.4f, "AnimFire")), Pool("pollerEmerald", Fly, Hit, typeof(KakyoinEmerald))) },
         { 2, () => Boss<AIPolnareff>("Polnareff") },
         { 3, () => Boss<AIDarkBlueMoon>("DarkBlueMoon") },
