@@ -10,12 +10,19 @@ using UnityEngine;
 // is a child with a sprite and an animator, a Transform a child; a damager a hit box reaching the player; a
 // gunner a muzzle with its own pool of projectiles of the kind it fires, each with a damager; a pool a few blank projectiles; a
 // sub-unit a body of its own, filled the same way; clips and sprites blank assets; an array eight of them
-// (twelve clips).
+// (twelve clips). A character's parts (PlayerPrefabs) are filled here too, as Make says.
 public static class Parts
 {
     static readonly Assembly game = typeof(AI).Assembly;
 
     public static T Fill<T> (T c, params (string field, object value)[] set) where T : Component
+    {
+        return Fill(c, null, set);
+    }
+
+    // The same for a part of a character, its weapon or its pooled thing (root; null for a boss's part): there a
+    // part that looks for targets looks on the enemies' layer.
+    public static T Fill<T> (T c, GameObject root, params (string field, object value)[] set) where T : Component
     {
         foreach ((string field, object value) in set)
         {
@@ -23,9 +30,13 @@ public static class Parts
         }
         foreach (FieldInfo f in Fields(c.GetType()))
         {
-            if (f.GetValue(c) == null || f.GetValue(c) is Array a && a.Length == 0)
+            if (root != null && f.Name == "TargetLayerMask")
             {
-                f.SetValue(c, Make(c.gameObject, f.Name, f.FieldType));
+                f.SetValue(c, (LayerMask)LayerMask.GetMask("Player2"));
+            }
+            else if (f.GetValue(c) == null || f.GetValue(c) is Array a && a.Length == 0)
+            {
+                f.SetValue(c, Make(c.gameObject, root, f.Name, f.FieldType, f.DeclaringType.Name + "." + f.Name));
             }
         }
         return c;
@@ -237,46 +248,67 @@ public static class Parts
         }
     }
 
-    static object Make (GameObject owner, string name, Type t)
+    // A blank working part of type t for the field name (key "class.field") of owner's component. A boss's part
+    // reaches the player and has a sprite and an animator. A character's (root) reaches the enemies
+    // (PlayerPrefabs.Hit), is the character's own part (its stand, its mana, a Unit) where it has one, and is
+    // or hands out what PlayerPrefabs.pooled names for its key; an array of it holds five.
+    static object Make (GameObject owner, GameObject root, string name, Type t, string key)
     {
+        Type[] parts = PlayerPrefabs.pooled.TryGetValue(key, out Type[] p) ? p : new Type[0];
+        // A pool under go of blank things, or of shots.
+        SimpleObjectPooler Pooler (GameObject go, string pool, bool shot) => root != null
+            ? Host.Pool(go, pool, PlayerPrefabs.Thing(name + "Thing", shot, parts))
+            : Pool(go, pool, shot ? new[] { typeof(BulletVelocity), t == typeof(GunnerVelocityList) ? typeof(DamagerTriggerList) : typeof(Damager) } : new Type[0]);
         if (t.IsArray)
         {
             Type e = t.GetElementType();
-            Array a = Array.CreateInstance(e, e == typeof(AudioClip) ? 12 : 8);
-            for (int i = 0; i < a.Length && !e.IsValueType; i++)
+            Array a = Array.CreateInstance(e, root != null ? 5 : e == typeof(AudioClip) ? 12 : 8);
+            for (int i = 0; i < a.Length; i++)
             {
-                a.SetValue(Make(owner, name + i, e), i);
+                a.SetValue(Make(owner, root, name + i, e, key), i);
             }
             return a;
         }
         if (t == typeof(AudioClip) || t == typeof(Sprite))
         {
-            return Resources.Load(owner.name + "/" + name, t);
+            return Resources.Load((root ?? owner).name + "/" + name, t);
+        }
+        if (root != null && (typeof(Unit).IsAssignableFrom(t) || typeof(PlayerStand).IsAssignableFrom(t) || typeof(UnitMP).IsAssignableFrom(t)))
+        {
+            return root.GetComponentsInChildren<Component>(true).FirstOrDefault(t.IsInstanceOfType);
+        }
+        if (t == typeof(GameObject) && parts.Length > 0)
+        {
+            return PlayerPrefabs.Thing(name, false, parts);
         }
         if (t == typeof(GameObject) || t == typeof(Transform))
         {
-            GameObject go = Thing(owner, name);
+            GameObject go = root != null ? Host.Child<Transform>(owner, name).gameObject : Thing(owner, name);
             return t == typeof(GameObject) ? go : go.transform;
         }
-        if (typeof(GunnerVelocity).IsAssignableFrom(t))
+        if (root != null && typeof(Damager).IsAssignableFrom(t))
         {
-            GunnerVelocity gunner = (GunnerVelocity)Thing(owner, name, t).GetComponent(t);
-            gunner.objectPooler = Pool(gunner.gameObject, "pool", typeof(BulletVelocity), t == typeof(GunnerVelocityList) ? typeof(DamagerTriggerList) : typeof(Damager));
-            return gunner;
+            return PlayerPrefabs.Hit(owner, name, owner.GetComponent<Rigidbody2D>() != null && owner.GetComponent<PlayerControl>() == null);
         }
         if (typeof(ObjectPooler).IsAssignableFrom(t))
         {
-            return Pool(owner, name, typeof(BulletVelocity), typeof(Damager));
-        }
-        if (t == typeof(GunnerSummon) || t == typeof(GunnerPosition))
-        {
-            Component gunner = Thing(owner, name, t).GetComponent(t);
-            Engine.Set(gunner, "objectPooler", Pool(gunner.gameObject, "pool"));
-            return gunner;
+            return Pooler(owner, name, root == null || PlayerPrefabs.shots.Contains(key));
         }
         if (typeof(Component).IsAssignableFrom(t) && t != typeof(Component) && !t.IsAbstract)
         {
-            return Thing(owner, name, t).GetComponent(t);
+            Component c = root != null ? Host.Child<Transform>(owner, name).gameObject.AddComponent(t) : Thing(owner, name, t).GetComponent(t);
+            if (c is AreaFindTarget)
+            {
+                // The skills' targets: the enemies up to 8 units ahead of the character.
+                c.transform.localPosition = new Vector3(4, 0, 0);
+                Engine.Set(c, "size", new Vector2(8, 8));
+                Engine.Set(c, "layers", LayerMask.GetMask("Player2"));
+            }
+            if (c is GunnerVelocity || c is GunnerSummon || c is GunnerPosition)
+            {
+                Engine.Set(c, "objectPooler", Pooler(c.gameObject, "pool", c is GunnerVelocity));
+            }
+            return root != null && t.Assembly == game ? Fill(c, root) : c;
         }
         return null;
     }

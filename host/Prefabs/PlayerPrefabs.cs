@@ -10,7 +10,7 @@ using UnityEngine;
 // its ground checks, its stand, and the shared effects. Its animator and its stand's carry what the clips
 // would: the PlayerIdle, PlayerSpell and PlayerSpellAir behaviours, the hit boxes a state switches on (Clip),
 // Joestar's clips by style (StyleBlend), and the animation events that fire shots. Every other unset inspector field gets a blank working part
-// (Fill): a hit box on the enemies' layer, a muzzle with its pool of shots, a pool, a child, a blank clip.
+// (Parts.Fill): a hit box on the enemies' layer, a muzzle with its pool of shots, a pool, a child, a blank clip.
 public static class PlayerPrefabs
 {
     static readonly Assembly game = typeof(PlayerControl).Assembly;
@@ -137,9 +137,9 @@ public static class PlayerPrefabs
         }
         if (s0 != null)
         {
-            Fill(s0, go);
+            Parts.Fill(s0, go);
         }
-        Fill(pc, go);
+        Parts.Fill(pc, go);
         return go;
     }
 
@@ -219,7 +219,7 @@ public static class PlayerPrefabs
     static void Effects (GameObject parent)
     {
         CommonEffectGunner effects = Host.Child<CommonEffectGunner>(parent, "CommonEffectGunner");
-        Fill(effects, parent);
+        Parts.Fill(effects, parent);
     }
 
     // A risk card's weapon: its class on a blank object, its parts filled in.
@@ -228,13 +228,13 @@ public static class PlayerPrefabs
         GameObject go = new GameObject(name);
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<Animator>();
-        Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
+        Parts.Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
         return go;
     }
 
     // A hit box in front of its owner, reaching the enemies' layer; on a character, its stand or a weapon it
     // is off until a state (or the weapon) switches it on.
-    static Damager Hit (GameObject parent, string name, bool on)
+    public static Damager Hit (GameObject parent, string name, bool on)
     {
         Damager d = Host.Child<Damager>(parent, name);
         d.transform.localPosition = new Vector3(1.5f, 0, 0);
@@ -246,7 +246,7 @@ public static class PlayerPrefabs
 
     // A pooled thing: a shot (a body flying at its speed, with a hit box on the enemies' layer, breaking on a
     // hit) or an effect that ends after a second; with its part, filled in (a summon ends on its own).
-    static GameObject Thing (string name, bool shot, params Type[] parts)
+    public static GameObject Thing (string name, bool shot, params Type[] parts)
     {
         return Engine.Prefab(() =>
         {
@@ -274,14 +274,14 @@ public static class PlayerPrefabs
                     d.size = new Vector2(3, 3);
                     d.Layers = LayerMask.GetMask("Player2");
                 }
-                Fill(c, go);
+                Parts.Fill(c, go);
             }
             return go;
         });
     }
 
     // The things some pools and gunners hand out, by "class.field".
-    static readonly Dictionary<string, Type[]> pooled = new Dictionary<string, Type[]>
+    public static readonly Dictionary<string, Type[]> pooled = new Dictionary<string, Type[]>
     {
         ["Dio.slamPooler"] = new[] { typeof(DamagerSetDmg) },
         ["Dio.gunnerKnife"] = new[] { typeof(DioKnife) },
@@ -300,83 +300,5 @@ public static class PlayerPrefabs
         ["LightningBolt.lightningPooler"] = new[] { typeof(DamagerSetDmg) },
     };
     // Pools of these fields hand out shots.
-    static readonly string[] shots = { "Kakyoin.pollerBullet", "Joestar.card51Pooler" };
-
-    // Every unset inspector field of c: a part of the character (its stand, mana) where it has one, else a
-    // blank working part of the field's type; a part that looks for targets (a weapon, a shot) looks on the
-    // enemies' layer.
-    static T Fill<T> (T c, GameObject root) where T : Component
-    {
-        foreach (FieldInfo f in Parts.Fields(c.GetType()))
-        {
-            object v = f.GetValue(c);
-            if (f.Name == "TargetLayerMask")
-            {
-                f.SetValue(c, (LayerMask)LayerMask.GetMask("Player2"));
-            }
-            else if (v == null || v is Array a && a.Length == 0 || v is UnityEngine.Object o && o == null)
-            {
-                f.SetValue(c, Make(c.gameObject, root, f.Name, f.FieldType, f.DeclaringType.Name + "." + f.Name));
-            }
-        }
-        return c;
-    }
-
-    static object Make (GameObject owner, GameObject root, string name, Type t, string key)
-    {
-        Type[] parts = pooled.TryGetValue(key, out Type[] p) ? p : new Type[0];
-        bool shot = shots.Contains(key);
-        if (t.IsArray)
-        {
-            Type e = t.GetElementType();
-            Array a = Array.CreateInstance(e, 5);
-            for (int i = 0; i < a.Length; i++)
-            {
-                a.SetValue(Make(owner, root, name + i, e, key), i);
-            }
-            return a;
-        }
-        if (t == typeof(AudioClip) || t == typeof(Sprite))
-        {
-            return Resources.Load(root.name + "/" + name, t);
-        }
-        if (typeof(Unit).IsAssignableFrom(t) || typeof(PlayerStand).IsAssignableFrom(t) || typeof(UnitMP).IsAssignableFrom(t))
-        {
-            return root.GetComponentsInChildren<Component>(true).FirstOrDefault(t.IsInstanceOfType);
-        }
-        if (t == typeof(GameObject) && parts.Length > 0)
-        {
-            return Thing(name, false, parts);
-        }
-        if (t == typeof(GameObject) || t == typeof(Transform))
-        {
-            Transform child = Host.Child<Transform>(owner, name);
-            return t == typeof(Transform) ? child : child.gameObject;
-        }
-        if (typeof(Damager).IsAssignableFrom(t))
-        {
-            return Hit(owner, name, owner.GetComponent<Rigidbody2D>() != null && owner.GetComponent<PlayerControl>() == null);
-        }
-        if (typeof(ObjectPooler).IsAssignableFrom(t))
-        {
-            return Host.Pool(owner, name, Thing(name + "Thing", shot, parts));
-        }
-        if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-        {
-            Component c = Host.Child<Transform>(owner, name).gameObject.AddComponent(t);
-            if (c is AreaFindTarget)
-            {
-                // The skills' targets: the enemies up to 8 units ahead of the character.
-                c.transform.localPosition = new Vector3(4, 0, 0);
-                Engine.Set(c, "size", new Vector2(8, 8));
-                Engine.Set(c, "layers", LayerMask.GetMask("Player2"));
-            }
-            if (c is GunnerVelocity || c is GunnerSummon || c is GunnerPosition)
-            {
-                Engine.Set(c, "objectPooler", Host.Pool(c.gameObject, "pool", Thing(name + "Thing", c is GunnerVelocity, parts)));
-            }
-            return t.Assembly == game ? Fill(c, root) : c;
-        }
-        return null;
-    }
+    public static readonly string[] shots = { "Kakyoin.pollerBullet", "Joestar.card51Pooler" };
 }
