@@ -155,11 +155,12 @@ public static class Parts
     // while its unit's animator is in that state, as the clip switches it; any other stays on.
     public static void HitBoxes (Component unit)
     {
+        List<string> played = Played(unit.GetType());
         foreach (FieldInfo f in Fields(unit.GetType()).Where(f => IsDamager(f.FieldType)))
         {
             Component box = f.GetValue(unit) as Component;
             string state = states.FirstOrDefault(s => f.Name.ToLower().Contains(s.ToLower()));
-            if (box == null || state == null || !Played(unit.GetType()).Contains(state) || box.transform.parent != unit.transform)
+            if (box == null || state == null || !played.Contains(state) || box.transform.parent != unit.transform)
             {
                 continue;
             }
