@@ -22,6 +22,10 @@ public class Avdol : PlayerControl
         {
             standMRed.BurningEnable(buffBurning);
         }
+        if (TempData.GetBasicUpgrade(42) == 1)
+        {
+            GetRiskCard(42);
+        }
         SwitchUpgradeBasic(150f, 3, 100);
         SetInitJumpData(20f, 10f);
     }
@@ -32,12 +36,17 @@ public class Avdol : PlayerControl
     }
 
     /// <summary>
-    /// The stand's Spell state fires the ankh; the cost is paid up front, on the ground only.
+    /// The stand's Spell state fires the ankh; the cost is paid up front, on the ground only. In the air,
+    /// card 42's Bedlam is cast, burning with card 41.
     /// </summary>
     protected override void CharSkill()
     {
         if (!grounded)
         {
+            if (bedlam != null)
+            {
+                bedlam.Fire(TempData.GetBasicUpgrade(41) == 1, buffBurning);
+            }
             return;
         }
         if (!playerMP.CostToAttack(upgradeSpellCost))
