@@ -227,7 +227,13 @@ public static class PlayerPrefabs
     {
         GameObject go = new GameObject(name);
         go.AddComponent<SpriteRenderer>();
-        go.AddComponent<Animator>();
+        Animator animator = go.AddComponent<Animator>();
+        if (name == "Death13")
+        {
+            // Its attack: the gunner comes out, then fires from where it came out.
+            animator.AddEvent("Attack", 0.2f, "AnimGunner");
+            animator.AddEvent("Attack", 0.5f, "AnimFire");
+        }
         Parts.Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
         return go;
     }
@@ -245,7 +251,8 @@ public static class PlayerPrefabs
     }
 
     // A pooled thing: a shot (a body flying at its speed, with a hit box on the enemies' layer, breaking on a
-    // hit) or an effect that ends after a second; with its part, filled in (a summon ends on its own).
+    // hit) or an effect that ends a second after each time it comes out; with its part, filled in but for a
+    // damager's optional extras (a summon ends on its own).
     public static GameObject Thing (string name, bool shot, params Type[] parts)
     {
         return Engine.Prefab(() =>
@@ -265,6 +272,8 @@ public static class PlayerPrefabs
             if (!parts.Any(typeof(AI).IsAssignableFrom))
             {
                 (go.GetComponent<Bullet>() ?? go.AddComponent<Bullet>()).dur = shot ? 2 : 1;
+                // Its life starts again each time its pool hands it out, as its clip starts again.
+                go.GetComponent<Animator>().AddEvent("Idle", 0, "ResetDur");
             }
             foreach (Type part in parts)
             {
@@ -274,7 +283,10 @@ public static class PlayerPrefabs
                     d.size = new Vector2(3, 3);
                     d.Layers = LayerMask.GetMask("Player2");
                 }
-                Parts.Fill(c, go);
+                else
+                {
+                    Parts.Fill(c, go);
+                }
             }
             return go;
         });
