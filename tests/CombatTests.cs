@@ -6,7 +6,7 @@ using Xunit;
 
 // The player side of a level through the host's "Level" scene: moving and jumping between the walls, a basic
 // attack, skills reaching the boss, a skill's cooldown, Joestar's styles, a pickup with its tip, deck and weapon,
-// a bought upgrade, Avdol's skill; then the rule under them: damage resolution in Unit.
+// a bought upgrade, Avdol's skills; then the rule under them: damage resolution in Unit.
 public class CombatTests
 {
     // The level with the character of that id and those bought upgrade cards, the character standing on the floor.
@@ -133,9 +133,12 @@ public class CombatTests
         Assert.Single(game.Log, l => l.Contains("animator state SpellAir"));
     }
 
-    // The card behind the character, the boss out of its weapon's reach, an enemy in it.
-    [Fact]
-    public void ACardIsTakenOnTouchShownAndListedAndItsWeaponFiresAtAnEnemy ()
+    // The card behind the character, the boss out of its weapon's reach, an enemy in it: Death13's gunner (its
+    // attack clip's events) and the lightning bolt (a pooled thing, out again) hurt it again and again.
+    [Theory]
+    [InlineData(59)]
+    [InlineData(60)]
+    public void ACardIsTakenOnTouchShownAndListedAndItsWeaponFiresAtAnEnemyAgain (int id)
     {
         Game game = new Game();
         PlayerControl player = Level(game, 0);
@@ -143,15 +146,18 @@ public class CombatTests
         GameObject card = new GameObject("Card");
         card.transform.position = player.transform.position + new Vector3(-2, 0, 0);
         card.AddComponent<BoxCollider2D>().isTrigger = true;
-        card.AddComponent<CardItem>().SetCardID(65);
+        card.AddComponent<CardItem>().SetCardID(id);
         game.Do("axis Horizontal -1", "key Horizontal down", "wait 0.5", "axis Horizontal 0", "key Horizontal up");
         Assert.False(card.activeSelf);
-        Assert.Equal("Card 65", GameObject.Find("CardTips").transform.Find("name").GetComponent<Text>().text);
-        Assert.NotNull(player.GetComponentInChildren<Shockwave>());
+        Assert.Equal("Card " + id, GameObject.Find("CardTips").transform.Find("name").GetComponent<Text>().text);
+        Assert.NotNull(player.GetComponentInChildren<Weapon>());
         game.Do("wait 1");
-        Assert.True(enemy.CurrentHP < 100);
+        int hp = enemy.CurrentHP;
+        Assert.True(hp < 100);
+        game.Do("wait 6");
+        Assert.True(enemy.CurrentHP < hp);
         game.Do("call DecksUI.BtnDecks");
-        Assert.Equal("Card 65", Object.FindObjectOfType<DecksCard>().transform.Find("name").GetComponent<Text>().text);
+        Assert.Equal("Card " + id, Object.FindObjectOfType<DecksCard>().transform.Find("name").GetComponent<Text>().text);
     }
 
     [Fact]
@@ -179,6 +185,22 @@ public class CombatTests
         Assert.NotNull(boss.GetComponent<BuffBurning>());
         game.Do("key A down", "key A up", "wait 0.2", "key A down", "key A up", "wait 0.3");
         Assert.Single(Object.FindObjectsOfType<FireCandle>());
+    }
+
+    // Card 42's Bedlam: its two bullets beside Avdol hit an enemy there, burning with card 41; a second cast waits
+    // for its cooldown.
+    [Fact]
+    public void AvdolCastsBedlamInTheAir ()
+    {
+        Game game = new Game();
+        PlayerControl avdol = Level(game, 3, 41, 42);
+        Unit enemy = Enemy(avdol.transform.position + new Vector3(1.5f, 0, 0));
+        string[] cast = { "key A down", "wait 0.15", "key C down", "key C up", "key A up", "wait 5.5" };
+        game.Do(cast);
+        Assert.Equal(80, enemy.CurrentHP);
+        Assert.NotNull(enemy.GetComponent<BuffBurning>());
+        game.Do(cast);
+        Assert.Equal(80, enemy.CurrentHP);
     }
 
     [Fact]
