@@ -40,30 +40,34 @@ public static class PlayerPrefabs
                     "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("Spell", 0.9f, "AnimKnockback"));
             case 1:
                 return Body<Kakyoin>(id, Stand<StandHGreen>(("Attack", 0.2f, "AnimAttack", 0), ("MoveAttack", 0.2f, "AnimAttack", 1), ("JumpAttack", 0.2f, "AnimAttack", 0), ("Spell1", 0.1f, "AnimSpell1")),
-                    ("JumpJump", 0.1f, "AnimJumpJump"));
+                    ("JumpJump", 0.1f, "AnimJumpJump"), ("SpellAir", 0.1f, "AnimSpellAir"), ("SpellAir", 0.2f, "AnimSpellJJ", 0), ("SpellAir", 0.3f, "AnimSpellJJ", 1),
+                    ("SpellAir", 0.4f, "AnimSpellJJ", 2), ("SpellAir", 0.5f, "AnimSpellJJ", 3), ("SpellAir", 0.6f, "AnimSpellJJ", 4),
+                    ("Combo", 0.1f, "AnimComboAudio", 0), ("Combo", 0.3f, "AnimComboAudio", 1), ("Combo", 0.5f, "AnimComboAudio", 2), ("Combo", 0.7f, "AnimComboAudio", 3));
             case 2:
                 return Body<Polnareff>(id, Stand<StandSilverC>(("Attack", 0.3f, "AnimAttack"), ("Spell", 0.5f, "AnimSpellFire")),
-                    "Attack", "MoveAttack", "JumpAttack", ("Spell", 0.1f, "AnimSpell"));
+                    "Attack", "MoveAttack", "JumpAttack", ("Spell", 0.1f, "AnimSpell"), ("Victory", 0.4f, "AnimVictory"));
             case 3:
                 return Body<Avdol>(id, Stand<StandMRed>(("JumpJump", 0.2f, "AnimJumpJump"), ("Spell", 0.2f, "AnimSpellShoot")), "Attack", "MoveAttack");
             case 4:
                 return Body<Dio>(id, Stand<StandTheWorld>(("Attack", 0.3f, "AnimListClear"), ("Attack", 0.6f, "AnimListClear")),
-                    "Attack", "MoveAttack", "JumpAttack", ("JumpAttack", 0.2f, "AnimKnife", 0), ("Slam", 0.3f, "AnimGround"), ("Spell", 0.1f, "AnimSpell"), ("Spell1", 0.3f, "AnimSpell1Effect"),
+                    "Attack", "MoveAttack", "JumpAttack", ("JumpAttack", 0.2f, "AnimKnife", 0), ("JumpAttack", 0.4f, "AnimKnife", 2), ("Slam", 0.3f, "AnimGround"), ("Spell", 0.1f, "AnimSpell"), ("Spell1", 0.3f, "AnimSpell1Effect"),
                     ("Spell1", On("roadRollerDmg")));
             case 5:
             case 10:
-                return Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Spell", 0.2f, "AnimSpell", 0), ("Slam", 0.3f, "AnimSlam1"));
+                return Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Attack", 0.4f, "AnimUnlockAny"),
+                    ("Spell", 0.2f, "AnimSpell", 0), ("Spell", 0.3f, "AnimSpell", 1), ("Spell", 0.4f, "AnimSpell", 2), ("Spell", 0.5f, "AnimSpell", 3), ("Spell", 0.6f, "AnimSpell", 4), ("Slam", 0.3f, "AnimSlam1"));
             case 6:
                 return Body<Jolyne>(id, Stand<StandStoneFree>(("Attack", 0.3f, "AnimClearIgnoreList"), ("MoveAttack", 0.1f, "AnimMoveAttackFire"), ("MoveAttack", 0.6f, "AnimMoveAttackBack")),
-                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("JumpJump", 0.1f, "AnimJumpJump"), ("SpellAir", 0.9f, "AnimKnockback"));
+                    "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("JumpJump", 0.1f, "AnimJumpJump"), ("SpellAir", 0.9f, "AnimKnockback"), ("Spell", 0.3f, "AnimSpellWeb"),
+                    ("ComboAir", 0.8f, "AnimCombo250"));
             case 7:
                 return Body<Joestar>(id, null, "Attack", "JumpAttack", ("MoveAttack", 0.2f, "AnimMoveAttack"), ("Fire", 0.1f, "AnimFire"), ("JumpFire", 0.1f, "AnimFire"),
                     ("JumpJump", Style("JumpJumpFire")), ("JumpJumpFire", 0.2f, "AnimJumpJumpFire"));
             case 8:
                 return Body<PlayerControl>(id, null, "Attack", "MoveAttack", "JumpAttack");
             case 9:
-                return Body<Giorno>(id, Stand<StandGoldE>(("JumpJump", 0.2f, "AnimJumpJump"), ("Attack", 0.3f, "AnimClearIgnoreList")),
-                    "Attack", "MoveAttack", "MoveAttack_1", "JumpAttack", "JumpJump", ("Spell", 0.1f, "AnimSpell"), ("Spell_2", 0.2f, "AnimTree"));
+                return Body<Giorno>(id, Stand<StandGoldE>(("JumpJump", 0.2f, "AnimJumpJump"), ("JumpJump", Style("S1JumpJump")), ("S1JumpJump", 0.2f, "AnimS1JumpJump"), ("Attack", 0.3f, "AnimClearIgnoreList")),
+                    "Attack", "MoveAttack", "MoveAttack_1", "JumpAttack", "JumpJump", ("Spell", 0.1f, "AnimSpell"), ("Spell_1", 0.5f, "AnimHeal"), ("Spell_2", 0.2f, "AnimTree"));
         }
         return null;
     }
@@ -193,8 +197,9 @@ public static class PlayerPrefabs
         return clip;
     }
 
-    // A state whose clip follows the character's style (the animator's float "State", Joestar's): in the
-    // second style it plays the named state, which carries that style's events.
+    // A state whose clip follows the character's style (the animator's float "State": Joestar's, and Giorno's
+    // stand's while his skill lasts): in the second style it plays the named state, which carries that style's
+    // events.
     public class StyleBlend : StateMachineBehaviour
     {
         public string second;
