@@ -85,14 +85,18 @@ public class CombatTests
     }
 
     // The boss 2 units ahead, still in its intro: Jotaro's skill and Jolyne's in the air find it and stun it
-    // (their stands' rush hits it), Dio's road roller in his time stop hits it.
+    // (their stands' rush hits it; with charm 62 hers ends her combo's time stop), Dio's road roller in his
+    // time stop hits it, Tanjirou's axe skill, taken right after his first hit, stuns it; then the boss acts again.
     [Theory]
-    [InlineData(0, true, "key C down", "key C up")]
-    [InlineData(6, true, "key A down", "key C down", "key C up", "key A up")]
-    [InlineData(4, false, "key C down", "key C up", "wait 1.1", "key C down", "key C up")]
-    public void ASkillReachesTheBossAhead (int id, bool stuns, params string[] keys)
+    [InlineData(0, 0, true, "key C down", "key C up")]
+    [InlineData(6, 0, true, "key A down", "key C down", "key C up", "key A up")]
+    [InlineData(6, 62, true, "key A down", "key C down", "key C up", "key A up", "wait 0.5")]
+    [InlineData(4, 0, false, "key C down", "key C up", "wait 1.1", "key C down", "key C up")]
+    [InlineData(10, 0, true, "key B down", "key B up", "wait 0.5", "key C down", "key C up")]
+    public void ASkillReachesTheBossAhead (int id, int charm, bool stuns, params string[] keys)
     {
         Game game = new Game();
+        TempData.SetSupportUpgrade(id, charm);
         PlayerControl player = Level(game, id);
         AI boss = Object.FindObjectOfType<AI>();
         player.transform.position = boss.transform.position + new Vector3(-2, 0.5f, 0);
@@ -102,6 +106,8 @@ public class CombatTests
         game.Do("wait 0.5");
         Assert.True(boss.CurrentHP < hp);
         Assert.Equal(stuns, (float)Engine.Get(boss, "controlFalseTimer") > 0);
+        game.Do("wait 6");
+        Assert.True(boss.DecAction);
     }
 
     [Fact]
@@ -181,15 +187,18 @@ public class CombatTests
         Assert.Single(Object.FindObjectsOfType<FireCandle>());
     }
 
-    [Fact]
-    public void ABoughtUpgradeGivesDioHisRegeneration ()
+    // Dio's regeneration; Giorno's heal under half his HP, on his skill with a tenth of its MP: 4% of his 140.
+    [Theory]
+    [InlineData(4, 43, 50, 2, 3, "wait 3")]
+    [InlineData(9, 55, 100, 6, 6, "wait 3", "key C down", "key C up", "wait 1")]
+    public void ABoughtUpgradeHealsTheCharacter (int id, int card, int damage, int min, int max, params string[] keys)
     {
         Game game = new Game();
-        PlayerControl dio = Level(game, 4, 43);
-        dio.GetDamage(Vector2.zero, 50, 0, 0, false);
-        int hp = dio.CurrentHP;
-        game.Do("wait 3");
-        Assert.InRange(dio.CurrentHP, hp + 2, hp + 3);
+        PlayerControl player = Level(game, id, card);
+        player.GetDamage(Vector2.zero, damage, 0, 0, false);
+        int hp = player.CurrentHP;
+        game.Do(keys);
+        Assert.InRange(player.CurrentHP, hp + min, hp + max);
     }
 
     // A pool of shots flying at speed 10 and a muzzle firing them.
