@@ -292,6 +292,12 @@ public static class PlayerPrefabs
                 {
                     Parts.Fill(c, go);
                 }
+                if (c is AI summon)
+                {
+                    // It acts while it has HP, and its clips carry its events.
+                    summon.MaximumHP = 1;
+                    Parts.Clips(go.GetComponent<Animator>(), part);
+                }
             }
             return go;
         });
