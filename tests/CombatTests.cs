@@ -124,16 +124,20 @@ public class CombatTests
     }
 
     [Fact]
-    public void AnAirSkillShowsItsCooldownAndIsRefusedWhileCooling ()
+    public void AnAirSkillHurtsShowsItsCooldownAndIsRefusedWhileCooling ()
     {
         Game game = new Game();
         PlayerControl player = Level(game, 1, 34);
         float y = player.transform.position.y;
+        Unit enemy = Enemy(player.transform.position + new Vector3(1, 0, 0));
         Image fill = Object.FindObjectsOfType<PlayerCD>().Single().transform.Find("fill").GetComponent<Image>();
         game.Do("key A down", "wait 0.15", "key C down", "key C up", "key A up", "wait 0.5");
         Assert.True(game.Printed("animator state SpellAir"));
         Assert.True(fill.fillAmount > 0.9f);
-        game.Do("wait 2", "key A down", "wait 0.15");
+        game.Do("wait 2");
+        // Its emeralds fire at the enemy beside him.
+        Assert.True(enemy.CurrentHP < 100);
+        game.Do("key A down", "wait 0.15");
         Assert.True(player.transform.position.y > y + 1);
         game.Do("key C down", "key C up", "key A up", "wait 0.1");
         Assert.Single(game.Log, l => l.Contains("animator state SpellAir"));
