@@ -42,9 +42,10 @@ public static class Parts
         return c;
     }
 
-    // A unit's body: tagged "AI" on the layer the player's hits reach, deciding on each entry of its animator's
-    // "Idle", which it enters again every second it stays there. A state entered while the unit's action is
-    // under way lasts until the action's code leaves it; any other returns to "Idle" after a second.
+    // A unit's body: tagged "AI" on the layer the player's hits reach, its box a trigger (the code's damage
+    // trigger: the player walks through units, their hits hurt, not their bodies), deciding on each entry of its
+    // animator's "Idle", which it enters again every second it stays there. A state entered while the unit's
+    // action is under way lasts until the action's code leaves it; any other returns to "Idle" after a second.
     public static void Body (GameObject go)
     {
         go.tag = "AI";
@@ -53,7 +54,9 @@ public static class Parts
         animator.AddBehaviour("Idle", ScriptableObject.CreateInstance<AIAutoDecision>());
         animator.LoopDefault(1);
         animator.holds = a => !Equals(Engine.Get(a.GetComponent<AI>(), "currentAction"), AI.Action.none);
-        go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(1, 2);
+        box.isTrigger = true;
     }
 
     // The state names a hit box's field may carry (HitBoxes).

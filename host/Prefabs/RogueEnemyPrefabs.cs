@@ -24,8 +24,6 @@ public static class RogueEnemyPrefabs
         go.AddComponent<SpriteRenderer>();
         Parts.Body(go);
         go.GetComponent<Animator>().LoopDefault(1);
-        // The player walks through enemies (their hits hurt, not their bodies).
-        go.GetComponent<BoxCollider2D>().isTrigger = true;
         Component ai = go.AddComponent(typeof(AIRogue).Assembly.GetType("AI" + name));
         switch (ai)
         {
