@@ -79,12 +79,12 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T t) l.Add(t); return l.ToArray(); }
+        // The object itself is always searched; only inactive children are skipped unless includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy) return default;
             T t = GetComponent<T>();
             if (t != null) return t;
-            foreach (var ch in m_Transform.children) { t = ch.gameObject.GetComponentInChildren<T>(includeInactive); if (t != null) return t; }
+            foreach (var ch in m_Transform.children) { if (!includeInactive && !ch.gameObject.activeInHierarchy) continue; t = ch.gameObject.GetComponentInChildren<T>(includeInactive); if (t != null) return t; }
             return default;
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

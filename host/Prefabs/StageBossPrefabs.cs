@@ -70,8 +70,9 @@ public static class StageBossPrefabs
         { 38, () => With(Boss<AISabito>("Sabito"), go => Parts.Thing(go, "stone")) },
         { 39, () => Boss<AIAkaza>("Akaza") },
         { 40, () => Boss<PlaceholderBoss>("Stage40") },
-        // Its jump attack's pooled shot is looked for with GetComponentInChildren while inactive, which finds nothing.
-        { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("none", 0, "AnimJumpAttackFire"))) },
+        // Her jump attack drops its pairs of shots before its slam: three in phase 0, one more in phase 1.
+        { 41, () => Boss<AITamamiKobayashi>("TamamiKobayashi", Clips(("JumpAttack", 0.1f, "AnimJumpAttackFire"), ("JumpAttack", 0.2f, "AnimJumpAttackFire"),
+            ("JumpAttack", 0.3f, "AnimJumpAttackFire"), ("JumpAttack", 0.4f, "AnimJumpAttackFire"))) },
         // The jump attack's second leap comes down from its pose in the air, JumpAttack_1.
         { 42, () => Boss<AIFugo>("Fugo", Clips(("JumpAttack_1", 0.2f, "AnimJumpAttackFire"), ("JumpAttack_1", 0.6f, "AnimJumpAttackMove")), Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
         { 43, () => Boss<AIBucciarati>("Bucciarati", Clips(("JumpJump_1", 0.3f, "AnimClearIgnoreList"), ("JumpJump_1", 0.6f, "AnimClearIgnoreList"),
@@ -203,7 +204,7 @@ public static class StageBossPrefabs
         return boss.gameObject;
     }
 
-    // Events placed by hand; a method placed in "none" runs in no clip.
+    // Events placed by hand.
     static (string, float, string)[] Clips (params (string state, float time, string function)[] events)
     {
         return events;
