@@ -15,16 +15,21 @@ public static class StageBossPrefabs
         { 0, () => Boss<AIAvdol>("Avdol", Clips(("Spell_1", 0.3f, "AnimSpellAttack"), ("Spell_1", 0.8f, "AnimSpellEnd")),
             Pool("fireCandlePooler", Towards, Hit)) },
         { 1, () => Boss<AIKakyoin>("Kakyoin", Clips(("Attack", 0.4f, "AnimFire"), ("JumpAttack", 0.4f, "AnimFire")), Pool("pollerEmerald", Fly, Hit, typeof(KakyoinEmerald))) },
-        { 2, () => Boss<AIPolnareff>("Polnareff") },
+        // His spell's shots, i - 20 above him on his spell point 20 above the ground, cross the arena from the ground
+        // (0) up to its comment's 25.
+        { 2, () => Boss<AIPolnareff>("Polnareff", Clips(("Spell_1", 0.1f, "AnimSpellFire 0"), ("Spell_1", 0.15f, "AnimSpellFire 5"), ("Spell_1", 0.2f, "AnimSpellFire 10"),
+            ("Spell_1", 0.25f, "AnimSpellFire 15"), ("Spell_1", 0.3f, "AnimSpellFire 20"), ("Spell_1", 0.35f, "AnimSpellFire 25"))) },
         { 3, () => Boss<AIDarkBlueMoon>("DarkBlueMoon") },
         { 4, () => Boss<AIStrength>("Strength", Sub<AIStrengthHanger>("hanger"), Made("aiStrengthBullet", typeof(AIStrengthFan), Hit),
             ("jumpJumpGO", go => new[] { Parts.Thing(null, "warning"), Parts.Thing(null, "rope", Hit, SetDmg) })) },
         { 5, () => Boss<AIEbonyDevil>("EbonyDevil") },
         { 6, () => Boss<AIYellowTemperance>("YellowTemperance", Mp()) },
         { 7, () => Boss<AIHolHorse>("HolHorse", Made("hangedManGO", typeof(AIHangedMan))) },
-        { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune", Clips(("Move_1", 0.2f, "AnimMove1"))) },
+        { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune", Clips(("Move_1", 0.2f, "AnimMove1"), ("Attack", 0.3f, "AnimAttackFire 0"), ("Attack", 0.5f, "AnimAttackFire 1"))) },
         { 9, () => Boss<AIEnya>("Enya") },
-        { 10, () => Boss<AIDeath13>("Death13", Clips(("Idle", 0, "AnimInit")), Pool("gunnerPooler", typeof(AIDeath13Gun))) },
+        // Its idle clip fires the balloon gun in each of its four spreads as it starts (the default state's clip has no later time).
+        { 10, () => Boss<AIDeath13>("Death13", Clips(("Idle", 0, "AnimInit 0"), ("Idle", 0, "AnimInit 1"), ("Idle", 0, "AnimInit 2"), ("Idle", 0, "AnimInit 3")),
+            Pool("gunnerPooler", typeof(AIDeath13Gun))) },
         { 11, () => Boss<AIJudgement>("Judgement", Clips(("MoveAttack", 0.5f, "AnimClearIgnoreList")), ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
             Parts.Thing(null, "sister", typeof(AIJudgementSister)), Parts.Thing(null, "avdol", typeof(AIJudgementAvdol)),
             Parts.Thing(null, "candle", typeof(AICandle)), Parts.Thing(null, "art") })) },
@@ -43,14 +48,17 @@ public static class StageBossPrefabs
         { 14, () => Boss<AIAnubis>("Anubis") },
         { 15, () => Boss<AIMariah>("Mariah", Pool("poolerKnife", Towards, Hit), Pool("poolerCanned", Towards, Hit), Pool("poolerBicycle", Towards, Hit),
             Pool("poolerJumpJump", Towards, Hit), Pool("poolerSpell", Towards, Hit), Pool("poolerTrap", typeof(AIMariahTrap))) },
-        { 16, () => Boss<AIPetShop>("PetShop", Pool("jumpJumpPooler", Hit, SetDmg)) },
+        // The move attack's effect and bullet from each of its shoot points.
+        { 16, () => Boss<AIPetShop>("PetShop", Clips(Enumerable.Range(0, 8).SelectMany(i => new[] { ("MoveAttack", 0.1f + i * 0.08f, "AnimMoveAttack " + i),
+            ("MoveAttack", 0.1f + i * 0.08f, "AnimMoveAttackFire " + i) }).ToArray()), Pool("jumpJumpPooler", Hit, SetDmg)) },
         { 17, () => Boss<AIVanillaIce>("VanillaIce", Clips(("Attack", 0.1f, "AnimInvulnerableTrue"), ("Attack", 0.8f, "AnimInvulnerableFalse"))) },
         { 18, () => Boss<AIDio>("Dio", Pool("poolerJumpAttack", Hit, SetDmg)) },
         { 22, () => Boss<AIEsidisi>("Esidisi") },
         { 23, () => Boss<AITartaglia>("Tartaglia") },
         { 25, () => Boss<AIRyuHayabusa>("RyuHayabusa", Made("aiRyuHayabusaStarGO", typeof(AIRyuHayabusaStar), Hit)) },
         { 26, () => Boss<AIHighDio>("HighDio", Pool("poolerJumpJump", Hit, SetDmg)) },
-        { 27, () => Boss<AISimon>("Simon", Made("aiSimonCrossGO", typeof(AISimonCross), Hit)) },
+        // The jump attack throws the first cross, its second throw in phase 1 (JumpAttack_1) the second.
+        { 27, () => Boss<AISimon>("Simon", Clips(("JumpAttack", 0.4f, "AnimJumpAttackFire 0"), ("JumpAttack_1", 0.4f, "AnimJumpAttackFire 1")), Made("aiSimonCrossGO", typeof(AISimonCross), Hit)) },
         { 28, () => Boss<AIAnubisPolnareff>("AnubisPolnareff") },
         { 29, () => Boss<AIRisottoNero>("RisottoNero", Clips(("Death", 0.2f, "AnimDeathEvent"), ("Death", 0.5f, "AnimDeathExit"), ("Death", 0.9f, "AnimDeathExit1")),
             Pool("poolerMoveAttack", typeof(AIRisottoNeroGunner))) },
@@ -62,7 +70,8 @@ public static class StageBossPrefabs
             ("JumpAttack", 0.1f, "AnimPullRight")), Mp(), Sub<AISansAttacker>("aISansAttacker", Summons("gunnerSummonPlatform", typeof(AISansPlatform)),
             Summons("gunnerSummonGB", typeof(AISansGb)), Summons("gunnerSummonGB1", typeof(AISansGb)))) },
         { 33, () => Boss<AITomiokaGiyuu>("TomiokaGiyuu", Clips(("Spell1", 0.1f, "AnimOut")), Mp()) },
-        { 34, () => Boss<AIRockman>("Rockman", Pool("fireCandlePooler", Towards, Hit)) },
+        // His spell dims the world and freezes the player, heals him, then brings the colour back.
+        { 34, () => Boss<AIRockman>("Rockman", Clips(("Spell", 0.1f, "AnimSpellSE 3"), ("Spell", 0.5f, "AnimSpellSE 4"), ("Spell", 0.9f, "AnimSpellSE 5")), Pool("fireCandlePooler", Towards, Hit)) },
         { 35, () => With(Boss<AIRideArmor>("RideArmor", Made("aiRideArmorCrossGO", typeof(AIRideArmorCross), Hit), Pool("poolerCanned", Towards, Hit)),
             go => Parts.Thing(go, "bucket")) },
         { 36, () => Boss<PlaceholderBoss>("Stage36") },
@@ -95,7 +104,10 @@ public static class StageBossPrefabs
             Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
             ("stoneManager", go => Stones(go))) },
         { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb")), Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
-        { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb"), ("Spell_1", 0.4f, "AnimIntro1Fire")),
+        // His spell's five steps and his jump's three shots.
+        { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb"), ("Spell_1", 0.4f, "AnimIntro1Fire"),
+            ("Spell", 0.1f, "AnimSpell 0"), ("Spell", 0.3f, "AnimSpell 1"), ("Spell", 0.5f, "AnimSpell 2"), ("Spell", 0.7f, "AnimSpell 3"), ("Spell", 0.9f, "AnimSpell 4"),
+            ("JumpJump", 0.1f, "AnimJumpJumpFire 0"), ("JumpJump", 0.2f, "AnimJumpJumpFire 1"), ("JumpJump", 0.3f, "AnimJumpJumpFire 2")),
             MadeUnit<AIKosakuKawajiriPhoto>("aIKosakuKawajiriPhoto"), Pool("effectBomb", Knock)) },
         { 49, () => Boss<AIPlanetWaves>("PlanetWaves") },
         { 50, () => Boss<AIDoppio>("Doppio") },
@@ -182,7 +194,8 @@ public static class StageBossPrefabs
         Parts.Fill(unit, set.Select(s => (s.field, s.make(go))).ToArray());
         foreach ((string state, float time, string function) in events)
         {
-            go.GetComponent<Animator>().AddEvent(state, time, function);
+            string[] call = function.Split(' ');
+            go.GetComponent<Animator>().AddEvent(state, time, call[0], call.Length > 1 ? int.Parse(call[1]) : null);
         }
         Parts.Clips(go.GetComponent<Animator>(), typeof(T));
         Parts.HitBoxes(unit);
@@ -204,7 +217,7 @@ public static class StageBossPrefabs
         return boss.gameObject;
     }
 
-    // Events placed by hand.
+    // Events placed by hand, an int argument after the method's name ("AnimSpellSE 3").
     static (string, float, string)[] Clips (params (string state, float time, string function)[] events)
     {
         return events;
