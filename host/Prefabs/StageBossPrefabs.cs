@@ -60,7 +60,9 @@ public static class StageBossPrefabs
         // The jump attack throws the first cross, its second throw in phase 1 (JumpAttack_1) the second.
         { 27, () => Boss<AISimon>("Simon", Clips(("JumpAttack", 0.4f, "AnimJumpAttackFire 0"), ("JumpAttack_1", 0.4f, "AnimJumpAttackFire 1")), Made("aiSimonCrossGO", typeof(AISimonCross), Hit)) },
         { 28, () => Boss<AIAnubisPolnareff>("AnubisPolnareff") },
-        { 29, () => Boss<AIRisottoNero>("RisottoNero", Clips(("Death", 0.2f, "AnimDeathEvent"), ("Death", 0.5f, "AnimDeathExit"), ("Death", 0.9f, "AnimDeathExit1")),
+        // He moves out before each entry (his attack's and jump attack's In), as Bucciarati before his move attack's and spell's.
+        { 29, () => Boss<AIRisottoNero>("RisottoNero", Clips(("Attack", 0.05f, "AnimMoveOut"), ("JumpAttack", 0.05f, "AnimMoveOut"),
+            ("Death", 0.2f, "AnimDeathEvent"), ("Death", 0.5f, "AnimDeathExit"), ("Death", 0.9f, "AnimDeathExit1")),
             Pool("poolerMoveAttack", typeof(AIRisottoNeroGunner))) },
         { 30, () => Boss<AIRedHot>("RedHot", Made("elec", Hit, SetDmg)) },
         { 31, () => Boss<AIWamuu>("Wamuu") },
@@ -84,8 +86,8 @@ public static class StageBossPrefabs
             ("JumpAttack", 0.3f, "AnimJumpAttackFire"), ("JumpAttack", 0.4f, "AnimJumpAttackFire"))) },
         // The jump attack's second leap comes down from its pose in the air, JumpAttack_1.
         { 42, () => Boss<AIFugo>("Fugo", Clips(("JumpAttack_1", 0.2f, "AnimJumpAttackFire"), ("JumpAttack_1", 0.6f, "AnimJumpAttackMove")), Made("Aerosmith", typeof(AIAerosmith)), Pool("jumpJumpPooler", typeof(BuffHaze)), Pool("effectBomb", Knock)) },
-        { 43, () => Boss<AIBucciarati>("Bucciarati", Clips(("JumpJump_1", 0.3f, "AnimClearIgnoreList"), ("JumpJump_1", 0.6f, "AnimClearIgnoreList"),
-            ("JumpJump_1", 0.6f, "AnimCameraShake1"))) },
+        { 43, () => Boss<AIBucciarati>("Bucciarati", Clips(("MoveAttack", 0.05f, "AnimMoveOut"), ("Spell", 0.05f, "AnimMoveOut"),
+            ("JumpJump_1", 0.3f, "AnimClearIgnoreList"), ("JumpJump_1", 0.6f, "AnimClearIgnoreList"), ("JumpJump_1", 0.6f, "AnimCameraShake1"))) },
         { 44, () => Boss<AIWhiteAlbum>("WhiteAlbum", Pool("iceWavePooler", Hit, SetDmg), ("whiteAlbumShield", go =>
         {
             // The shield turns the player's bullets into turrets that shoot back.
@@ -123,7 +125,9 @@ public static class StageBossPrefabs
     static readonly Dictionary<int, string[]> reaches = new Dictionary<int, string[]>
     {
         { 9, new[] { "attackDamager" } },
+        { 29, new[] { "jumpJumpCatch" } },
         { 42, new[] { "attackDamager", "moveAttackDamager" } },
+        { 43, new[] { "jumpJumpCatch" } },
         { 47, new[] { "damagerAttack", "jumpAttackCatch" } },
         { 48, new[] { "damagerAttack", "jumpAttackCatch" } },
     };
