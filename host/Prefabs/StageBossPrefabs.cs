@@ -106,11 +106,22 @@ public static class StageBossPrefabs
             Made("fishSummon", typeof(AIKarsFishSummon)), Pool("whiskersPooler", Hit, SetDmg),
             ("stoneManager", go => Stones(go))) },
         { 47, () => Boss<AIYoshikageKira>("YoshikageKira", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb")), Made("sheerHeartAttack", typeof(AISheerHeartAttack)), Pool("effectBomb", Knock)) },
-        // His spell's five steps and his jump's three shots.
-        { 48, () => Boss<AIKosakuKawajiri>("KosakuKawajiri", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb"), ("Spell_1", 0.4f, "AnimIntro1Fire"),
+        // His spell's five steps and his jump's three shots; his photo phase's bullet waits inactive for his Spell_1,
+        // and his state lasts while he waits for the photo's death.
+        { 48, () => With(Boss<AIKosakuKawajiri>("KosakuKawajiri", Clips(("JumpAttack_1", 0.4f, "AnimJumpAttackBomb"), ("Spell_1", 0.4f, "AnimIntro1Fire"),
             ("Spell", 0.1f, "AnimSpell 0"), ("Spell", 0.3f, "AnimSpell 1"), ("Spell", 0.5f, "AnimSpell 2"), ("Spell", 0.7f, "AnimSpell 3"), ("Spell", 0.9f, "AnimSpell 4"),
             ("JumpJump", 0.1f, "AnimJumpJumpFire 0"), ("JumpJump", 0.2f, "AnimJumpJumpFire 1"), ("JumpJump", 0.3f, "AnimJumpJumpFire 2")),
-            MadeUnit<AIKosakuKawajiriPhoto>("aIKosakuKawajiriPhoto"), Pool("effectBomb", Knock)) },
+            MadeUnit<AIKosakuKawajiriPhoto>("aIKosakuKawajiriPhoto"), Pool("effectBomb", Knock), ("aIKosakuKawajiriBullet", go =>
+            {
+                GameObject bullet = Parts.Thing(go, "aIKosakuKawajiriBullet", typeof(AIKosakuKawajiriBullet));
+                bullet.SetActive(false);
+                return bullet.GetComponent<AI>();
+            })), go =>
+        {
+            Animator animator = go.GetComponent<Animator>();
+            Func<Animator, bool> acting = animator.holds;
+            animator.holds = a => acting(a) || (bool)Engine.Get(a.GetComponent<AI>(), "photoing");
+        }) },
         { 49, () => Boss<AIPlanetWaves>("PlanetWaves") },
         { 50, () => Boss<AIDoppio>("Doppio") },
         { 51, () => Boss<AIDiavolo>("Diavolo") },
