@@ -5,8 +5,8 @@ using Xunit;
 
 // The stage bosses through the level scene: each stage's boss comes in, decides, takes damage and its death
 // wins the level; then the rules the decisions rest on: the phase change below half HP, the time stop
-// freezing a boss (whose jumps then land), a boss hurting the idle player and its victory pose when he falls,
-// Kars's stone rain and the stages' switches.
+// freezing a boss (whose jumps then land), a boss hurting the idle player, passing through him and its victory pose
+// when he falls, Kars's stone rain and the stages' switches.
 public class AiTests
 {
     public static TheoryData<int> Stages => new TheoryData<int>
@@ -134,6 +134,10 @@ public class AiTests
         game.Do("wait 4");
         PlayerControl player = Object.FindObjectOfType<PlayerControl>();
         Assert.True(player.CurrentHP < player.MaximumHP);
+        // Its body is a trigger: its flight passes through the idle player, who stays where he stands.
+        Vector3 at = player.transform.position;
+        game.Do("wait 5");
+        Assert.Equal(at, player.transform.position);
         player.GetDamage(boss.transform.position, 100000, 0, 0, false);
         game.Do("wait 0.1");
         Assert.True(game.Printed(boss.name + ": animator state Victory"));
