@@ -58,10 +58,10 @@ namespace UnityEngine
             if (destroyed || !isActiveAndEnabled || !gameObject.inScene) return;
             // While held, the default state (at the start or again by its loop) comes without its behaviours.
             if (state == null) { state = defaultState; if (Held()) entered = state; }
-            if (state == entered && state != defaultState && speed != 0)
+            if (state == entered && speed != 0)
             {
                 stateTime += dt * speed;
-                if (stateTime >= stateLength - 1e-5f && !Held()) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
+                if (state != defaultState && stateTime >= stateLength - 1e-5f && !Held()) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
             }
             if (state == entered) return;
             string next = state;

@@ -27,8 +27,8 @@ public static class StageBossPrefabs
         { 7, () => Boss<AIHolHorse>("HolHorse", Made("hangedManGO", typeof(AIHangedMan))) },
         { 8, () => Boss<AIWheelOfFortune>("WheelOfFortune", Clips(("Move_1", 0.2f, "AnimMove1"), ("Attack", 0.3f, "AnimAttackFire 0"), ("Attack", 0.5f, "AnimAttackFire 1"))) },
         { 9, () => Boss<AIEnya>("Enya") },
-        // Its idle clip fires the balloon gun in each of its four spreads as it starts (the default state's clip has no later time).
-        { 10, () => Boss<AIDeath13>("Death13", Clips(("Idle", 0, "AnimInit 0"), ("Idle", 0, "AnimInit 1"), ("Idle", 0, "AnimInit 2"), ("Idle", 0, "AnimInit 3")),
+        // Its idle clip fires the balloon gun in each of its four spreads in turn.
+        { 10, () => Boss<AIDeath13>("Death13", Clips(("Idle", 0, "AnimInit 0"), ("Idle", 0.25f, "AnimInit 1"), ("Idle", 0.5f, "AnimInit 2"), ("Idle", 0.75f, "AnimInit 3")),
             Pool("gunnerPooler", typeof(AIDeath13Gun))) },
         { 11, () => Boss<AIJudgement>("Judgement", Clips(("MoveAttack", 0.5f, "AnimClearIgnoreList")), ("summon", go => new[] { Parts.Thing(null, "mimic", typeof(AIJudgementMimic)),
             Parts.Thing(null, "sister", typeof(AIJudgementSister)), Parts.Thing(null, "avdol", typeof(AIJudgementAvdol)),
