@@ -2,7 +2,8 @@
 // the current state; behaviours attached to a state name (AddBehaviour) get OnStateEnter/OnStateExit; any state
 // other than the default one returns to the default after stateLength seconds of scaled time * speed, unless
 // holds says that the code leaves it itself (a state with no exit time); while held, the default state is not
-// entered again either.
+// entered again either. A state named in selfTriggered (a transition to itself) is entered again by its trigger
+// while it plays.
 // The animator is frozen while speed is 0 or its object is inactive, and starts again in its default state.
 using System.Collections.Generic;
 
@@ -21,11 +22,13 @@ namespace UnityEngine
         public string defaultState = "Idle";
         public float stateLength = 1f;
         public System.Func<Animator, bool> holds;
+        public HashSet<string> selfTriggered = new HashSet<string>();
         public float speed = 1f;
         // The last played or triggered name; its behaviours run at the animator's next update (after Update).
         public string state;
         public float stateTime;
         string entered;
+        bool again;
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
 
@@ -46,7 +49,7 @@ namespace UnityEngine
         public void SetTrigger(string trigger)
         {
             Engine.Log($"{name}: animator trigger {trigger}");
-            if (trigger != state) { state = trigger; stateTime = 0; }
+            if (trigger != state || selfTriggered.Contains(trigger)) { again = trigger == state; state = trigger; stateTime = 0; }
         }
         public void SetBool(string key, bool value) => parameters[key] = value;
         public void SetFloat(string key, float value) => parameters[key] = value;
@@ -63,7 +66,8 @@ namespace UnityEngine
                 stateTime += dt * speed;
                 if (state != defaultState && stateTime >= stateLength - 1e-5f && !Held()) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
             }
-            if (state == entered) return;
+            if (state == entered && !again) return;
+            again = false;
             string next = state;
             if (entered != null && behaviours.TryGetValue(entered, out var exits))
                 foreach (var b in exits.ToArray()) Engine.Guard(() => b.OnStateExit(this, default, 0), b.GetType().Name + ".OnStateExit");

@@ -1,4 +1,5 @@
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -67,20 +68,26 @@ public class CombatTests
         Assert.Equal(y, player.transform.position.y, 1);
     }
 
+    // Jotaro's stand rushes three times a press; Tanjirou's three presses are his combo's three steps, a hit each.
     [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    [InlineData(3)]
-    [InlineData(7)]
-    public void ABasicAttackHurtsAnEnemyInReachOnly (int id)
+    [InlineData(0, 1, 3)]
+    [InlineData(1, 1, 1)]
+    [InlineData(3, 1, 1)]
+    [InlineData(7, 1, 1)]
+    [InlineData(5, 3, 3)]
+    public void ABasicAttackHurtsAnEnemyInReachOnly (int id, int presses, int hits)
     {
         Game game = new Game();
         PlayerControl player = Level(game, id);
         Unit near = Enemy(player.transform.position + new Vector3(2, 0, 0));
         Unit far = Enemy(player.transform.position + new Vector3(-6, 0, 0));
-        game.Do("key B down", "key B up", "wait 1");
-        Assert.True(game.Printed("Stand: animator trigger Attack") || game.Printed("animator state Attack"));
-        Assert.True(near.CurrentHP < 100);
+        for (int i = 0; i < presses; i++)
+        {
+            game.Do("key B down", "key B up", "wait 0.45");
+        }
+        game.Do("wait 0.55");
+        Assert.True(game.Printed("animator trigger Attack") || game.Printed("animator state Attack"));
+        Assert.Equal(hits, game.Log.Count(l => l.Contains("plays one shot damageEnemy")));
         Assert.Equal(100, far.CurrentHP);
     }
 
@@ -143,15 +150,18 @@ public class CombatTests
         Assert.Single(game.Log, l => l.Contains("animator state SpellAir"));
     }
 
-    // The card behind the character, the boss out of its weapon's reach, an enemy in it: Death13's gunner (its
-    // attack clip's events) and the lightning bolt (a pooled thing, out again) hurt it again and again.
+    // The card behind the character, the boss out of the way, an enemy in its weapon's reach: Death13's gunner (its
+    // attack clip's events) and the lightning bolt (a pooled thing, out again) hurt it again and again, the bolt
+    // also after Jolyne's ground skill (her web, card 47), whose combo speaks its lines.
     [Theory]
-    [InlineData(59)]
-    [InlineData(60)]
-    public void ACardIsTakenOnTouchShownAndListedAndItsWeaponFiresAtAnEnemyAgain (int id)
+    [InlineData(59, 0)]
+    [InlineData(60, 0)]
+    [InlineData(60, 6, "key C down", "key C up")]
+    public void ACardIsTakenOnTouchShownAndListedAndItsWeaponFiresAtAnEnemyAgain (int id, int character, params string[] keys)
     {
         Game game = new Game();
-        PlayerControl player = Level(game, 0);
+        PlayerControl player = Level(game, character, 47);
+        Object.FindObjectOfType<AI>().gameObject.SetActive(false);
         Unit enemy = Enemy(player.transform.position + new Vector3(3, 0, 0));
         GameObject card = new GameObject("Card");
         card.transform.position = player.transform.position + new Vector3(-2, 0, 0);
@@ -164,8 +174,10 @@ public class CombatTests
         game.Do("wait 1");
         int hp = enemy.CurrentHP;
         Assert.True(hp < 100);
+        game.Do(keys);
         game.Do("wait 6");
         Assert.True(enemy.CurrentHP < hp);
+        Assert.Equal(keys.Length > 0, ((TMP_Text)Engine.Get(Object.FindObjectOfType<DialogueBox>(), "text")).text == "Line 354");
         game.Do("call DecksUI.BtnDecks");
         Assert.Equal("Card " + id, Object.FindObjectOfType<DecksCard>().transform.Find("name").GetComponent<Text>().text);
     }

@@ -54,8 +54,11 @@ public static class PlayerPrefabs
                     ("Spell1", On("roadRollerDmg")));
             case 5:
             case 10:
-                return Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Attack", 0.4f, "AnimUnlockAny"),
+                // Each step of his combo (the animator's "Combo") enters his attack again.
+                GameObject tanjirou = Body<Tanjirou>(id, null, "Attack", "MoveAttack", "JumpAttack", "Spell", "Slam", ("Attack", 0.1f, "AnimAttackEnter"), ("Attack", 0.4f, "AnimUnlockAny"),
                     ("Spell", 0.2f, "AnimSpell", 0), ("Spell", 0.3f, "AnimSpell", 1), ("Spell", 0.4f, "AnimSpell", 2), ("Spell", 0.5f, "AnimSpell", 3), ("Spell", 0.6f, "AnimSpell", 4), ("Slam", 0.3f, "AnimSlam1"));
+                tanjirou.GetComponent<Animator>().selfTriggered.Add("Attack");
+                return tanjirou;
             case 6:
                 return Body<Jolyne>(id, Stand<StandStoneFree>(("Attack", 0.3f, "AnimClearIgnoreList"), ("MoveAttack", 0.1f, "AnimMoveAttackFire"), ("MoveAttack", 0.6f, "AnimMoveAttackBack")),
                     "Attack", "MoveAttack", "JumpJump", "JumpAttack", "Spell", ("JumpJump", 0.1f, "AnimJumpJump"), ("SpellAir", 0.9f, "AnimKnockback"), ("Spell", 0.3f, "AnimSpellWeb"),
@@ -238,6 +241,23 @@ public static class PlayerPrefabs
             // Its attack: the gunner comes out, then fires from where it came out.
             animator.AddEvent("Attack", 0.2f, "AnimGunner");
             animator.AddEvent("Attack", 0.5f, "AnimFire");
+        }
+        if (name == "LightningBolt")
+        {
+            // Jolyne's combo dims the world, speaks its five lines and brings the colour back; her spell
+            // plays its three sounds. Both end the hold on the bolt.
+            animator.AddEvent("Combo", 0.05f, "AnimColor", 0.2f);
+            for (int i = 0; i < 5; i++)
+            {
+                animator.AddEvent("Combo", 0.1f + i * 0.15f, "AnimWetJlnAudio", i);
+            }
+            animator.AddEvent("Combo", 0.85f, "AnimColor", 1f);
+            for (int i = 2; i < 5; i++)
+            {
+                animator.AddEvent("Spell", i * 0.2f, "AnimAudioOnly", i);
+            }
+            animator.AddEvent("Combo", 0.9f, "AnimComboFalse");
+            animator.AddEvent("Spell", 0.9f, "AnimComboFalse");
         }
         Parts.Fill((Component)go.AddComponent(game.GetType(name == "Death13" ? "WeaponDeath13" : name)), go);
         return go;
