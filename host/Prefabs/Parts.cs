@@ -155,22 +155,28 @@ public static class Parts
     }
 
     // A hit box named after a state its unit plays (attackDamager, damagerMoveAttack, jumpJumpCatch ...) is off but
-    // while its unit's animator is in that state, as the clip switches it; any other stays on.
-    public static void HitBoxes (Component unit)
+    // while its unit's animator is in that state, as the clip switches it; one placed by hand (field, state) in the
+    // states given; any other stays on.
+    public static void HitBoxes (Component unit, params (string field, string state)[] placed)
     {
         List<string> played = Played(unit.GetType());
         foreach (FieldInfo f in Fields(unit.GetType()).Where(f => IsDamager(f.FieldType)))
         {
             Component box = f.GetValue(unit) as Component;
             string state = states.FirstOrDefault(s => f.Name.ToLower().Contains(s.ToLower()));
-            if (box == null || state == null || !played.Contains(state) || box.transform.parent != unit.transform)
+            string[] on = placed.Any(p => p.field == f.Name) ? placed.Where(p => p.field == f.Name).Select(p => p.state).ToArray()
+                : played.Contains(state) ? new[] { state } : new string[0];
+            if (box == null || on.Length == 0 || box.transform.parent != unit.transform)
             {
                 continue;
             }
             box.gameObject.SetActive(false);
             PlayerPrefabs.Clip clip = ScriptableObject.CreateInstance<PlayerPrefabs.Clip>();
             clip.on = new[] { box.name };
-            unit.GetComponent<Animator>().AddBehaviour(state, clip);
+            foreach (string s in on)
+            {
+                unit.GetComponent<Animator>().AddBehaviour(s, clip);
+            }
         }
     }
 

@@ -1,11 +1,60 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // The rogue enemies ("RogueEnemy/<Name>") and bosses ("RogueBoss/<Name>"), one for each name in the
 // enemies' and bosses' data: the unit AI<Name> with blank working parts (Parts), besides the thrown
-// bone of the skeleton head and the knight gunner; the golden ninja copies itself for its stand.
+// bone of the skeleton head, Lexnol's pools and the knight gunner; the golden ninja
+// copies itself for its stand. Their clips' events and hit boxes are placed as the stage bosses' are.
 public static class RogueEnemyPrefabs
 {
+    static readonly Type Hit = typeof(Damager), SetDmg = typeof(DamagerSetDmg);
+
+    // The monks shoot in their jump attack as in their attack.
+    static readonly (string, float, string)[] shots = { ("Attack", 0.4f, "AnimAttackFire"), ("JumpAttack", 0.4f, "AnimAttackFire") };
+
+    // The clips' events placed by hand, where a name tells no state or not the one its code needs (an int argument
+    // after the method's name); the others are placed by their names (Parts.Clips).
+    static readonly Dictionary<string, (string state, float time, string function)[]> clips = new Dictionary<string, (string, float, string)[]>
+    {
+        { "BlueMonks", shots },
+        { "RedMonks", shots },
+        // Both jump attacks shake and end; the second blinks beside the player first. The spell dashes once it has
+        // blinked beside the player (Spell_1).
+        { "Cell", new[] { ("JumpAttack", 0.4f, "AnimJumpAttackShake"), ("JumpAttack", 0.8f, "AnimJumpAttackExit"), ("JumpAttack_1", 0.1f, "AnimJumpAttackBlink"),
+            ("JumpAttack_1", 0.4f, "AnimJumpAttackShake"), ("JumpAttack_1", 0.8f, "AnimJumpAttackExit"), ("Spell_1", 0.4f, "AnimSpellMove") } },
+        // His second phase's move attack fires as the first; his jump leaves from its wind-up (JumpJump_1).
+        { "Cody", new[] { ("MoveAttack", 0.4f, "AnimMoveAttackFire"), ("MoveAttack_1", 0.4f, "AnimMoveAttackFire"), ("JumpJump_1", 0.4f, "AnimJumpJump_Jump") } },
+        // His move attack's two guns; the spell's grab checked in its reach (Spell_1); the line in his JumpJump, the
+        // jump attacks' shots in their landing (JumpAttack_1); his leaps out, back in and on (Move_1); the axe
+        // rain's nine steps, the last his slam.
+        { "Lexnol", new[] { ("MoveAttack", 0.3f, "AnimMoveAttackFire 0"), ("MoveAttack", 0.6f, "AnimMoveAttackFire 2"), ("Spell_1", 0.5f, "AnimSpellCheck"),
+            ("JumpJump", 0.4f, "AnimInstantiateLine"), ("JumpAttack_1", 0.4f, "AnimJumpAttackFire"), ("JumpAttack_1", 0.8f, "AnimJumpAttackExit"),
+            ("Move_1", 0.2f, "AnimMoveOut"), ("Move_1", 0.5f, "AnimMoveIn"), ("Move_1", 0.8f, "AnimMoveAct") }
+            .Concat(Enumerable.Range(0, 9).Select(i => ("Intro1", 0.1f + i * 0.1f, "AnimIntro1"))).ToArray() },
+    };
+
+    // A melee unit's one hit box strikes in its attack.
+    static readonly (string, string)[] melee = { ("damager", "Attack") };
+
+    // The hit boxes placed by hand, where a name tells no state or not the one it strikes in.
+    static readonly Dictionary<string, (string field, string state)[]> boxes = new Dictionary<string, (string, string)[]>
+    {
+        { "Bat", melee },
+        { "BatEx", melee },
+        { "SkeletonSword", melee },
+        { "SpearKnights", melee },
+        { "SwordKnights", melee },
+        { "BlueNinjas", melee },
+        { "RedNinjas", melee },
+        { "Thwomp", new[] { ("damager", "Slam") } },
+        { "Cell", new[] { ("jumpAttackDamager", "JumpAttack"), ("jumpAttackDamager", "JumpAttack_1"), ("spellDamager", "Spell_1") } },
+        { "Cody", new[] { ("attackDamager1", "Attack_1") } },
+        { "CrucibleKnight", new[] { ("damagerFire", "Attack"), ("damagerMoveAttack", "MoveAttack_1") } },
+        { "Lexnol", new[] { ("damagerAttack1", "Attack_1"), ("damagerAttackAir", "Attack_1"), ("spellCatch", "Spell_1") } },
+    };
+
     public static void Register ()
     {
         foreach (var (folder, data) in new[] { ("RogueEnemy/", "AllEnemiesStats"), ("RogueBoss/", "AllBossesStats") })
@@ -30,8 +79,27 @@ public static class RogueEnemyPrefabs
             case AITheGreatKogane _: Parts.Fill(ai, ("self", go)); break;
             case AICrucibleKnight _: Parts.Fill(ai, ("AICrucibleKnightGunnerGo", Parts.Thing(null, "AICrucibleKnightGunner", typeof(AICrucibleKnightGunner)))); break;
             case AISkeletonHead _: Parts.Fill(ai, ("moveAttackBullet", Engine.Prefab(Clacker))); break;
+            // His axes and his line's hazards are given their damage as they come out.
+            case AILexnol _:
+                Parts.Fill(ai, ("poolerIntro1Axe", Parts.Pool(go, "poolerIntro1Axe", Hit, SetDmg)), ("poolerJumpJumpLine", Parts.Pool(go, "poolerJumpJumpLine", Hit, SetDmg)));
+                break;
+            case AINightDiver _:
+                Parts.Fill(ai);
+                // Its three-part spread goes down at the player under it.
+                for (int i = 0; i < 3; i++)
+                {
+                    ((GunnerVelocity[])Engine.Get(ai, "gunnerAttack"))[i].shootAngle = -60 - 30 * i;
+                }
+                break;
             default: Parts.Fill(ai); break;
         }
+        foreach ((string state, float time, string function) in clips.GetValueOrDefault(name, new (string, float, string)[0]))
+        {
+            string[] call = function.Split(' ');
+            go.GetComponent<Animator>().AddEvent(state, time, call[0], call.Length > 1 ? int.Parse(call[1]) : null);
+        }
+        Parts.Clips(go.GetComponent<Animator>(), ai.GetType());
+        Parts.HitBoxes(ai, boxes.GetValueOrDefault(name, new (string, string)[0]));
         return go;
     }
 
