@@ -5,7 +5,7 @@ using UnityEngine;
 
 // The rogue enemies ("RogueEnemy/<Name>") and bosses ("RogueBoss/<Name>"), one for each name in the
 // enemies' and bosses' data: the unit AI<Name> with blank working parts (Parts), besides the thrown
-// bone of the skeleton head, Lexnol's pools and the knight gunner; the golden ninja
+// bone of the skeleton head, the knights' checks, Lexnol's pools and the knight gunner; the golden ninja
 // copies itself for its stand. Their clips' events and hit boxes are placed as the stage bosses' are.
 public static class RogueEnemyPrefabs
 {
@@ -78,7 +78,8 @@ public static class RogueEnemyPrefabs
         {
             case AITheGreatKogane _: Parts.Fill(ai, ("self", go)); break;
             case AICrucibleKnight _: Parts.Fill(ai, ("AICrucibleKnightGunnerGo", Parts.Thing(null, "AICrucibleKnightGunner", typeof(AICrucibleKnightGunner)))); break;
-            case AISkeletonHead _: Parts.Fill(ai, ("moveAttackBullet", Engine.Prefab(Clacker))); break;
+            case AISkeletonHead _: Parts.Fill(ai, Checks(go).Append(("moveAttackBullet", Engine.Prefab(Clacker))).ToArray()); break;
+            case AIRogueKnight _: Parts.Fill(ai, Checks(go)); break;
             // His axes and his line's hazards are given their damage as they come out.
             case AILexnol _:
                 Parts.Fill(ai, ("poolerIntro1Axe", Parts.Pool(go, "poolerIntro1Axe", Hit, SetDmg)), ("poolerJumpJumpLine", Parts.Pool(go, "poolerJumpJumpLine", Hit, SetDmg)));
@@ -101,6 +102,14 @@ public static class RogueEnemyPrefabs
         Parts.Clips(go.GetComponent<Animator>(), ai.GetType());
         Parts.HitBoxes(ai, boxes.GetValueOrDefault(name, new (string, string)[0]));
         return go;
+    }
+
+    // A patroller's sight and feelers: ahead at body height for the player and the wall, ahead and below its feet
+    // (its body is 2 high) for the cliff.
+    static (string, object)[] Checks (GameObject go)
+    {
+        return new (string, object)[] { ("playerCheck", Host.Child<Transform>(go, "playerCheck", 1, 0)),
+            ("wallCheck", Host.Child<Transform>(go, "wallCheck", 1, 0)), ("cliffCheck", Host.Child<Transform>(go, "cliffCheck", 1, -1.5f)) };
     }
 
     // The skeleton head's thrown bone: out to its target and back to the thrower.
