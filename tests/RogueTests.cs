@@ -80,6 +80,19 @@ public class RogueTests
     }
 
     [Fact]
+    public void AnIceManAloneInARoomShootsTheIdlePlayerFromItsAttackClip ()
+    {
+        Run();
+        Engine.Set(rooms[1], "enemyID", new[] { 3 });
+        Enter(rooms[1]);
+        Unit unit = player.GetComponent<Unit>();
+        int hp = unit.CurrentHP;
+        game.Do("wait 3");
+        Assert.True(game.Printed("IceMan-0: animator state Attack"));
+        Assert.True(unit.CurrentHP < hp);
+    }
+
+    [Fact]
     public void AKillPaysGoldAndExperienceAndTheGoldReachesThePowerUpShop ()
     {
         Run();
