@@ -90,6 +90,16 @@ public static class Parts
         }
     }
 
+    // Events placed by hand, an int argument after the method's name ("AnimSpellSE 3").
+    public static void Place (Animator animator, (string state, float time, string function)[] events)
+    {
+        foreach ((string state, float time, string function) in events)
+        {
+            string[] call = function.Split(' ');
+            animator.AddEvent(state, time, call[0], call.Length > 1 ? int.Parse(call[1]) : null);
+        }
+    }
+
     static readonly Dictionary<short, OpCode> opCodes = typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
 
     // The states a unit's code plays: the names that its methods, and the methods of its own and its base
@@ -164,8 +174,8 @@ public static class Parts
         {
             Component box = f.GetValue(unit) as Component;
             string state = states.FirstOrDefault(s => f.Name.ToLower().Contains(s.ToLower()));
-            string[] on = placed.Any(p => p.field == f.Name) ? placed.Where(p => p.field == f.Name).Select(p => p.state).ToArray()
-                : played.Contains(state) ? new[] { state } : new string[0];
+            string[] hand = placed.Where(p => p.field == f.Name).Select(p => p.state).ToArray();
+            string[] on = hand.Length > 0 ? hand : played.Contains(state) ? new[] { state } : new string[0];
             if (box == null || on.Length == 0 || box.transform.parent != unit.transform)
             {
                 continue;

@@ -94,11 +94,7 @@ public static class RogueEnemyPrefabs
                 break;
             default: Parts.Fill(ai); break;
         }
-        foreach ((string state, float time, string function) in clips.GetValueOrDefault(name, new (string, float, string)[0]))
-        {
-            string[] call = function.Split(' ');
-            go.GetComponent<Animator>().AddEvent(state, time, call[0], call.Length > 1 ? int.Parse(call[1]) : null);
-        }
+        Parts.Place(go.GetComponent<Animator>(), clips.GetValueOrDefault(name, new (string, float, string)[0]));
         Parts.Clips(go.GetComponent<Animator>(), ai.GetType());
         Parts.HitBoxes(ai, boxes.GetValueOrDefault(name, new (string, string)[0]));
         return go;

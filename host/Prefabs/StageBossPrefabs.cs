@@ -207,11 +207,7 @@ public static class StageBossPrefabs
         T unit = go.AddComponent<T>();
         unit.MaximumHP = 1000;
         Parts.Fill(unit, set.Select(s => (s.field, s.make(go))).ToArray());
-        foreach ((string state, float time, string function) in events)
-        {
-            string[] call = function.Split(' ');
-            go.GetComponent<Animator>().AddEvent(state, time, call[0], call.Length > 1 ? int.Parse(call[1]) : null);
-        }
+        Parts.Place(go.GetComponent<Animator>(), events);
         Parts.Clips(go.GetComponent<Animator>(), typeof(T));
         Parts.HitBoxes(unit);
         return unit;
