@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine (headless): an Animator without clips. A played or triggered name becomes
-// the current state; behaviours attached to a state name (AddBehaviour) get OnStateEnter/OnStateExit; any state
-// other than the default one returns to the default after stateLength seconds of scaled time * speed, unless
+// the current state; behaviours attached to a state name (AddBehaviour) get OnStateEnter, OnStateUpdate on each
+// later update in it, and OnStateExit; any state other than the default one returns to the default after
+// stateLength seconds (its own length where lengths names it) of scaled time * speed, unless
 // holds says that the code leaves it itself (a state with no exit time); while held, the default state is not
 // entered again either. A state named in selfTriggered (a transition to itself) is entered again by its trigger
 // while it plays.
@@ -14,6 +15,7 @@ namespace UnityEngine
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -21,6 +23,7 @@ namespace UnityEngine
     {
         public string defaultState = "Idle";
         public float stateLength = 1f;
+        public Dictionary<string, float> lengths = new Dictionary<string, float>();
         public System.Func<Animator, bool> holds;
         public HashSet<string> selfTriggered = new HashSet<string>();
         public float speed = 1f;
@@ -64,9 +67,14 @@ namespace UnityEngine
             if (state == entered && speed != 0)
             {
                 stateTime += dt * speed;
-                if (state != defaultState && stateTime >= stateLength - 1e-5f && !Held()) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
+                if (state != defaultState && stateTime >= lengths.GetValueOrDefault(state, stateLength) - 1e-5f && !Held()) { Engine.Log($"{name}: animator state {defaultState}"); state = defaultState; stateTime = 0; }
             }
-            if (state == entered && !again) return;
+            if (state == entered && !again)
+            {
+                if (behaviours.TryGetValue(state, out var updates))
+                    foreach (var b in updates.ToArray()) Engine.Guard(() => b.OnStateUpdate(this, default, 0), b.GetType().Name + ".OnStateUpdate");
+                return;
+            }
             again = false;
             string next = state;
             if (entered != null && behaviours.TryGetValue(entered, out var exits))

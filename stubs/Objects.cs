@@ -161,7 +161,12 @@ namespace UnityEngine
         public Vector3 position
         {
             get => m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition);
-            set => localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
+            set
+            {
+                // As the engine, a position that is not a number is reported and not taken.
+                if (float.IsNaN(value.x) || float.IsNaN(value.y) || float.IsNaN(value.z)) { Engine.Log($"{name}: position {value} is not valid"); return; }
+                localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
+            }
         }
         public Quaternion rotation
         {

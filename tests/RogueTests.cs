@@ -178,4 +178,25 @@ public class RogueTests
         game.Do("wait 5.1");
         Assert.True(game.Printed(player.name + ": animator state Victory"));
     }
+
+    // Lexnol, a last boss, grabs the idle player beside him and throws him as the grab lets go: the player lands in
+    // the arena, under its ceiling, and is within his reach again.
+    [Fact]
+    public void LexnolsGrabAndThrowLeaveThePlayerInTheArena ()
+    {
+        Run();
+        DungeonRoom boss = rooms[6];
+        Engine.Set(boss, "enemyID", new[] { 9 });
+        Enter(boss, 44);
+        float thrown = 0;
+        for (int i = 0; i < 100; i++)
+        {
+            game.Do("wait 0.1");
+            Vector3 p = player.transform.position - boss.transform.position;
+            thrown = System.Math.Max(thrown, System.Math.Abs(p.x - 44));
+            Assert.InRange(p.x, 25, 50);
+            Assert.InRange(p.y, 4, 13);
+        }
+        Assert.True(thrown > 3);
+    }
 }

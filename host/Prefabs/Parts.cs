@@ -166,7 +166,7 @@ public static class Parts
 
     // A hit box named after a state its unit plays (attackDamager, damagerMoveAttack, jumpJumpCatch ...) is off but
     // while its unit's animator is in that state, as the clip switches it; one placed by hand (field, state) in the
-    // states given; any other stays on.
+    // states given, from the time after a state's name ("Spell 2.5"); any other stays on.
     public static void HitBoxes (Component unit, params (string field, string state)[] placed)
     {
         List<string> played = Played(unit.GetType());
@@ -181,11 +181,12 @@ public static class Parts
                 continue;
             }
             box.gameObject.SetActive(false);
-            PlayerPrefabs.Clip clip = ScriptableObject.CreateInstance<PlayerPrefabs.Clip>();
-            clip.on = new[] { box.name };
-            foreach (string s in on)
+            foreach (string[] s in on.Select(s => s.Split(' ')))
             {
-                unit.GetComponent<Animator>().AddBehaviour(s, clip);
+                PlayerPrefabs.Clip clip = ScriptableObject.CreateInstance<PlayerPrefabs.Clip>();
+                clip.on = new[] { box.name };
+                clip.from = s.Length > 1 ? float.Parse(s[1], System.Globalization.CultureInfo.InvariantCulture) : 0;
+                unit.GetComponent<Animator>().AddBehaviour(s[0], clip);
             }
         }
     }

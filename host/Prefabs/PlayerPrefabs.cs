@@ -170,16 +170,29 @@ public static class PlayerPrefabs
         }
     }
 
-    // What a clip keys on: the named children of the animator's object are on while its state plays.
+    // What a clip keys on: the named children of the animator's object are on while its state plays, from the
+    // time given on.
     public class Clip : StateMachineBehaviour
     {
         public string[] on;
+        public float from;
 
         public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
             foreach (string n in on)
             {
-                animator.transform.Find(n).gameObject.SetActive(true);
+                animator.transform.Find(n).gameObject.SetActive(from == 0);
+            }
+        }
+
+        public override void OnStateUpdate (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            foreach (string n in on)
+            {
+                if (from > 0 && animator.stateTime >= from)
+                {
+                    animator.transform.Find(n).gameObject.SetActive(true);
+                }
             }
         }
 

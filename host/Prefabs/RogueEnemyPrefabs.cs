@@ -52,7 +52,8 @@ public static class RogueEnemyPrefabs
         { "Cell", new[] { ("jumpAttackDamager", "JumpAttack"), ("jumpAttackDamager", "JumpAttack_1"), ("spellDamager", "Spell_1") } },
         { "Cody", new[] { ("attackDamager1", "Attack_1") } },
         { "CrucibleKnight", new[] { ("damagerFire", "Attack"), ("damagerMoveAttack", "MoveAttack_1") } },
-        { "Lexnol", new[] { ("damagerAttack1", "Attack_1"), ("damagerAttackAir", "Attack_1"), ("spellCatch", "Spell_1") } },
+        // His throws strike at the end of the state after their grab, once the grab has let go (Lexnol's lengths).
+        { "Lexnol", new[] { ("damagerAttack1", "Attack_1"), ("damagerAttackAir", "Attack_1 1.5"), ("spellCatch", "Spell_1"), ("spellThrow", "Spell 2.5") } },
     };
 
     public static void Register ()
@@ -80,9 +81,12 @@ public static class RogueEnemyPrefabs
             case AICrucibleKnight _: Parts.Fill(ai, ("AICrucibleKnightGunnerGo", Parts.Thing(null, "AICrucibleKnightGunner", typeof(AICrucibleKnightGunner)))); break;
             case AISkeletonHead _: Parts.Fill(ai, Checks(go).Append(("moveAttackBullet", Engine.Prefab(Clacker))).ToArray()); break;
             case AIRogueKnight _: Parts.Fill(ai, Checks(go)); break;
-            // His axes and his line's hazards are given their damage as they come out.
+            // His axes and his line's hazards are given their damage as they come out. The state after each grab
+            // lasts its hold (1.5 s, 2.5 s) and the step its throw strikes in.
             case AILexnol _:
                 Parts.Fill(ai, ("poolerIntro1Axe", Parts.Pool(go, "poolerIntro1Axe", Hit, SetDmg)), ("poolerJumpJumpLine", Parts.Pool(go, "poolerJumpJumpLine", Hit, SetDmg)));
+                go.GetComponent<Animator>().lengths["Attack_1"] = 1.6f;
+                go.GetComponent<Animator>().lengths["Spell"] = 2.6f;
                 break;
             case AINightDiver _:
                 Parts.Fill(ai);
