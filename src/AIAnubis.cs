@@ -75,7 +75,7 @@ public class AIAnubis : AI
 			StartCoroutine(SpellCD());
 			actionSelect = 4;
 		}
-		else if (currentState == State.rage && actionSelect == 2)
+		else if (currentState == State.rage && actionSelect == 1)
 		{
 			actionSelect = 3;
 		}
