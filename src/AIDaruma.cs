@@ -17,8 +17,8 @@ public class AIDaruma : AI
         {
             return;
         }
-        // Forced to 1, which does nothing, so the jump branch is currently unreachable from here.
-        actionSelect = 1;
+        // Selects 0, the jump branch, which starts the attack sequence.
+        actionSelect = 0;
         if (actionSelect == 0)
         {
             PlayJump();
