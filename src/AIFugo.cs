@@ -305,7 +305,10 @@ public class AIFugo : AI
 		LevelManager.onVictory?.Invoke();
 		PersistentSingleton<SoundManager>.Instance.PlayBossSE(bossSE[2]);
 		KnockbackLookAtMe();
-		// Assumes phase 1 was reached; aiAerosmith is only assigned there.
-		Object.Destroy(aiAerosmith.gameObject);
+		// aiAerosmith is only assigned once phase 1 is reached.
+		if (aiAerosmith != null)
+		{
+			Object.Destroy(aiAerosmith.gameObject);
+		}
 	}
 }
