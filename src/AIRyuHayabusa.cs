@@ -145,7 +145,7 @@ public class AIRyuHayabusa : AI
 				PlayMove();
 				// When the target is low the approach point is 8 units from the boss itself rather
 				// than at the target, and step 1 handles the arrival.
-				ActionMoveTowardsTargetOffsetBoss(Target.alertTarget, Action.none, Target.self, 8.0f, Target.self, 0.0f, 0, Action.jumpAttack);
+				ActionMoveTowardsTargetOffsetBoss(Target.alertTarget, Action.none, Target.self, 8.0f, Target.self, 0.0f, 1, Action.jumpAttack);
 			}
 		}
 		else if (actionSelect == 3)
