@@ -50,9 +50,8 @@ public class AIScaryMonsters : AI
             {
                 if (JumpTowardsV2(actionPoint))
                 {
-                    // This passes step 0 again, so the hop repeats from step 0 and step 1 is never
-                    // set here.
-                    ActionMoveTowardsTargetOffsetBoss(Target.none, Action.none, Target.self, 1, Target.self, 1, 0, Action.attack);
+                    // This passes step 1, so the next hop runs from step 1.
+                    ActionMoveTowardsTargetOffsetBoss(Target.none, Action.none, Target.self, 1, Target.self, 1, 1, Action.attack);
                 }
             }
             else if (actionStep == 1)
