@@ -22,7 +22,10 @@ public class BuffHaste : Buff
     {
         if(targetUnit.gameObject.GetComponent<BuffHaste>() == null)
         {
-            targetUnit.gameObject.AddComponent<BuffHaste>().Launch();
+            var haste = targetUnit.gameObject.AddComponent<BuffHaste>();
+            haste.moveSpeedMult = moveSpeedMult;
+            haste.jumpVelocity = jumpVelocity;
+            haste.Launch();
         }
         else
         {
