@@ -67,6 +67,7 @@ public class BulletVelocity : Bullet
     {
         vy0 = true;
         GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        initVelocity = Vector2.zero;
     }
 
     public override void TheWorld()
