@@ -17,7 +17,7 @@ public class DamagerListAutoClear : Damager
 
     void Start()
     {
-        // The wait is built in Start, so a clearCD changed after Start is not used.
+        // The wait is built in Start; InitTrap builds it again for the trap's clearCD.
         wfs = new WaitForSeconds(clearCD);
     }
 
@@ -35,9 +35,10 @@ public class DamagerListAutoClear : Damager
 
     public void InitTrap()
     {
-        // Called from DamagerSetTrapDmg's Start. If that runs after this Start, the wait stays at
-        // the old clearCD.
+        // Called from DamagerSetTrapDmg's Start. The wait is rebuilt here so the new clearCD is
+        // used whichever Start runs first.
         clearCD = 2f;
+        wfs = new WaitForSeconds(clearCD);
         // Trap damage grows with the boss attack multiplier; 1.2 gives 18.
         SetDmg(Mathf.RoundToInt(TempData.GetBossAtkMultiply() * 15f));
     }
