@@ -13,6 +13,6 @@ public class Death13Balloon : MonoBehaviour
         // The upper bound of Random.Range for ints is exclusive, so this picks index 0 to 3.
         color = color32[Random.Range(0, 4)];
         sprites[0].color = color;
-        sprites[0].color = color;
+        sprites[1].color = color;
     }
 }
