@@ -32,6 +32,7 @@ public class Dio : PlayerControl
 	[SerializeField]
 	private AudioClip theWorld;
 	private bool theWorldIng;
+	private Coroutine theWorldRoutine;
 	[SerializeField]
 	private GunnerVelocityDmg gunnerKnife;
 	private DioKnife[] DioKnives;
@@ -186,7 +187,11 @@ public class Dio : PlayerControl
 		playerMP.SetGodsStrengthRegening(false);
 		playerMP.CostMP(upgradeSpellCost);
 		playerMP.GodsStrength(dur);
-		StartCoroutine(SpellTheWorld());
+		if (theWorldRoutine != null)
+		{
+			StopCoroutine(theWorldRoutine);
+		}
+		theWorldRoutine = StartCoroutine(SpellTheWorld());
 	}
 	/// <summary>
 	/// The wait length is read once at start, so duration changes during a stop do not shorten it.
