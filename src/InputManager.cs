@@ -230,15 +230,13 @@ public class InputManager : MonoBehaviour
             var a = Input.GetAxis("Horizontal");
             if (a > 0)
             {
-                // The return exits the whole method, not just this block. Vertical and A to D are
-                // then not polled this frame.
-                if (ArrowRight != ButtonStates.Off) { return; }
-                ArrowRight = ButtonStates.ButtonDown;
+                // A press is recorded only from Off. Vertical and A to D are still polled
+                // this frame.
+                if (ArrowRight == ButtonStates.Off) { ArrowRight = ButtonStates.ButtonDown; }
             }
             else if (a < 0)
             {
-                if (ArrowLeft != ButtonStates.Off) { return; }
-                ArrowLeft = ButtonStates.ButtonDown;
+                if (ArrowLeft == ButtonStates.Off) { ArrowLeft = ButtonStates.ButtonDown; }
             }
         }
         // Releasing either direction marks both Left and Right as ButtonUp, even one that was

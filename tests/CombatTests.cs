@@ -57,6 +57,12 @@ public class CombatTests
         Assert.True(player.transform.position.y > y + 2);
         game.Do("key A up", "wait 2");
         Assert.Equal(y, player.transform.position.y, 1);
+        // A jump pressed in the frame that a run starts is not lost.
+        Input.SetAxis("Horizontal", -1);
+        Input.SetButton("A", true);
+        game.Do("wait 0.2");
+        Assert.True(player.transform.position.y > y + 2);
+        game.Do("key A up", "axis Horizontal 0", "key Horizontal up", "wait 2");
         // Knocked back at the arena's edge, it stays in; pressed into the wall by an enemy, it keeps its footing.
         player.transform.position = new Vector3(2, y, 0);
         player.BeKnockback(3, 0);
