@@ -816,12 +816,12 @@ public class PlayerControl : Unit
     public override void CtrlFalse(float dur)
     {
         // -1 means indefinite. A finite duration only replaces the timer when it is longer than
-        // the current one, so the stronger suspension wins.
+        // the current one and no indefinite suspension holds, so the stronger suspension wins.
         if (dur == -1f)
         {
             controlFalseTimer = dur;
         }
-        else if (dur > controlFalseTimer)
+        else if (dur > controlFalseTimer && (control || controlFalseTimer != -1f))
         {
             controlFalseTimer = dur;
         }
