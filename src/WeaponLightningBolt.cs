@@ -65,7 +65,7 @@ public class WeaponLightningBolt : PlayerSummon
             _raycast = Physics2D.OverlapCircle(transform.position, 13, TargetLayerMask);
             if (_raycast)
             {
-                AnimFire();
+                Fire();
             }
         }
     }
