@@ -55,7 +55,7 @@ public class AIAkaza : AI
 		// Dash hits for twice the scaled attack and jump projectiles for half, e.g. thirdArcAtk 10
 		// gives 20 and 5.
 		dashDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
-		jumpJumpGunner.Init(Mathf.RoundToInt((float)thirdArcAtk * 0.5f));
+		jumpJumpGunner.Init(Mathf.RoundToInt(thirdArcAtk * 0.5f));
 	}
 
 	public override void AutoDecision()

@@ -45,11 +45,11 @@ public class AIAnubis : AI
 		base.ThirdUpgradeBasic(1f);
 		base.SetMoveSpeed(8);
 		attackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
-		moveAttackDamager.InitKnockback2(this, Mathf.RoundToInt((float)thirdArcAtk * 2f));
+		moveAttackDamager.InitKnockback2(this, Mathf.RoundToInt(thirdArcAtk * 2f));
 		jumpAttackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
 		gunnerJumpAttack.Init(Mathf.RoundToInt(thirdArcAtk * 2));
 		gunnerJumpJump.Init(Mathf.RoundToInt(thirdArcAtk * 2));
-		jumpJumpDamager.InitKnockback1(this, Mathf.RoundToInt((float)thirdArcAtk * 2f));
+		jumpJumpDamager.InitKnockback1(this, Mathf.RoundToInt(thirdArcAtk * 2f));
 		spellDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 3));
 		// Spell cooldown of 25 seconds, used by SpellCD once rage starts.
 		wfsSpellCD = new WaitForSeconds(25f);

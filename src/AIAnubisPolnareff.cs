@@ -59,11 +59,11 @@ public class AIAnubisPolnareff : AI
 		ThirdUpgradeBasic(1f);
 		SetMoveSpeed(8);
 		attackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
-		damagerAttack1.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 0.5f));
+		damagerAttack1.SetDmg(Mathf.RoundToInt(thirdArcAtk * 0.5f));
 		jumpAttackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
 		gunnerJumpAttack.Init(Mathf.RoundToInt(thirdArcAtk * 2));
 		jumpJumpDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
-		spellDamager.InitKnockback2(this, Mathf.RoundToInt((float)thirdArcAtk * 2.5f));
+		spellDamager.InitKnockback2(this, Mathf.RoundToInt(thirdArcAtk * 2.5f));
 		// Spell cooldown of 25 s. SpellCD runs when the spell is chosen, and in phase 1 the spell
 		// takes priority over the cycle whenever spellEnable is set.
 		wfsSpellCD = new WaitForSeconds(25f);

@@ -89,13 +89,13 @@ public class AIAvdol : AI
 		wfsSpellCD = new WaitForSeconds(20f);
 		base.ThirdUpgradeBasic(0.8f);
 		base.SetMoveSpeed(8);
-		gunnerFireBall.Init(Mathf.RoundToInt((float)thirdArcAtk * 0.8f));
-		moveAttackDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 1.6f));
-		jumpAttackDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 1.8f));
-		jumpJumpDmg = Mathf.RoundToInt((float)thirdArcAtk * 1.5f);
-		gunnerFireAnkh.Init(Mathf.RoundToInt((float)thirdArcAtk * 1.8f));
+		gunnerFireBall.Init(Mathf.RoundToInt(thirdArcAtk * 0.8f));
+		moveAttackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 1.6f));
+		jumpAttackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 1.8f));
+		jumpJumpDmg = Mathf.RoundToInt(thirdArcAtk * 1.5f);
+		gunnerFireAnkh.Init(Mathf.RoundToInt(thirdArcAtk * 1.8f));
 		fallDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk));
-		slamDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 2.5f));
+		slamDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2.5f));
 	}
 
 	public override void AutoDecision()

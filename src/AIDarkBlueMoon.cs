@@ -55,9 +55,9 @@ public class AIDarkBlueMoon : AI
 		ThirdUpgradeBasic(0.8f);
 		SetMoveSpeed(8);
 		attackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 1.5f));
-		gunnerMoveAttack.Init(Mathf.RoundToInt((float)thirdArcAtk * 1f));
-		gunnerJumpAttack.Init(Mathf.RoundToInt((float)thirdArcAtk * 1f));
-		spellDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 2f));
+		gunnerMoveAttack.Init(Mathf.RoundToInt(thirdArcAtk * 1f));
+		gunnerJumpAttack.Init(Mathf.RoundToInt(thirdArcAtk * 1f));
+		spellDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2f));
 		wfsSpellCD = new WaitForSeconds(25f);
 	}
 

@@ -12,7 +12,7 @@ public class AIDeath13Cloud : AI
     {
         ThirdUpgradeBasic(1);
         SetMoveSpeed(3);
-        damager.SetDmg(Mathf.RoundToInt((float)(thirdArcAtk * 2)));
+        damager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
     }
     public override void AutoDecision()
     {

@@ -12,7 +12,7 @@ public class AIDeath13Sickle : AI
     protected override void Upgrade()
     {
         ThirdUpgradeBasic(1);
-        damager.SetDmg(Mathf.RoundToInt((float)(thirdArcAtk * 2)));
+        damager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 2));
     }
     public override void AutoDecision()
     {

@@ -30,11 +30,11 @@ public class AIDio : AI
         SetMoveSpeed(15);
         // Damage multipliers of thirdArcAtk: melee 0.5, dash 1.5, ground slam 2.5, jump shots 0.5,
         // spell 3.
-        damagerAttack.SetDmg(Mathf.RoundToInt((float)(thirdArcAtk * 0.5f)));
-        moveAttackDamager.SetDmg(Mathf.RoundToInt((float)(thirdArcAtk * 1.5f)));
-        jumpAttackGoDmg = Mathf.RoundToInt((float)(thirdArcAtk * 2.5f));
-        gunnerJumpJump.Init(Mathf.RoundToInt((float)(thirdArcAtk * 0.5f)));
-        spellDamager.SetDmg(Mathf.RoundToInt((float)(thirdArcAtk * 3f)));
+        damagerAttack.SetDmg(Mathf.RoundToInt(thirdArcAtk * 0.5f));
+        moveAttackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 1.5f));
+        jumpAttackGoDmg = Mathf.RoundToInt(thirdArcAtk * 2.5f);
+        gunnerJumpJump.Init(Mathf.RoundToInt(thirdArcAtk * 0.5f));
+        spellDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 3f));
     }
     public override void AutoDecision()
     {

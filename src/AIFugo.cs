@@ -89,14 +89,14 @@ public class AIFugo : AI
 		ThirdUpgradeBasic();
 		// All damage derives from thirdArcAtk, rounded to int; with thirdArcAtk 40 this gives
 		// attack 20, haze 8, move attack 60, fog 8, helper 4, bomb 40.
-		attackDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 0.5f));
-		attackHaze.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 0.2f));
-		moveAttackDamager.InitKnockback1(this, Mathf.RoundToInt((float)thirdArcAtk * 1.5f));
-		moveAttackHaze.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 0.2f));
-		jumpJumpDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 1.5f));
-		fogDmg = Mathf.RoundToInt((float)thirdArcAtk * 0.2f);
-		AerosmithDmg = Mathf.RoundToInt((float)thirdArcAtk * 0.1f);
-		bombDmg = Mathf.RoundToInt((float)thirdArcAtk * 1f);
+		attackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 0.5f));
+		attackHaze.SetDmg(Mathf.RoundToInt(thirdArcAtk * 0.2f));
+		moveAttackDamager.InitKnockback1(this, Mathf.RoundToInt(thirdArcAtk * 1.5f));
+		moveAttackHaze.SetDmg(Mathf.RoundToInt(thirdArcAtk * 0.2f));
+		jumpJumpDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 1.5f));
+		fogDmg = Mathf.RoundToInt(thirdArcAtk * 0.2f);
+		AerosmithDmg = Mathf.RoundToInt(thirdArcAtk * 0.1f);
+		bombDmg = Mathf.RoundToInt(thirdArcAtk * 1f);
 	}
 
 	public override void AutoDecision()

@@ -82,14 +82,14 @@ public class AIHighDio : AI
 		SetHpSlider(Singleton<SliderBoss>.Instance.InitHpSlider(26));
 		ThirdUpgradeBasic(1.2f);
 		SetMoveSpeed(15);
-		attackDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 0.5f));
-		moveAttackDamager.SetDmg(Mathf.RoundToInt((float)thirdArcAtk * 1.5f));
-		gunnerMoveAttack.Init(Mathf.RoundToInt((float)thirdArcAtk * 1.5f));
-		gunnerJumpAttack.Init(Mathf.RoundToInt((float)thirdArcAtk * 0.5f));
-		gunnerJumpAttack1.Init(Mathf.RoundToInt((float)thirdArcAtk * 0.5f));
-		gunnerJumpJump.Init(Mathf.RoundToInt((float)thirdArcAtk * 1.5f));
-		jumpJumpGoDmg = Mathf.RoundToInt((float)thirdArcAtk * 2.5f);
-		gunnerSpell.Init(Mathf.RoundToInt((float)thirdArcAtk * 0.2f));
+		attackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 0.5f));
+		moveAttackDamager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 1.5f));
+		gunnerMoveAttack.Init(Mathf.RoundToInt(thirdArcAtk * 1.5f));
+		gunnerJumpAttack.Init(Mathf.RoundToInt(thirdArcAtk * 0.5f));
+		gunnerJumpAttack1.Init(Mathf.RoundToInt(thirdArcAtk * 0.5f));
+		gunnerJumpJump.Init(Mathf.RoundToInt(thirdArcAtk * 1.5f));
+		jumpJumpGoDmg = Mathf.RoundToInt(thirdArcAtk * 2.5f);
+		gunnerSpell.Init(Mathf.RoundToInt(thirdArcAtk * 0.2f));
 		// Integer multiply already, so no rounding happens; 20 attack gives 100.
 		spell1Damager.SetDmg(Mathf.RoundToInt(thirdArcAtk * 5));
 		wfsSpellCD = new WaitForSeconds(20f);
@@ -312,7 +312,7 @@ public class AIHighDio : AI
 		PersistentSingleton<SoundManager>.Instance.PlayBossSE(bossSE[4]);
 		// Random.Range with ints excludes the upper bound, so the offset is -4 to 3, and the
 		// result is clamped to a window from 19 left to 3 right of the starting position.
-		float x = Mathf.Clamp((float)AlertTarget.transform.position.x + Random.Range(-4, 4), initPosition.x - 19f, initPosition.x + 3f);
+		float x = Mathf.Clamp(AlertTarget.transform.position.x + Random.Range(-4, 4), initPosition.x - 19f, initPosition.x + 3f);
 		base.transform.position = new Vector2(x, initPosition.y);
 		LookAtTarget(AlertTarget);
 	}

@@ -75,7 +75,7 @@ public class AINightDiver : AIRogue
 					PlayMove();
 					fy = cameraV2.y - base.transform.position.y;
 					// Random.Range with ints excludes the upper bound, so this adds 2, 3 or 4.
-					fy += (float)UnityEngine.Random.Range(2, 5);
+					fy += UnityEngine.Random.Range(2, 5);
 					if (IsFacingV2(AlertTarget.transform.position))
 					{
 						ActionMoveTowardsTargetOffsetBoss(AI.Target.none, AI.Action.none, AI.Target.alertTarget, 0f, AI.Target.self, fy, 1, AI.Action.attack);

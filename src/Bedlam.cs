@@ -47,7 +47,7 @@ public class Bedlam : MonoBehaviour
     {
         // i is a percentage of the current cd, so changes compound: 20 at 80 becomes 16, and a
         // second 80 gives 12.8.
-        cd = cd * (float)i * 0.01f;
+        cd = cd * i * 0.01f;
         // A cooldown that is already waiting keeps its old duration. Only the next cast uses the
         // new one.
         wfsSpellCD = new WaitForSeconds(cd);

@@ -103,7 +103,7 @@ public class Dio : PlayerControl
 				return;
 			}
 			MoveAnim(1);
-			vx = (float)moveSpeed * -1f;
+			vx = moveSpeed * -1f;
 		}
 		else if (inputManager.ArrowRight == InputManager.ButtonStates.ButtonPressed)
 		{
@@ -112,7 +112,7 @@ public class Dio : PlayerControl
 				return;
 			}
 			MoveAnim(2);
-			vx = (float)moveSpeed;
+			vx = moveSpeed;
 		}
 		else
 		{

@@ -29,7 +29,7 @@ public class FlameGuard : MonoBehaviour
     private void CooldownChange (int i)
     {
         // i is a percentage of the current cd, so repeated changes compound.
-        cd = cd * (float)i * 0.01f;
+        cd = cd * i * 0.01f;
         wfsSpellCD = new WaitForSeconds(cd);
     }
 

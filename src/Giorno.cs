@@ -135,13 +135,13 @@ public class Giorno : PlayerControl
 			PersistentSingleton<SoundManager>.Instance.PlayPlayerAudio(audioSpell[0]);
 			PlaySpell();
 		}
-		else if (card55 && HpLessThan(0.5f) && grounded && playerMP.EnoughMP(Mathf.RoundToInt((float)upgradeSpellCost * 0.1f)) && spell2Enable)
+		else if (card55 && HpLessThan(0.5f) && grounded && playerMP.EnoughMP(Mathf.RoundToInt(upgradeSpellCost * 0.1f)) && spell2Enable)
 		{
 			StartCoroutine(Spell2CD());
-			playerMP.CostMP(Mathf.RoundToInt((float)upgradeSpellCost * 0.1f));
+			playerMP.CostMP(Mathf.RoundToInt(upgradeSpellCost * 0.1f));
 			PersistentSingleton<SoundManager>.Instance.PlayPlayerAudioInter(heal[1]);
 			// Heal is 4% of max HP per event: 500 max HP gives 20.
-			healPerSecond = Mathf.RoundToInt((float)MaximumHP * 0.04f);
+			healPerSecond = Mathf.RoundToInt(MaximumHP * 0.04f);
 			PlaySpell_1();
 		}
 		else if (card57 && HpMoreThan(0.5f) && grounded && spell1Enable)

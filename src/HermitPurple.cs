@@ -33,7 +33,7 @@ public class HermitPurple : MonoBehaviour
 
     private void CooldownChange (int i)
     {
-        cd = cd * (float)i * 0.01f;
+        cd = cd * i * 0.01f;
         wfsSpellCD = new WaitForSeconds(cd);
     }
 

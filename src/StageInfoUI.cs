@@ -97,7 +97,7 @@ public class StageInfoUI : MonoBehaviour
     private string IntToTime(int i)
     {
         // Seconds become m:ss, for example 125 gives 2:05.
-        stageResultsM = (int)(i / 60);
+        stageResultsM = i / 60;
         stageResultsS = i - (stageResultsM * 60);
 
         string x = ":";

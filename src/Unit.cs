@@ -295,7 +295,7 @@ public class Unit : MonoBehaviour
     /// </summary>
     public void HealPart(float f)
     {
-        Heal((int)((float)MaximumHP * f), floatNumber: true);
+        Heal((int)(MaximumHP * f), floatNumber: true);
     }
 
     /// <summary>
@@ -309,12 +309,12 @@ public class Unit : MonoBehaviour
 
     public bool HpLessThan(float f)
     {
-        return (float)CurrentHP < (float)MaximumHP * f;
+        return CurrentHP < MaximumHP * f;
     }
 
     public bool HpMoreThan(float f)
     {
-        return (float)CurrentHP > (float)MaximumHP * f;
+        return CurrentHP > MaximumHP * f;
     }
 
     /// <summary>
@@ -515,7 +515,7 @@ public class Unit : MonoBehaviour
     /// </summary>
     protected int DamageReduction(int dmg)
     {
-        return (int)Mathf.Max(1f, (float)dmg * 0.2f);
+        return (int)Mathf.Max(1f, dmg * 0.2f);
     }
 
     /// <summary>
