@@ -81,12 +81,11 @@ public class AIAnubis : AI
 		}
 		else
 		{
-			int num = actionSelect;
-			if (num == 0)
+			if (actionSelect == 0)
 			{
 				actionSelect = 1;
 			}
-			else if (num == 1)
+			else if (actionSelect == 1)
 			{
 				actionSelect = 2;
 			}

@@ -117,12 +117,11 @@ public class AIAvdol : AI
 		}
 		else
 		{
-			int num = actionSelect;
-			if (num == 0)
+			if (actionSelect == 0)
 			{
 				actionSelect = 1;
 			}
-			else if (num == 1)
+			else if (actionSelect == 1)
 			{
 				actionSelect = (JRorJJ ? 2 : 3);
 				JRorJJ = !JRorJJ;

@@ -78,8 +78,7 @@ public class AIFugo : AI
 		PersistentSingleton<SoundManager>.Instance.PlaySE(seBomb, base.transform.position);
 		bombGo = effectBomb.GetPooledGameObject();
 		bombGo.transform.position = v2;
-		DamagerTriggerKnockback component = bombGo.GetComponent<DamagerTriggerKnockback>();
-		component.InitKnockback3(this, bombDmg);
+		bombGo.GetComponent<DamagerTriggerKnockback>().InitKnockback3(this, bombDmg);
 		bombGo.SetActive(value: true);
 	}
 
@@ -262,8 +261,7 @@ public class AIFugo : AI
 	{
 		fogGo = jumpJumpPooler.GetPooledGameObject();
 		fogGo.transform.position = jumpJumpPooler.transform.position;
-		BuffHaze component = fogGo.GetComponent<BuffHaze>();
-		component.SetDmg(fogDmg);
+		fogGo.GetComponent<BuffHaze>().SetDmg(fogDmg);
 		fogGo.SetActive(value: true);
 	}
 

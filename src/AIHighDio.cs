@@ -252,8 +252,7 @@ public class AIHighDio : AI
 				PersistentSingleton<SoundManager>.Instance.PlaySE(jumpJumpSE, base.transform.position);
 				jumpJumpGo = poolerJumpJump.GetPooledGameObject();
 				jumpJumpGo.transform.position = poolerJumpJump.transform.position;
-				DamagerSetDmg component = jumpJumpGo.GetComponent<DamagerSetDmg>();
-				component.SetDmg(jumpJumpGoDmg);
+				jumpJumpGo.GetComponent<DamagerSetDmg>().SetDmg(jumpJumpGoDmg);
 				jumpJumpGo.SetActive(value: true);
 			}
 		}
