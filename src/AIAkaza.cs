@@ -366,29 +366,29 @@ public class AIAkaza : AI
 
 	private void AnimJumpAttackOn()
 	{
-		float num = AlertTarget.transform.position.x;
+		float targetX = AlertTarget.transform.position.x;
 		// Reappears 1 unit from the target on the side facing the arena centre, at ground height.
-		if (num > midPX)
+		if (targetX > midPX)
 		{
-			base.transform.position = new Vector2(num - 1f, initPosition.y);
+			base.transform.position = new Vector2(targetX - 1f, initPosition.y);
 		}
 		else
 		{
-			base.transform.position = new Vector2(num + 1f, initPosition.y);
+			base.transform.position = new Vector2(targetX + 1f, initPosition.y);
 		}
 		LookAtTarget(AlertTarget);
 	}
 
 	private void AnimJumpAttackOn1()
 	{
-		float num = AlertTarget.transform.position.x;
-		if (num > midPX)
+		float targetX = AlertTarget.transform.position.x;
+		if (targetX > midPX)
 		{
-			base.transform.position = new Vector2(num - 5f, initPosition.y + 4f);
+			base.transform.position = new Vector2(targetX - 5f, initPosition.y + 4f);
 		}
 		else
 		{
-			base.transform.position = new Vector2(num + 5f, initPosition.y + 4f);
+			base.transform.position = new Vector2(targetX + 5f, initPosition.y + 4f);
 		}
 	}
 
@@ -424,16 +424,16 @@ public class AIAkaza : AI
 
 	private void AnimAttack2On()
 	{
-		float num = AlertTarget.transform.position.x;
+		float targetX = AlertTarget.transform.position.x;
 		// The threshold is 8 units left of the spawn X. A target beyond it gets the boss 5 units
 		// to its left; otherwise the boss appears 5 units to its right.
-		if (num > initPosition.x - 8f)
+		if (targetX > initPosition.x - 8f)
 		{
-			base.transform.position = new Vector2(num - 5f, initPosition.y);
+			base.transform.position = new Vector2(targetX - 5f, initPosition.y);
 		}
 		else
 		{
-			base.transform.position = new Vector2(num + 5f, initPosition.y);
+			base.transform.position = new Vector2(targetX + 5f, initPosition.y);
 		}
 		LookAtTarget(AlertTarget);
 	}

@@ -282,16 +282,16 @@ public class AIAnubisPolnareff : AI
 			PlayGround();
 			return;
 		}
-		float num = AlertTarget.transform.position.x;
-		if (num > outP.x)
+		float targetX = AlertTarget.transform.position.x;
+		if (targetX > outP.x)
 		{
 			// Appears 6 units from the target on the centre side, at the target's height, then
 			// crosses 15 units in AnimJumpJumpMove.
-			base.transform.position = new Vector2(num - 6f, AlertTarget.transform.position.y);
+			base.transform.position = new Vector2(targetX - 6f, AlertTarget.transform.position.y);
 		}
 		else
 		{
-			base.transform.position = new Vector2(num + 6f, AlertTarget.transform.position.y);
+			base.transform.position = new Vector2(targetX + 6f, AlertTarget.transform.position.y);
 		}
 		LookAtTarget(AlertTarget);
 	}
@@ -304,14 +304,14 @@ public class AIAnubisPolnareff : AI
 
 	private void AnimSpellIn()
 	{
-		float num = AlertTarget.transform.position.x;
-		if (num > outP.x)
+		float targetX = AlertTarget.transform.position.x;
+		if (targetX > outP.x)
 		{
-			base.transform.position = new Vector2(num - 2f, 4f);
+			base.transform.position = new Vector2(targetX - 2f, 4f);
 		}
 		else
 		{
-			base.transform.position = new Vector2(num + 2f, 4f);
+			base.transform.position = new Vector2(targetX + 2f, 4f);
 		}
 		LookAtTarget(AlertTarget);
 	}

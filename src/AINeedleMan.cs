@@ -28,18 +28,18 @@ public class AINeedleMan : AIRogue
 		{
 			return;
 		}
-		float num = DistanceAbsX(AlertTarget.transform.position);
+		float distanceX = DistanceAbsX(AlertTarget.transform.position);
 		// A move is never picked twice in a row; when the band's move was just used, or the
 		// distance lands exactly on 3, 7 or 11, or goes past 11, it falls back to the plain hop.
-		if (num < 3f && actionSelect != 0)
+		if (distanceX < 3f && actionSelect != 0)
 		{
 			actionSelect = 0;
 		}
-		else if (num > 3f && num < 7f && actionSelect != 2)
+		else if (distanceX > 3f && distanceX < 7f && actionSelect != 2)
 		{
 			actionSelect = 2;
 		}
-		else if (num > 7f && num < 11f && actionSelect != 3)
+		else if (distanceX > 7f && distanceX < 11f && actionSelect != 3)
 		{
 			actionSelect = 3;
 		}

@@ -86,7 +86,7 @@ public class AISabito: AI
             PersistentSingleton<SoundManager>.Instance.PlayBossSE(bossSE[3]);
             Singleton<DialogueBox>.Instance.StartDialogue(9);
         }
-        float num = DistanceAbsX(AlertTarget.transform.position);
+        float distanceX = DistanceAbsX(AlertTarget.transform.position);
         // Spell takes priority below half health whenever the cooldown flag allows it; SpellCD is
         // started first so the next decision does not pick it again.
         if (spellEnable && HpLessThan(0.5f))
@@ -100,7 +100,7 @@ public class AISabito: AI
         }
         else if (actionSelect == 1)
         {
-            if (num < 6f)
+            if (distanceX < 6f)
             {
                 actionSelect = 2;
             }
@@ -123,7 +123,7 @@ public class AISabito: AI
         {
             // Jump lands halfway to the target; a target 10 units away gives a 5-unit hop, 6 units
             // up.
-            float whereToMove = num / 2f;
+            float whereToMove = distanceX / 2f;
             // Shield is off during the jump takeoff and comes back on at the apex in UpdateAction.
             getDamageTrigger = false;
             PlayJump();

@@ -42,7 +42,7 @@ public class AchievementManager : PersistentSingleton<AchievementManager>
             StopCoroutine(bufferedFillingCoroutine);
         }
         SoundManager.Instance.PlaySE(se, transform.position);
-        bool flag = false;
+        bool nextPart = false;
         switch (id)
         {
             case 0: achievementText.text = "解锁角色：阿布德尔"; break;
@@ -52,7 +52,7 @@ public class AchievementManager : PersistentSingleton<AchievementManager>
             // 1000.
             case 3:
                 achievementText.text = "解锁角色：迪奧";
-                flag = true;
+                nextPart = true;
                 break;
             case 1003:
                 achievementText.text = "解锁照片：星尘十字军";
@@ -60,7 +60,7 @@ public class AchievementManager : PersistentSingleton<AchievementManager>
         }
         // Ids outside the cases still trigger the popup, and it shows whatever text it last had.
         animator.SetTrigger("on");
-        if (flag)
+        if (nextPart)
         {
             bufferedFillingCoroutine = StartCoroutine(PlayNextPart(id + 1000));
         }

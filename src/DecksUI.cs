@@ -86,14 +86,14 @@ public class DecksUI : MonoBehaviour
     //创建预设
     void Init()
     {
-        int num = tempList.Count;
-        if (num == 0)
+        int count = tempList.Count;
+        if (count == 0)
             return;
 
         // Each row is 16 units tall, so 5 cards make the content 80 high.
-        content.sizeDelta = new Vector2(content.sizeDelta.x, 16 * num);
+        content.sizeDelta = new Vector2(content.sizeDelta.x, 16 * count);
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             //创建
             GameObject go = GetPooledGameObject();

@@ -105,12 +105,12 @@ public class HermitPurple : MonoBehaviour
 
     public void SetLine (float alertTargetX, bool isFacingRight)
     {
-        // num is the signed distance, so the line ends at alertTargetX. A target 3 units away
+        // offsetX is the signed distance, so the line ends at alertTargetX. A target 3 units away
         // gives width 3.5.
-        float num = alertTargetX - transform.position.x;
+        float offsetX = alertTargetX - transform.position.x;
         lineGo = line.GetPooledGameObject();
-        lineGo.transform.position = new Vector2(transform.position.x + num, transform.position.y - 0.25f);
-        lineGo.GetComponent<SpriteRenderer>().size = new Vector2(Mathf.Abs(num) + 0.5f, 0.5f);
+        lineGo.transform.position = new Vector2(transform.position.x + offsetX, transform.position.y - 0.25f);
+        lineGo.GetComponent<SpriteRenderer>().size = new Vector2(Mathf.Abs(offsetX) + 0.5f, 0.5f);
         lineGo.GetComponent<SpriteRenderer>().flipX = !isFacingRight;
         lineGo.SetActive(true);
     }

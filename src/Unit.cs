@@ -777,24 +777,24 @@ public class Unit : MonoBehaviour
     protected void TheWorld()
     {
         GameObject[] array = GameObject.FindGameObjectsWithTag("Doodads");
-        foreach (GameObject gameObject in array)
+        foreach (GameObject doodad in array)
         {
-            gameObject.GetComponent<Animator>().speed = 0f;
+            doodad.GetComponent<Animator>().speed = 0f;
         }
         array = GameObject.FindGameObjectsWithTag("TheWorldAnim");
-        foreach (GameObject gameObject2 in array)
+        foreach (GameObject animated in array)
         {
-            gameObject2.GetComponent<Animator>().speed = 0f;
+            animated.GetComponent<Animator>().speed = 0f;
         }
         array = GameObject.FindGameObjectsWithTag("MovingPlatform");
-        foreach (GameObject gameObject3 in array)
+        foreach (GameObject platform in array)
         {
-            gameObject3.GetComponent<MovingPlatform>().SetSpeedTo0();
+            platform.GetComponent<MovingPlatform>().SetSpeedTo0();
         }
         array = GameObject.FindGameObjectsWithTag("AI");
-        foreach (GameObject gameObject4 in array)
+        foreach (GameObject ai in array)
         {
-            gameObject4.GetComponent<AI>().CtrlFalse(-1f);
+            ai.GetComponent<AI>().CtrlFalse(-1f);
         }
         array = GameObject.FindGameObjectsWithTag("Bullet");
         for (int i = 0; i < array.Length; i++)
@@ -814,31 +814,31 @@ public class Unit : MonoBehaviour
     protected void TheWorldExit()
     {
         GameObject[] array = GameObject.FindGameObjectsWithTag("Doodads");
-        foreach (GameObject gameObject in array)
+        foreach (GameObject doodad in array)
         {
-            gameObject.GetComponent<Animator>().speed = 1f;
+            doodad.GetComponent<Animator>().speed = 1f;
         }
         array = GameObject.FindGameObjectsWithTag("TheWorldAnim");
-        foreach (GameObject gameObject2 in array)
+        foreach (GameObject animated in array)
         {
-            gameObject2.GetComponent<Animator>().speed = 1f;
+            animated.GetComponent<Animator>().speed = 1f;
         }
         array = GameObject.FindGameObjectsWithTag("MovingPlatform");
-        foreach (GameObject gameObject3 in array)
+        foreach (GameObject platform in array)
         {
-            gameObject3.GetComponent<MovingPlatform>().SetSpeedToInit();
+            platform.GetComponent<MovingPlatform>().SetSpeedToInit();
         }
         array = GameObject.FindGameObjectsWithTag("AI");
-        foreach (GameObject gameObject4 in array)
+        foreach (GameObject ai in array)
         {
-            gameObject4.GetComponent<AI>().CtrlTrue();
+            ai.GetComponent<AI>().CtrlTrue();
         }
         array = GameObject.FindGameObjectsWithTag("Bullet");
-        foreach (GameObject gameObject5 in array)
+        foreach (GameObject bullet in array)
         {
-            if (gameObject5.GetComponent<Bullet>() != null)
+            if (bullet.GetComponent<Bullet>() != null)
             {
-                gameObject5.GetComponent<Bullet>().TheWorldExit();
+                bullet.GetComponent<Bullet>().TheWorldExit();
             }
         }
         unitTheWorld?.Invoke(obj: false);
