@@ -37,7 +37,7 @@ public class AITheGreatKogane : AIRogue
 		stand.transform.position = base.transform.position - new Vector3(4f, 0f, 0f);
 		stand.GetComponent<AIRogue>().SetRogueRoom(rogueRoomV2, rogueRoomSize11);
 		stand.GetComponent<AIRogue>().SetRogueInitPosition(base.transform.position);
-		// Marks the copy as a stand, which keeps it from spawning a stand of its own and from
+		// Marks the copy as a stand, which keeps it from waking a stand of its own and from
 		// taking damage.
 		stand.GetComponent<AITheGreatKogane>().StandRiskInit(thirdArcAtk);
 	}
