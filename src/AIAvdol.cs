@@ -83,7 +83,7 @@ public class AIAvdol : AI
 		// With this character ID the josGO object is hidden.
 		if (charID == 7)
 		{
-			josGO.SetActive(value: false);
+			josGO.SetActive(false);
 		}
 		Iam3rdUnit();
 		wfsSpellCD = new WaitForSeconds(20f);
@@ -209,7 +209,7 @@ public class AIAvdol : AI
 					// The candle is placed and initialised before activation so it starts from the
 					// boss position.
 					pooledGameObject.GetComponent<BulletLinearTowards>().Init(2, AlertTarget.transform, jumpJumpDmg);
-					pooledGameObject.SetActive(value: true);
+					pooledGameObject.SetActive(true);
 					ActionMoveTowardsTargetOffsetBoss(Target.none, Action.none, Target.self, -1f, Target.self, -3f, 1, Action.jumpJump);
 				}
 			}

@@ -79,7 +79,7 @@ public class AIFugo : AI
 		bombGo = effectBomb.GetPooledGameObject();
 		bombGo.transform.position = v2;
 		bombGo.GetComponent<DamagerTriggerKnockback>().InitKnockback3(this, bombDmg);
-		bombGo.SetActive(value: true);
+		bombGo.SetActive(true);
 	}
 
 	protected override void Upgrade()
@@ -262,7 +262,7 @@ public class AIFugo : AI
 		fogGo = jumpJumpPooler.GetPooledGameObject();
 		fogGo.transform.position = jumpJumpPooler.transform.position;
 		fogGo.GetComponent<BuffHaze>().SetDmg(fogDmg);
-		fogGo.SetActive(value: true);
+		fogGo.SetActive(true);
 	}
 
 	private void AnimJumpJumpFogGround()
@@ -270,7 +270,7 @@ public class AIFugo : AI
 		SetFog();
 		GameObject pooledGameObject = jumpJumpFXPooler.GetPooledGameObject();
 		pooledGameObject.transform.position = jumpJumpFXPooler.transform.position;
-		pooledGameObject.SetActive(value: true);
+		pooledGameObject.SetActive(true);
 	}
 
 	public override void BossIntroEnter()

@@ -253,7 +253,7 @@ public class AIHighDio : AI
 				jumpJumpGo = poolerJumpJump.GetPooledGameObject();
 				jumpJumpGo.transform.position = poolerJumpJump.transform.position;
 				jumpJumpGo.GetComponent<DamagerSetDmg>().SetDmg(jumpJumpGoDmg);
-				jumpJumpGo.SetActive(value: true);
+				jumpJumpGo.SetActive(true);
 			}
 		}
 		else if (currentAction == Action.spell)

@@ -59,7 +59,7 @@ public class AISansGb : AI
             else if (actionStep == 1 && DecTowardsV2(actionPoint, moveSpeed * 0.5f, moveSpeed))
             {
                 currentAction = Action.none;
-                base.gameObject.SetActive(value: false);
+                base.gameObject.SetActive(false);
             }
         }
     }

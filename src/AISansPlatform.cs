@@ -23,7 +23,7 @@ public class AISansPlatform : AI
         if (currentAction == Action.move && actionStep == 0 && StraightTowardsV2(actionPoint, 1f))
         {
             currentAction = Action.none;
-            base.gameObject.SetActive(value: false);
+            base.gameObject.SetActive(false);
         }
     }
 }

@@ -805,7 +805,7 @@ public class Unit : MonoBehaviour
             }
         }
         // Listeners receive true on freeze and false on exit.
-        unitTheWorld?.Invoke(obj: true);
+        unitTheWorld?.Invoke(true);
     }
 
     /// <summary>
@@ -841,7 +841,7 @@ public class Unit : MonoBehaviour
                 bullet.GetComponent<Bullet>().TheWorldExit();
             }
         }
-        unitTheWorld?.Invoke(obj: false);
+        unitTheWorld?.Invoke(false);
     }
 
     protected void CameraShake(float duration, float strength = 0.2f)
