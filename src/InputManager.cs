@@ -263,13 +263,11 @@ public class InputManager : MonoBehaviour
             var a = Input.GetAxis("Vertical");
             if (a > 0)
             {
-                if (ArrowUp != ButtonStates.Off) { return; }
-                ArrowUp = ButtonStates.ButtonDown;
+                if (ArrowUp == ButtonStates.Off) { ArrowUp = ButtonStates.ButtonDown; }
             }
             else if (a < 0)
             {
-                if (ArrowDown != ButtonStates.Off) { return; }
-                ArrowDown = ButtonStates.ButtonDown;
+                if (ArrowDown == ButtonStates.Off) { ArrowDown = ButtonStates.ButtonDown; }
             }
         }
         // Up and Down are both marked ButtonUp on release, the same as the horizontal pair.
