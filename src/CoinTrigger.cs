@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Places coins at the points the first time any collider enters.
+/// Places coins at the points the first time the player enters.
 /// </summary>
 [RequireComponent(typeof(BoxCollider2D))]
 public class CoinTrigger : MonoBehaviour
@@ -14,13 +14,11 @@ public class CoinTrigger : MonoBehaviour
         {
             return;
         }
-        // The flag is set before the tag check, so a non-player entering first uses the trigger up
-        // and no coins appear.
-        alreadyTriggered = true;
         if (collision.gameObject.tag != "Player")
         {
             return;
         }
+        alreadyTriggered = true;
         Singleton<GoldManager>.Instance.SetCoinsPosition(points);
     }
 

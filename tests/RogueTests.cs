@@ -111,6 +111,23 @@ public class RogueTests
         Assert.True(game.Printed("textGold=5"));
     }
 
+    // The gold room's trigger places its three coins when the player reaches it, though a shot passed it first.
+    [Fact]
+    public void TheGoldRoomsTriggerPlacesItsCoinsForThePlayer ()
+    {
+        Run();
+        CoinTrigger trigger = Object.Instantiate(Resources.Load<GameObject>("RogueRoom/11"), new Vector3(0, 30), Quaternion.identity).GetComponentInChildren<CoinTrigger>();
+        GameObject shot = new GameObject("Shot");
+        shot.AddComponent<Rigidbody2D>().gravityScale = 0;
+        shot.AddComponent<BoxCollider2D>().isTrigger = true;
+        shot.transform.position = trigger.transform.position;
+        game.Do("wait 0.1");
+        Assert.Equal(0, Object.FindObjectsOfType<Coin>().Length);
+        player.transform.position = trigger.transform.position;
+        game.Do("wait 0.1");
+        Assert.Equal(3, Object.FindObjectsOfType<Coin>().Count(c => c.transform.position.x > trigger.transform.position.x + 5));
+    }
+
     [Fact]
     public void EnoughExperienceRaisesTheLevelAndThePlayersHealth ()
     {
