@@ -70,8 +70,8 @@ public class Damager : MonoBehaviour
     void Update()
     {
         // Runs every frame, not on trigger events, so overlaps are tested even without rigidbody
-        // contacts.
-        colliders = Physics2D.OverlapAreaAll(((Vector2)transform.position - size / 2), ((Vector2)transform.position + size / 2), Layers);
+        // contacts. Objects already hit are left out, so a frame with no new target does nothing.
+        colliders = System.Array.FindAll(Physics2D.OverlapAreaAll(((Vector2)transform.position - size / 2), ((Vector2)transform.position + size / 2), Layers), c => !_ignoredGameObjects.Contains(c.gameObject));
         if (colliders.Length == 0)
         {
             return;
@@ -82,9 +82,8 @@ public class Damager : MonoBehaviour
             collidedObject = c.gameObject;
             if (_ignoredGameObjects.Contains(collidedObject))
             {
-                // This return ends the whole frame, not just this collider, so any colliders after
-                // an ignored one are skipped.
-                return;
+                // Another collider of an object hit earlier in this frame.
+                continue;
             }
             // The object is ignored before any damage is applied, so one that fails the checks
             // below is still not tested again.
@@ -148,7 +147,7 @@ public class Damager : MonoBehaviour
             }
         }
 
-        // These run once per frame that had overlaps, even if every target was ignored or immune.
+        // These run once per frame that had new targets, even if every one of them was immune.
         if(damagerMpToGive != null)
         {
             damagerMpToGive.UpdataMP();
@@ -160,7 +159,7 @@ public class Damager : MonoBehaviour
 
         if(bulletHit != null)
         {
-           // A bullet explodes on the first frame it overlaps anything on the layers.
+           // A bullet explodes on the first frame it overlaps anything new on the layers.
            bulletHit.Explosion();
         }
         return;

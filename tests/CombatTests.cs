@@ -289,6 +289,21 @@ public class CombatTests
         Assert.Equal(120, player.CurrentHP);
         Object.Destroy(box);
 
+        // A hit box hurts each target once, one that comes in after a target already hit too.
+        Unit first = Enemy(player.transform.position + new Vector3(8, 0, 0));
+        Unit second = Enemy(player.transform.position + new Vector3(12, 0, 0));
+        Damager sword = new GameObject("PlayerHit").AddComponent<Damager>();
+        sword.transform.position = first.transform.position;
+        sword.size = new Vector2(2, 2);
+        sword.Layers = LayerMask.GetMask("Player2");
+        sword.damage = 30;
+        game.Do("wait 0.1");
+        second.transform.position = first.transform.position;
+        game.Do("wait 0.1");
+        Assert.Equal(70, first.CurrentHP);
+        Assert.Equal(70, second.CurrentHP);
+        Object.Destroy(sword.gameObject);
+
         // Bulwark blocks to a fifth what comes from the front only; DamageBlock blocks at its chance, at least 1.
         Unit enemy = Enemy(player.transform.position + new Vector3(5, 0, 0));
         Engine.Set(enemy, "Bulwark", true);
