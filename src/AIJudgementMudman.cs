@@ -25,6 +25,11 @@ public class AIJudgementMudman : AI
     }
     public override void AutoDecision()
     {
+        if (!DecAction)     //判断此角色可否动作
+        {
+            return;
+        }
+
         actionSelect = 0;
         if (actionSelect == 0)
         {
