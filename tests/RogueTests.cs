@@ -122,7 +122,7 @@ public class RogueTests
         shot.AddComponent<BoxCollider2D>().isTrigger = true;
         shot.transform.position = trigger.transform.position;
         game.Do("wait 0.1");
-        Assert.Equal(0, Object.FindObjectsOfType<Coin>().Length);
+        Assert.Empty(Object.FindObjectsOfType<Coin>());
         player.transform.position = trigger.transform.position;
         game.Do("wait 0.1");
         Assert.Equal(3, Object.FindObjectsOfType<Coin>().Count(c => c.transform.position.x > trigger.transform.position.x + 5));
